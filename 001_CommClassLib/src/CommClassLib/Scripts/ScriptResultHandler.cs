@@ -1,0 +1,4 @@
+namespace CommClassLib.Scripts
+{
+    public delegate void ScriptResultHandler(object sender, ScriptResultArgs e);
+}

@@ -1,0 +1,4 @@
+namespace CommClassLib.TcpIpComm
+{
+    public delegate void ClientDisconnectedEventHandler(object sender, ClientEventArgs e);
+}

@@ -1,0 +1,4 @@
+namespace CommClassLib.TcpIpComm
+{
+    public delegate void CommandReceivedEventHandler(object sender, CommandEventArgs e);
+}

@@ -1,0 +1,6 @@
+using System;
+
+namespace CommClassLib.TcpIpComm
+{
+    public delegate void CommandSendingFailedEventHandler(object sender, EventArgs e);
+}

@@ -1,0 +1,6 @@
+using System;
+
+namespace CommClassLib.TcpIpComm
+{
+    public delegate void ConnectingFailedEventHandler(object sender, EventArgs e);
+}

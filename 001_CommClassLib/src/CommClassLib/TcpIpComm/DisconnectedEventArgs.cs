@@ -1,0 +1,6 @@
+using System;
+
+namespace CommClassLib.TcpIpComm
+{
+    public delegate void DisconnectedEventHandler(object sender, EventArgs e);
+}

@@ -1,0 +1,4 @@
+namespace CommClassLib.TcpIpComm
+{
+    public delegate void ServerDisconnectedEventHandler(object sender, ServerEventArgs e);
+}

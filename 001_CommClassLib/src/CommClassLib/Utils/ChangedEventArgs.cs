@@ -1,0 +1,4 @@
+namespace CommClassLib.Utils
+{
+    public delegate void ChangedEventHandler<T>(object sender, ChangedEventArgs<T> e);
+}

@@ -1,0 +1,4 @@
+namespace CommClassLib.Utils
+{
+    public delegate void CollectionHandler(object sender, CollectionArgs e);
+}

@@ -1,0 +1,4 @@
+namespace CommClassLib.Utils
+{
+    public delegate void ConditionHandler(object sender, ConditionArgs e);
+}

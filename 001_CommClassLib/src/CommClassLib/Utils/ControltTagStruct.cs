@@ -1,0 +1,7 @@
+namespace CommClassLib.Utils
+{
+    public struct ControltTagStruct
+    {
+        public bool NeedUpdate;
+    }
+}

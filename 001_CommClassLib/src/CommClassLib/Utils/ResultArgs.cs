@@ -1,0 +1,4 @@
+namespace CommClassLib.Utils
+{
+    public delegate void ResultHandler(object sender, ResultArgs e);
+}

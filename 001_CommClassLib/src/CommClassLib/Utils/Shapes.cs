@@ -1,0 +1,9 @@
+namespace CommClassLib.Utils
+{
+    public enum Shapes
+    {
+        Rectangle,
+        Semicircle,
+        Triangle
+    }
+}

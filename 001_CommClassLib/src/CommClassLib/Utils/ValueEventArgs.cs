@@ -1,0 +1,4 @@
+namespace CommClassLib.Utils
+{
+    public delegate void ValueEventHandler<T>(object sender, ValueEventArgs<T> e);
+}

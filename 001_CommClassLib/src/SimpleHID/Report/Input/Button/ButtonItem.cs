@@ -1,0 +1,9 @@
+using System;
+
+namespace SimpleHID.Report
+{
+    public class ButtonItem : ButtonBaseItem
+    {
+        public Int16 Usage { get; set; }
+    }
+}

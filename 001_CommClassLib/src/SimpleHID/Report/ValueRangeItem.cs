@@ -1,0 +1,8 @@
+using HidUsageTable;
+
+namespace SimpleHID.Report
+{
+    public class ValueRangeItem : ValueBaseItem
+    {
+    }
+}

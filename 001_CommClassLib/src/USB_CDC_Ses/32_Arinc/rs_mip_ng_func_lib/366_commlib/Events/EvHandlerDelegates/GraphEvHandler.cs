@@ -1,0 +1,4 @@
+namespace CommClassLib.Events
+{
+    public delegate void GraphEvHandler(object sender, GraphEvArgs e);
+}

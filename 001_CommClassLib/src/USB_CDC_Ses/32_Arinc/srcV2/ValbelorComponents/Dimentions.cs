@@ -1,0 +1,10 @@
+namespace CommClassLib.ValbelorComponents
+{
+    public enum Dimentions
+    {
+        Left,
+        Right,
+        Top,
+        Bottom
+    }
+}

@@ -1,0 +1,10 @@
+namespace CommClassLib.Controls.Decorators
+{
+    public enum DropDownAlignment
+    {
+        TopLeft,
+        BottomLeft,
+        TopRight,
+        BottomRight
+    }
+}
