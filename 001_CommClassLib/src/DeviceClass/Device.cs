@@ -5,10 +5,6 @@ using System.Text;
 using System.Windows.Forms;
 
 using CommClassLib.Utils;
-using CommClassLib.FileWorkClasses;
-using CommClassLib.nSpecCfg;
-using CommClassLib.nCommMX;
-using IEC61850_SrvLib;
 
 namespace CommClassLib.Device
 {

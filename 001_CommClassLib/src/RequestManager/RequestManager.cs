@@ -6,7 +6,6 @@ using System.Threading;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
 
-using CommClassLib.ProtocolConfig;
 using CommClassLib.Device;
 using CommClassLib.Utils;
 using CommClassLib.Comm_client;
@@ -33,98 +32,67 @@ namespace CommClassLib.RequestManager
 
         #region Делегаты по обработке событий устройства
 
-            public delegate void OnFrom2DeviceBackupEnd();
             public OnFrom2DeviceBackupEnd OnFrom2DeviceBackupEndDelegate;
 
-            public delegate void OnFrom2DeviceReqCommMxSet(byte _dev_addr);
             public OnFrom2DeviceReqCommMxSet From2DeviceReqCommMxSetDelegate;
 
-            public delegate void OnFrom2DeviceReqConfirmTestInit(byte _dev_addr, Device_t.t_confirm_test_mode_state _state, byte _ethRxQueueUsage, byte _ethTxQueueUsage);
             public OnFrom2DeviceReqConfirmTestInit From2DeviceReqConfirmTestInitDelegate;
 
-            public delegate void OnFrom2DeviceReqERMDevEventTestStartWriteCmplt(byte _dev_addr);
             public OnFrom2DeviceReqERMDevEventTestStartWriteCmplt From2DeviceReqERMDevEventTestStartWriteCmpltDelegate;
 
-            public delegate void OnFrom2DeviceReqERMDevEventTestEndOkWriteCmplt(byte _dev_addr);
             public OnFrom2DeviceReqERMDevEventTestEndOkWriteCmplt From2DeviceReqERMDevEventTestEndOkWriteCmpltDelegate;            
 
-            public delegate void OnFrom2DeviceReqMxReactionSet(byte _dev_addr);
             public OnFrom2DeviceReqMxReactionSet From2DeviceReqMxReactionSetDelegate;
 
-            public delegate void OnFrom2DeviceReqCbntNtwrkSpecSet(byte _dev_addr);
             public OnFrom2DeviceReqCbntNtwrkSpecSet From2DeviceReqCbntNtwrkSpecSetDelegate;
 
-            public delegate void OnFrom2DeviceReqInfoSet(byte _dev_addr);
             public OnFrom2DeviceReqInfoSet From2DeviceReqInfoSetDelegate;
 
-            public delegate void OnFrom2DeviceReqSettingsSet(byte _dev_addr);
             public OnFrom2DeviceReqSettingsSet From2DeviceReqSettingsSetDelegate;
 
-            public delegate void OnFrom2DeviceReqFirmwareVerReadDelegate(byte _dev_addr, String _version);
             public OnFrom2DeviceReqFirmwareVerReadDelegate From2DeviceReqFirmwareVerReadDelegate;
             public OnFrom2DeviceReqFirmwareVerReadDelegate From2DeviceReqHardwareVerReadDelegate;
 
-            public delegate void OnFrom2DeviceReqSettingsReadAfterSet(byte _dev_addr);
             public OnFrom2DeviceReqSettingsReadAfterSet From2DeviceReqSettingsReadAfterSetDelegate;
 
-            public delegate void OnFrom2DeviceReqIEC101SettingsSet(byte _dev_addr);
             public OnFrom2DeviceReqIEC101SettingsSet From2DeviceReqIEC101SettingsSetDelegate;
 
-            public delegate void OnFrom2DeviceReqClockSet(byte _dev_addr);
             public OnFrom2DeviceReqClockSet From2DeviceReqClockSetDelegate;
 
-            public delegate void OnFrom2DeviceReqLoginListSet(byte _dev_addr);
             public OnFrom2DeviceReqLoginListSet From2DeviceReqLoginListSetDelegate;
 
-            public delegate void OnFrom2DeviceReqTranslTestStateChanged(byte _dev_addr, int _state);
             public OnFrom2DeviceReqTranslTestStateChanged From2DeviceReqTranslTestStateChangedDelegate;
 
-            public delegate void OnFrom2deviceReqLoginInfoWrited(byte _dev_addr);
             public OnFrom2deviceReqLoginInfoWrited From2deviceReqLoginInfoWritedDelegate;
 
-            public delegate void OnFrom2deviceReqStructVersionsRead(byte _dev_addr);
             public OnFrom2deviceReqStructVersionsRead From2deviceReqStructVersionsDelegate;
 
-            public delegate void OnFrom2DevSupportedLinkVerReaded(byte _dev_addr, byte _port_grp, byte _channels, byte[] _phy_types);
             public OnFrom2DevSupportedLinkVerReaded From2DevSupportedLinkVerReaded;
 
-            public delegate void OnFrom2DeviceReqEventsUpdate();
             public OnFrom2DeviceReqEventsUpdate From2DeviceReqEventsUpdateDelegate;
 
-            public delegate void OnFrom2deviceReqReadCommonContext(byte _dev_addr);
             public OnFrom2deviceReqReadCommonContext From2deviceReadCommonContextDelegate;
 
-            public delegate void OnFrom2deviceReqReadIndiLst(byte _dev_addr);
             public OnFrom2deviceReqReadIndiLst From2deviceReqReadIndiLstDelegate;
 
-            public delegate void OnFrom2deviceReqReadLogs(byte _dev_addr);
             public OnFrom2deviceReqReadLogs From2deviceReqReadLogsDelegate;
 
-            public delegate void OnFrom2deviceReqDevStateRead(byte _dev_addr);
             public OnFrom2deviceReqDevStateRead From2deviceReqDevStateReadDelegate;
 
-            public delegate void OnFrom2deviceReqDevAllAdvancedStateRead(byte _dev_addr);
             public OnFrom2deviceReqDevAllAdvancedStateRead From2deviceReqDevAllAdvancedStateReadDelegate;
 
-            public delegate void OnFrom2deviceReqDevFRAMRead(byte _dev_addr);
             public OnFrom2deviceReqDevFRAMRead From2deviceReqDevFRAMReadDelegate;
 
-            public delegate void OnFrom2deviceReqDevPWRStateRead(byte _dev_addr);
             public OnFrom2deviceReqDevPWRStateRead From2deviceReqDevPWRStateReadDelegate;
 
-            public delegate void OnFrom2DeviceReqRxTxTempValueSet(byte _dev_addr);
             public OnFrom2DeviceReqRxTxTempValueSet From2DeviceReqRxTxTempValueSetDelegate;
 
-            public delegate void OnFrom2DeviceReqRxTx_TxI_ShiftValueSet(byte _dev_addr);
             public OnFrom2DeviceReqRxTx_TxI_ShiftValueSet From2DeviceReqRxTx_TxI_ShiftValueSetDelegate;
 
-            public delegate void OnFrom2DeviceReqRxTx_TxI_ShiftDeltaOnDevSet(byte _dev_addr);
             public OnFrom2DeviceReqRxTx_TxI_ShiftDeltaOnDevSet From2DeviceReqRxTx_TxI_ShiftDeltaOnDevSetDelegate;
 
-            public delegate void OnFrom2DeviceReqRxTx_TxQ_ShiftValueSet(byte _dev_addr);
             public OnFrom2DeviceReqRxTx_TxQ_ShiftValueSet From2DeviceReqRxTx_TxQ_ShiftValueSetDelegate;
 
-            public delegate void OnFrom2DeviceReqRxTx_TxQ_ShiftDeltaOnDevSet(byte _dev_addr);
             public OnFrom2DeviceReqRxTx_TxQ_ShiftDeltaOnDevSet From2DeviceReqRxTx_TxQ_ShiftDeltaOnDevSetDelegate;
         #endregion
 
@@ -168,16 +136,6 @@ namespace CommClassLib.RequestManager
             TRANSL_TEST_STATE_END_OK
         };
 
-        public class t_TranslTestResults
-        {
-            public t_TranslTestState state = 0;
-            float last_zero = 0.0f;
-            float max_zero = 0.0f;
-            float abs_max = 0.0f;
-            float coef = 1.0f;
-            bool need_coef = false;
-            bool ik_found = false;
-        };
         List<t_TranslTestResults> transl_test_results = new List<t_TranslTestResults>();
         #endregion
 
@@ -190,14 +148,12 @@ namespace CommClassLib.RequestManager
         #endregion
 
         #region Вспомогательные методы
-            public delegate void ReqManOnError();
             public ReqManOnError ReqManOnErrorDelegate;
 
             ReqManagerSemaphore ReqSemaphore = new ReqManagerSemaphore();
             public ActionLauncher Launcher;
 
-            public enum t_mode { CONFIGURATION = 0, WORK = 1, DEMONSTRATION = 2, BLOCK_COMM = 3 };
-            t_mode _Mode = t_mode.WORK;
+            t_mode _Mode = t_mode.init;
 
             private t_ConnectionStat _Connection = t_ConnectionStat.NO_CONNECTION;
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 
 using CommClassLib.Utils;
-using CommClassLib.Connections;
 using CommClassLib.Bootload;
 using System.Media;
 

@@ -1,5 +1,4 @@
 using CommClassLib.Device.DevDataTypes.BlockSettings;
-using CommClassLib.SpecFunc;
 using CommClassLib.Utils;
 using System;
 using System.Collections.Generic;

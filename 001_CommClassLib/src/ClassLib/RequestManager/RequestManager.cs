@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
-using CommClassLib.OSIModel;
 using CommClassLib.Utils;
 using CommClassLib.Device;
 

@@ -159,7 +159,7 @@ namespace CommClassLib.Utils
             _time.Day = (byte)_now.Day;
             _time.Hour = (byte)_now.Hour;
             _time.Min = (byte)_now.Minute;
-            _time.mSec = (uint)(_now.Second * 1000 + _now.Millisecond);
+            _time.mSec = (UInt16)(_now.Second * 1000 + _now.Millisecond);
             return _time;
         }
         public static sCP56 GetCP56FromDateTime(DateTime _time)
@@ -170,7 +170,7 @@ namespace CommClassLib.Utils
             _res.Day = (byte)_time.Day;
             _res.Hour = (byte)_time.Hour;
             _res.Min = (byte)_time.Minute;
-            _res.mSec = (uint)(_time.Second * 1000 + _time.Millisecond);
+            _res.mSec = (UInt16)(_time.Second * 1000 + _time.Millisecond);
             return _res;
         }
 

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using CommClassLib;
-using CommClasslib;
 using System.Linq;
 using CommClassLib.dxf_export;
 

@@ -15,7 +15,6 @@ using PdfSharp.Pdf.AcroForms;
 using CommClassLib.Containers;
 using CommClassLib.Utils;
 using System.Net;
-using CommClassLib.FunctionalScenarios;
 
 namespace CommClassLib.ReportManager
 {

@@ -5,12 +5,10 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using CommClassLib.Utils;
 using CommClassLib.Device.DevDataTypes;
-using CommClassLib.Device.DevDataTypes.Stats;
 using CommClassLib.Bootload;
 using CommClassLib.Containers;
 using CommClassLib.IEC61850;
 using CommClassLib.IEC61850.DataTypes;
-using CommClassLib.IEC61850.Conversion;
 using System.Data;
 
 namespace CommClassLib.Device {

@@ -8,7 +8,6 @@ using CommClassLib;
 using CommClassLib.Utils;
 using CommClassLib.Containers;
 using CommClassLib.Compression;
-using CommClassLib.Common;
 
 namespace CommClassLib.Device
 {

@@ -7,7 +7,6 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
 using CommClassLib.Reflection;
-using CommClassLib.TreeView;
 using CommClassLib.Utils;
 using static CommClassLib.Device.Device_t;
 using static CommClassLib.Device.Device_t.t_dev_opts;
@@ -1209,8 +1208,6 @@ namespace CommClassLib.Device
 
         public partial class SupportedLinkVersion
         {
-            public UInt16[] LinkVerBytes;
-
             public string LinkVerString
             {
                 get { return LinkVerBytes[0].ToString() + "." + LinkVerBytes[1].ToString() + "." + LinkVerBytes[2].ToString(); }

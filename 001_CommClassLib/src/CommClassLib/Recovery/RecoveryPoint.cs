@@ -8,7 +8,6 @@ using System.IO;
 using System.Xml;
 using System.Xml.Serialization;
 using CommClassLib.Reflection;
-using CommClassLib.ConfigFile;
 
 namespace CommClassLib.Recovery
 {

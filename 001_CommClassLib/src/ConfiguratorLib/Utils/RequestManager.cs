@@ -10,17 +10,10 @@ using System.Text;
 #region EXPANSIONS
 using CommClassLib.Comm_client;
 using CommClassLib.Device;
-using CommClassLib.Defines;
 using CommClassLib.ViewManager;
 using CommClassLib.Utils;
-using CommClassLib.DefineConverter;
-using CommClassLib.Beast;
-using CommClassLib.TuneFun;
-using CommClassLib.TuneFun.DSTcUtils;
 using CommClassLib.Bootload;
-using CommClassLib.ProjectFile;
 using CommClassLib.Reflection;
-using IEC104Master;
 using static System.Net.Mime.MediaTypeNames;
 using static CommClassLib.RequestManager.RequestManager_t;
 #endregion

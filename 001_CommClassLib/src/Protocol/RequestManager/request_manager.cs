@@ -7,15 +7,11 @@ using System.Threading;
 
 
 using CommClassLib.Utils;
-using CommClassLib.Crypto;
 using CommClassLib.Containers;
-using CommClassLib.ComModule;
 using CommClassLib.Device;
 using CommClassLib.Bootload;
 using CommClassLib.Comm_client;
 using CommClassLib.Events;
-using CommClassLib.VirtualEthernetModule;
-using CommClassLib.DeviceLists;
 using CommClassLib.ViewManager;
 using CommClassLib.Recovery;
 
@@ -43,7 +39,7 @@ namespace CommClassLib.RequestManager
 
         public  bool ResourcesClosed = false;
       
-        private ViewManager view_manager = ViewManager.Instance;
+        private ViewManager.ViewManager view_manager = ViewManager.ViewManager.Instance;
         private RecoveryManager recovery_manager = RecoveryManager.Instance;
         private Device_t device = Device_t.Instance;
 

@@ -1,4 +1,3 @@
-using HidUsageTable;
 
 namespace SimpleHID.Report
 {

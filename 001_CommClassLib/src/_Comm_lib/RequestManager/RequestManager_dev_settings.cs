@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
-using CommClassLib.Comm_client.comm_client;
+using static CommClassLib.Comm_client.comm_client;
 using CommClassLib.Device;
 using CommClassLib.Reflection;
 using CommClassLib.Utils;

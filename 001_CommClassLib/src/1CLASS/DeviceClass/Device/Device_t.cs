@@ -9,7 +9,7 @@ namespace CommClassLib.Device
     #region CLASS Device_t
     public partial class Device_t
     {
-        public class SupportedLinkVersion
+        public partial class SupportedLinkVersion
         {
             public bool IsParsed { get; } = false;
             public ushort[] LinkVerBytes;
@@ -867,7 +867,7 @@ namespace CommClassLib.Device
             }
         }
 
-        public class sPACS_Info
+        public partial class sPACS_Info
         {
             public string Stribog256 = "";
             public string Stribog512 = "";

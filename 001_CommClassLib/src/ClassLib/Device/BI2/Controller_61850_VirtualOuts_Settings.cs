@@ -3,7 +3,6 @@ using System.Runtime.InteropServices;
 using System.Xml;
 using System.Xml.Serialization;
 using CommClassLib.Utils;
-using CommClassLib.comm_classes;
 namespace CommClassLib.Device
 {
     public class Controller_61850_VirtualOuts_Settings : Controller_61850_Settings

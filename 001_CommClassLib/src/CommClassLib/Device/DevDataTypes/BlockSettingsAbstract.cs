@@ -3,8 +3,6 @@ using System.Linq;
 using System.Collections.Generic;
 using CommClassLib.Utils;
 using CommClassLib.Device.DevDataTypes.BlockSettings;
-using CommClassLib.Device.DevDataTypes.ERM_BlockSettings;
-using CommClassLib.Device.DevDataTypes.MM_BlockSettings;
 
 namespace CommClassLib.Device
 {

@@ -1,8 +1,6 @@
 using CommClassLib.Comm_client;
 using CommClassLib.Device;
 using CommClassLib.IEC61850.DataTypes;
-using CommClassLib.IEC61850.Workers;
-using CommClassLib.NetWorker;
 using CommClassLib.Utils;
 using CommClassLib.ViewManager;
 using System;

@@ -13,8 +13,6 @@ using CommClassLib.Utils;
 using CommClassLib.Containers;
 using CommClassLib.Bootload;
 using CommClassLib.Comm_client;
-using CommClassLib.RS485Dev;
-using CommClassLib.Tasks;
 
 
 namespace CommClassLib.RequestManager

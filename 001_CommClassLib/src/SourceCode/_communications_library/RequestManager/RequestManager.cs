@@ -15,12 +15,6 @@ namespace CommClassLib.RequestManager
     public partial class RequestManager_t
     {
 
-        public enum t_mode
-        {
-            //режим работы менеджера
-            ready, //готов
-            busy, //занят
-        }
 
         #region Публичные методы
 

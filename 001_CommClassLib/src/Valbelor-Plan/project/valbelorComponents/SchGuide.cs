@@ -1,5 +1,4 @@
 using ClassLib;
-using ClassLib.TabPages.ReleClemsTabClasses;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

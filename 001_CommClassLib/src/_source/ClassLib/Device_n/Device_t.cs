@@ -5,9 +5,6 @@ using System.Linq;
 using System.Text;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using CommClassLib.CommDevLvl;
-using CommClassLib.Serialization;
-using CommClassLib.ExcelUtilsEPPlus;
 using CommClassLib.Reflection;
 using CommClassLib.Utils;
 namespace CommClassLib.Device

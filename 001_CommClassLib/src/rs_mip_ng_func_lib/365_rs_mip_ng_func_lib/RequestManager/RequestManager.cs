@@ -12,7 +12,7 @@ namespace CommClassLib.RequestManager
     /// Класс, отвечающий за транзакции со стороны мастера с различными устройствами
     /// Является наиболее сложной частью разработанной программы.
     /// </summary>
-    public class RequestManager_t
+    public partial class RequestManager_t
     {
         /// <summary>
         /// Состояния для интерфейса IProgress

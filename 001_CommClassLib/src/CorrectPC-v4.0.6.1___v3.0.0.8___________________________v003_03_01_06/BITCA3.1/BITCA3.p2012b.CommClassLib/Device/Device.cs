@@ -9,7 +9,6 @@ namespace CommClassLib
 {
     namespace Device
     {
-        using static CommClassLib.Utils.CommonUtils_nsp;
 
 
 

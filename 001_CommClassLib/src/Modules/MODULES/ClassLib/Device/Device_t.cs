@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
-using DeviceCommMx;
    
-using DeviceSettings;
 
 using CommClassLib.Containers;
 using CommClassLib.Utils;

@@ -1,4 +1,3 @@
-using CommClassLib.IFace;
 using CommClassLib.Utils;
 using System.Collections.Generic;
 using System.Windows.Forms;

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using CommClassLib.Sorting;
-using CommClassLib.Device.SettingsFormCreator;
 using CommClassLib.Device.DevDataTypes;
 using CommClassLib.Device.DevDataTypes.BlockSettings;
 using CommClassLib.Utils;

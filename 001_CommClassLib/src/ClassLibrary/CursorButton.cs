@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace ClassLibrary
+{
+    public class CursorButton : Button
+    {
+    }
+}

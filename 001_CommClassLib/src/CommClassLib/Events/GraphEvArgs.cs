@@ -1,0 +1,8 @@
+using System;
+
+namespace CommClassLib.Events
+{
+    public class GraphEvArgs : EventArgs
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace ClassLib.Events
+{
+    public class TstEvArgs : EventArgs
+    {
+    }
+}

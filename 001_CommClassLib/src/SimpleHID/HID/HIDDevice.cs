@@ -1,0 +1,10 @@
+namespace SimpleHID
+{
+    public class HIDDevice
+    {
+    }
+
+    public class HIDInfoSet
+    {
+    }
+}

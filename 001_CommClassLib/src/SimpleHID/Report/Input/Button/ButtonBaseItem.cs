@@ -1,0 +1,6 @@
+namespace SimpleHID.Report
+{
+    public abstract class ButtonBaseItem
+    {
+    }
+}
