@@ -155,7 +155,7 @@ namespace CommClassLib.RequestManager
 
             t_mode _Mode = t_mode.init;
 
-            private t_ConnectionStat _Connection = t_ConnectionStat.NO_CONNECTION;
+            private t_ConnectionStat _Connection = t_ConnectionStat.No;
 
             #region old
             public delegate void DeviceConnectHandler(bool _connected);
@@ -638,7 +638,7 @@ namespace CommClassLib.RequestManager
         {
             comm_client.pc2device_frame req = new comm_client.pc2device_frame();
             req.to_device = _to_device;
-            req.type = (ushort)CmdType_t.PC_PROTO_REQ_READ;
+            req.type = (byte)CmdType_t.PC_PROTO_REQ_READ;
             req.addr = ((ushort)AddrReadType_t.PC_PROTO_REQ_READ_SETTINGS_61850_LINK_TEST);
             req.param = param;
             req.size = 0;

@@ -533,7 +533,7 @@ namespace CommClassLib.RequestManager
             byte addr_temp = 0, addr_cur = 0;
             int percent = 0, timer_cnt = 0;
             bool fl_cntn = true;
-            byte _journal_type = e.Argument == null ? 0 : (byte)((CommClassLib.Utils.t_dev_events_journal_type)e.Argument);
+            byte _journal_type = e.Argument == null ? (byte)0 : (byte)((CommClassLib.Utils.t_dev_events_journal_type)e.Argument);
 
             _progress_desc = "Получение спецификации сети с устройства  " + Device_t.CbntNtwrkSpecification.GetCbntNtwrkDevDescription((Utils.t_cbnt_ntwrk_dev_type)Device_t.CBNT_NTWRK_DEV_TYPE_GET(device.MstrDevID.DevAddr), Device.Device_t.GetDeviceSubTypeFromDevAdd(device.MstrDevID.DevAddr)) + " №" + Device_t.GetBlockNum(device.MstrDevID.DevAddr);
             read_cbnt_ntwrk_spec_req(device.MstrDevID.DevAddr);
@@ -759,7 +759,7 @@ namespace CommClassLib.RequestManager
                 int percent = 0, timer_cnt = 0;
 
                 bool fl_cntn = true;
-                byte _journal_type = e.Argument == null ? 0 : ((AddrBoolStruct)e.Argument)._jrn_num;
+                byte _journal_type = e.Argument == null ? (byte)0 : ((AddrBoolStruct)e.Argument)._jrn_num;
                 get_events_req(addr_dev, count, _journal_type);
                 WaitForAnsw();
 

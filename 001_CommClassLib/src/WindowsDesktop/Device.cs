@@ -317,7 +317,7 @@ namespace CommClassLib.Device
 				{
 					if ((dev_spec[i].status & (uint)t_cbnt_ntwrk_unit_spec_status.UNIT_STTS_VALID) != 0 && (dev_spec[i].status & (uint)t_cbnt_ntwrk_unit_spec_status.UNIT_STTS_SERVICE) == 0)
 					{
-						if (this.GetDeviceSubTypeFromDevAdd(dev_spec[i].dev_add) == _dev_subtype)
+						if (GetDeviceSubTypeFromDevAdd(dev_spec[i].dev_add) == _dev_subtype)
 						{
 							_list.Add(dev_spec[i].dev_add);
 						}

@@ -25,7 +25,7 @@ namespace CommClassLib.RequestManager
                 }
                 else
                 {
-                    if (device.CommonDevInfo.AppType == t_app_type.t_APP_TYPE_ACS_CONTROLLER)
+                    if (device.CommonDevInfo.AppType == t_app_type.t_APP_TYPE_ACS_CONTROLLER || device.CommonDevInfo.AppType == t_app_type.APP_TYPE_IEC61850_CONFIGURATOR || device.CommonDevInfo.AppType == t_app_type.e_app_all_sections)
                     {
                         Controller_61850_CommClientDevAnswerProcessing(_frame);
                     }
@@ -197,13 +197,13 @@ namespace CommClassLib.RequestManager
 
                                                 switch (_dev_type5)
                                                 {
-                                                    case (byte)t_cbnt_ntwrk_dev_type.CBNT_NTWRK_DEV_TYPE_ERM:
+                                                    case (byte)t_cbnt_ntwrk_dev_type.ERM:
                                                         break;
-                                                    case (byte)t_cbnt_ntwrk_dev_type.CBNT_NTWRK_DEV_TYPE_MM:
+                                                    case (byte)t_cbnt_ntwrk_dev_type.MM:
                                                         break;
-                                                    case (byte)t_cbnt_ntwrk_dev_type.CBNT_NTWRK_DEV_TYPE_RX:
+                                                    case (byte)t_cbnt_ntwrk_dev_type.RXTX:
                                                         break;
-                                                    case (byte)t_cbnt_ntwrk_dev_type.CBNT_NTWRK_DEV_TYPE_COMMON:
+                                                    case (byte)t_cbnt_ntwrk_dev_type.COMMON:
                                                         if (device.BlocksCommonDevPropertiesDict.ContainsKey(_frame.to_device))
                                                         {
                                                             Device_t.CommonDevStates _common_dev_states = new Device_t.CommonDevStates((t_cbnt_ntwrk_dev_type)_dev_type5, Device_t.GetDeviceSubTypeFromDevAdd(_frame.to_device), _frame.data, device.BlocksCommonDevPropertiesDict[_frame.to_device]);
@@ -217,7 +217,7 @@ namespace CommClassLib.RequestManager
                                                             }
                                                         }
                                                         break;
-                                                    case (byte)t_cbnt_ntwrk_dev_type.CBNT_NTWRK_DEV_TYPE_CCM:
+                                                    case (byte)t_cbnt_ntwrk_dev_type.CCM:
                                                         break;
                                                 }
 
@@ -230,13 +230,13 @@ namespace CommClassLib.RequestManager
 
                                                 switch (_dev_type6)
                                                 {
-                                                    case (byte)t_cbnt_ntwrk_dev_type.CBNT_NTWRK_DEV_TYPE_ERM:
+                                                    case (byte)t_cbnt_ntwrk_dev_type.ERM:
                                                         break;
-                                                    case (byte)t_cbnt_ntwrk_dev_type.CBNT_NTWRK_DEV_TYPE_MM:
+                                                    case (byte)t_cbnt_ntwrk_dev_type.MM:
                                                         break;
-                                                    case (byte)t_cbnt_ntwrk_dev_type.CBNT_NTWRK_DEV_TYPE_RX:
+                                                    case (byte)t_cbnt_ntwrk_dev_type.RXTX:
                                                         break;
-                                                    case (byte)t_cbnt_ntwrk_dev_type.CBNT_NTWRK_DEV_TYPE_COMMON:
+                                                    case (byte)t_cbnt_ntwrk_dev_type.COMMON:
                                                         Device_t.CommonDevProperties _common_dev_properties = new Device_t.CommonDevProperties((t_cbnt_ntwrk_dev_type)_dev_type6, Device_t.GetDeviceSubTypeFromDevAdd(_frame.to_device), _frame.data);
                                                         if (device.BlocksCommonDevPropertiesDict.ContainsKey(_frame.to_device))
                                                         {
@@ -247,7 +247,7 @@ namespace CommClassLib.RequestManager
                                                             device.BlocksCommonDevPropertiesDict.Add(_frame.to_device, _common_dev_properties);
                                                         }
                                                         break;
-                                                    case (byte)t_cbnt_ntwrk_dev_type.CBNT_NTWRK_DEV_TYPE_CCM:
+                                                    case (byte)t_cbnt_ntwrk_dev_type.CCM:
                                                         break;
                                                 }
 
@@ -262,7 +262,7 @@ namespace CommClassLib.RequestManager
                                         case (ushort)Device_t.t_DEV2PC_read_param.erm_mr:
                                             byte dev_type5 = Device_t.CBNT_NTWRK_DEV_TYPE_GET(_frame.to_device);
                                             byte index4 = 0;
-                                            if (dev_type5 == (byte)CommClassLib.Utils.t_cbnt_ntwrk_dev_type.CBNT_NTWRK_DEV_TYPE_ERM)
+                                            if (dev_type5 == (byte)CommClassLib.Utils.t_cbnt_ntwrk_dev_type.ERM)
                                             {
                                                 index4 = (byte)(_frame.to_device - (int)Device_t.t_ntwk_erm_addr.a);
                                                 device.erm_mx_reaction[index4] = (Device_t.t_mx_reaction_struct)CommonUtils.MarshallArrayToStruct(data, typeof(Device_t.t_mx_reaction_struct));
@@ -305,11 +305,11 @@ namespace CommClassLib.RequestManager
                                             byte dev_type3 = Device_t.CBNT_NTWRK_DEV_TYPE_GET(_frame.to_device);
                                             RequestManager_t.t_FRAM_read_req_struct fram_read_req_struct = (RequestManager_t.t_FRAM_read_req_struct)CommonUtils.MarshallArrayToStruct(current_req.data, typeof(RequestManager_t.t_FRAM_read_req_struct));
 
-                                            if (dev_type3 == (byte)CommClassLib.Utils.t_cbnt_ntwrk_dev_type.CBNT_NTWRK_DEV_TYPE_ERM)
+                                            if (dev_type3 == (byte)CommClassLib.Utils.t_cbnt_ntwrk_dev_type.ERM)
                                             {
                                                 _dev_in_q3 = (byte)(_frame.to_device - (int)Device_t.t_ntwk_erm_addr.a);
                                             }
-                                            if (dev_type3 == (byte)CommClassLib.Utils.t_cbnt_ntwrk_dev_type.CBNT_NTWRK_DEV_TYPE_MM)
+                                            if (dev_type3 == (byte)CommClassLib.Utils.t_cbnt_ntwrk_dev_type.MM)
                                             {
                                                 _dev_in_q3 = (byte)((_frame.to_device - (int)Device_t.t_ntwk_mm_addr.a) + 12);
                                             }

@@ -43,7 +43,9 @@ namespace CommClassLib.ReportManager
         private ViewManager.ViewManager view_manager = ViewManager.ViewManager.Instance;
 
         protected ReportManager()
-        { }
+        {
+            ReportFontResolver.Apply();
+        }
 
         public static ReportManager Instance
         {
@@ -63,8 +65,8 @@ namespace CommClassLib.ReportManager
         {
             PdfDocument document = new PdfDocument();
             XPdfFontOptions options = new XPdfFontOptions(PdfFontEncoding.Unicode, PdfFontEmbedding.Always);
-            XFont font = new XFont("Verdana", 12, XFontStyle.Regular, options);
-            XFont font_additional = new XFont("Verdana", 7, XFontStyle.Regular, options);
+            XFont font = new XFont("Verdana", 12, XFontStyleEx.Regular, options);
+            XFont font_additional = new XFont("Verdana", 7, XFontStyleEx.Regular, options);
             if (OnStartAction != null)
             {
                 OnStartAction();
@@ -82,8 +84,8 @@ namespace CommClassLib.ReportManager
         {
             PdfDocument document = new PdfDocument();
             XPdfFontOptions options = new XPdfFontOptions(PdfFontEncoding.Unicode, PdfFontEmbedding.Always);
-            XFont font = new XFont("Verdana", 12, XFontStyle.Regular, options);
-            XFont font_additional = new XFont("Verdana", 7, XFontStyle.Regular, options);
+            XFont font = new XFont("Verdana", 12, XFontStyleEx.Regular, options);
+            XFont font_additional = new XFont("Verdana", 7, XFontStyleEx.Regular, options);
             if (OnStartAction != null)
             {
                 OnStartAction();
@@ -101,8 +103,8 @@ namespace CommClassLib.ReportManager
         {
             PdfDocument document = new PdfDocument();
             XPdfFontOptions options = new XPdfFontOptions(PdfFontEncoding.Unicode, PdfFontEmbedding.Always);
-            XFont font = new XFont("Verdana", 12, XFontStyle.Regular, options);
-            XFont font_additional = new XFont("Verdana", 7, XFontStyle.Regular, options);
+            XFont font = new XFont("Verdana", 12, XFontStyleEx.Regular, options);
+            XFont font_additional = new XFont("Verdana", 7, XFontStyleEx.Regular, options);
             if (OnStartAction != null)
             {
                 OnStartAction();
@@ -120,8 +122,8 @@ namespace CommClassLib.ReportManager
         {
             PdfDocument document = new PdfDocument();
             XPdfFontOptions options = new XPdfFontOptions(PdfFontEncoding.Unicode, PdfFontEmbedding.Always);
-            XFont font = new XFont("Verdana", 12, XFontStyle.Regular, options);
-            XFont font_additional = new XFont("Verdana", 7, XFontStyle.Regular, options);
+            XFont font = new XFont("Verdana", 12, XFontStyleEx.Regular, options);
+            XFont font_additional = new XFont("Verdana", 7, XFontStyleEx.Regular, options);
             if (OnStartAction != null)
             {
                 OnStartAction();
@@ -141,8 +143,8 @@ namespace CommClassLib.ReportManager
         {
             PdfDocument document = new PdfDocument();
             XPdfFontOptions options = new XPdfFontOptions(PdfFontEncoding.Unicode, PdfFontEmbedding.Always);
-            XFont font = new XFont("Verdana", 12, XFontStyle.Regular, options);
-            XFont font_additional = new XFont("Verdana", 7, XFontStyle.Regular, options);
+            XFont font = new XFont("Verdana", 12, XFontStyleEx.Regular, options);
+            XFont font_additional = new XFont("Verdana", 7, XFontStyleEx.Regular, options);
             
             if (OnStartAction != null)
             {
@@ -163,8 +165,8 @@ namespace CommClassLib.ReportManager
         {
             PdfDocument document = new PdfDocument();
             XPdfFontOptions options = new XPdfFontOptions(PdfFontEncoding.Unicode, PdfFontEmbedding.Always);
-            XFont font = new XFont("Verdana", 12, XFontStyle.Regular, options);
-            XFont font_additional = new XFont("Verdana", 7, XFontStyle.Regular, options);
+            XFont font = new XFont("Verdana", 12, XFontStyleEx.Regular, options);
+            XFont font_additional = new XFont("Verdana", 7, XFontStyleEx.Regular, options);
             
             List<byte> lst_addr = req_manager.GetAddrListFromNwrkSpec();
             if (OnStartAction != null)
@@ -192,8 +194,8 @@ namespace CommClassLib.ReportManager
         {
             PdfDocument document = new PdfDocument();
             XPdfFontOptions options = new XPdfFontOptions(PdfFontEncoding.Unicode, PdfFontEmbedding.Always);
-            XFont font = new XFont("Verdana", 12, XFontStyle.Regular, options);
-            XFont font_additional = new XFont("Verdana", 7, XFontStyle.Regular, options);
+            XFont font = new XFont("Verdana", 12, XFontStyleEx.Regular, options);
+            XFont font_additional = new XFont("Verdana", 7, XFontStyleEx.Regular, options);
             if (OnStartAction != null)
             {
                 OnStartAction();
@@ -212,8 +214,8 @@ namespace CommClassLib.ReportManager
         {
             PdfDocument document = new PdfDocument();
             XPdfFontOptions options = new XPdfFontOptions(PdfFontEncoding.Unicode, PdfFontEmbedding.Always);
-            XFont font = new XFont("Verdana", 12, XFontStyle.Regular, options);
-            XFont font_additional = new XFont("Verdana", 7, XFontStyle.Regular, options);
+            XFont font = new XFont("Verdana", 12, XFontStyleEx.Regular, options);
+            XFont font_additional = new XFont("Verdana", 7, XFontStyleEx.Regular, options);
             if (OnStartAction != null)
             {
                 OnStartAction();
@@ -232,7 +234,7 @@ namespace CommClassLib.ReportManager
         {
             PdfDocument document = new PdfDocument();
             XPdfFontOptions options = new XPdfFontOptions(PdfFontEncoding.Unicode, PdfFontEmbedding.Always);
-            XFont font = new XFont("Verdana", 12, XFontStyle.Regular, options);
+            XFont font = new XFont("Verdana", 12, XFontStyleEx.Regular, options);
 
             if (OnStartAction != null)
             {
@@ -259,8 +261,8 @@ namespace CommClassLib.ReportManager
         {
             PdfDocument document = new PdfDocument();
             XPdfFontOptions options = new XPdfFontOptions(PdfFontEncoding.Unicode, PdfFontEmbedding.Always);
-            XFont font = new XFont("Verdana", 12, XFontStyle.Regular, options);
-            XFont font_additional = new XFont("Verdana", 7, XFontStyle.Regular, options);
+            XFont font = new XFont("Verdana", 12, XFontStyleEx.Regular, options);
+            XFont font_additional = new XFont("Verdana", 7, XFontStyleEx.Regular, options);
             if (OnStartAction != null)
             {
                 OnStartAction();
@@ -648,8 +650,8 @@ namespace CommClassLib.ReportManager
         {
             PdfDocument document = new PdfDocument();
             XPdfFontOptions options = new XPdfFontOptions(PdfFontEncoding.Unicode, PdfFontEmbedding.Always);
-            XFont font = new XFont("Verdana", 12, XFontStyle.Regular, options);
-            XFont font_additional = new XFont("Verdana", 7, XFontStyle.Regular, options);
+            XFont font = new XFont("Verdana", 12, XFontStyleEx.Regular, options);
+            XFont font_additional = new XFont("Verdana", 7, XFontStyleEx.Regular, options);
             if (OnStartAction != null)
             {
                 OnStartAction();
@@ -668,8 +670,8 @@ namespace CommClassLib.ReportManager
         {
             PdfDocument document = new PdfDocument();
             XPdfFontOptions options = new XPdfFontOptions(PdfFontEncoding.Unicode, PdfFontEmbedding.Always);
-            XFont font = new XFont("Verdana", 12, XFontStyle.Regular, options);
-            XFont font_additional = new XFont("Verdana", 7, XFontStyle.Regular, options);
+            XFont font = new XFont("Verdana", 12, XFontStyleEx.Regular, options);
+            XFont font_additional = new XFont("Verdana", 7, XFontStyleEx.Regular, options);
             if (OnStartAction != null)
             {
                 OnStartAction();
@@ -687,8 +689,8 @@ namespace CommClassLib.ReportManager
         {
             PdfDocument document = new PdfDocument();
             XPdfFontOptions options = new XPdfFontOptions(PdfFontEncoding.Unicode, PdfFontEmbedding.Always);
-            XFont font = new XFont("Verdana", 12, XFontStyle.Regular, options);
-            XFont font_additional = new XFont("Verdana", 7, XFontStyle.Regular, options);
+            XFont font = new XFont("Verdana", 12, XFontStyleEx.Regular, options);
+            XFont font_additional = new XFont("Verdana", 7, XFontStyleEx.Regular, options);
             if (OnStartAction != null)
             {
                 OnStartAction();
@@ -706,7 +708,7 @@ namespace CommClassLib.ReportManager
         {
             PdfDocument document = new PdfDocument();
             XPdfFontOptions options = new XPdfFontOptions(PdfFontEncoding.Unicode, PdfFontEmbedding.Always);
-            XFont font = new XFont("Verdana", 12, XFontStyle.Regular, options);
+            XFont font = new XFont("Verdana", 12, XFontStyleEx.Regular, options);
             if (OnStartAction != null)
             {
                 OnStartAction();
@@ -723,7 +725,7 @@ namespace CommClassLib.ReportManager
         {
             PdfDocument document = new PdfDocument();
             XPdfFontOptions options = new XPdfFontOptions(PdfFontEncoding.Unicode, PdfFontEmbedding.Always);
-            XFont font = new XFont("Verdana", 12, XFontStyle.Regular, options);
+            XFont font = new XFont("Verdana", 12, XFontStyleEx.Regular, options);
             if (OnStartAction != null)
             {
                 OnStartAction();
@@ -941,7 +943,9 @@ namespace CommClassLib.ReportManager
             int image_height = (int)((_page.Height - 40) / 3);
 
             Bitmap bmp = ScaleImage(_image, image_width, image_height);
-            gfx.DrawImage(XImage.FromGdiPlusImage(bmp), 20, _indx * image_height + 20, image_width, image_height);
+            System.IO.MemoryStream bmp_stream = new System.IO.MemoryStream();
+            bmp.Save(bmp_stream, System.Drawing.Imaging.ImageFormat.Png);
+            gfx.DrawImage(XImage.FromStream(bmp_stream), 20, _indx * image_height + 20, image_width, image_height);
             gfx.Dispose();
         }
 

@@ -20,7 +20,7 @@ namespace CommClassLib.Device {
             spec = new Specification();
             //default values
             ntwrk_attr = new CommClassLib.Utils.t_as_it_were_ntwrk_attr();
-            ntwrk_attr.prefix = Convert.ToInt32((0).ToString(), 10);
+            ntwrk_attr.prefix = Convert.ToByte((0).ToString(), 10);
         }
         /// <summary>
         /// Добавить в спецификацию информацию о подключенных модулях

@@ -233,7 +233,7 @@ namespace CommClassLib.Recovery
         {
             DateTime dt = DateTime.Now;
 
-            String _filename = PathToRecoveryFolder + "\\recovery_point_"
+            String _filename = Path.Combine(PathToRecoveryFolder, "recovery_point_")
                                 + dt.Year.ToString() + dt.Month.ToString() + dt.Day.ToString()
                                 + "_" + dt.Hour.ToString() + dt.Minute.ToString() + dt.Second.ToString() + DEFRECPOINTEXTENSION;
 
@@ -242,7 +242,7 @@ namespace CommClassLib.Recovery
 
         public void SaveDiffByUID(Device_t.DevID id)
         {
-            String _dev_dirname = PathToRecoveryFolder + "\\" + id.DevType.ToString() + "\\" + id.DevUID.ToString();
+            String _dev_dirname = Path.Combine(PathToRecoveryFolder, id.DevType.ToString(), id.DevUID.ToString());
 
             List<t_DevSerializeTypes> types_lst = new List<t_DevSerializeTypes>();
 
@@ -274,7 +274,7 @@ namespace CommClassLib.Recovery
             }
 
             DateTime dt = DateTime.Now;
-            string _filename = _dev_dirname + "\\recovery_point_"
+            string _filename = Path.Combine(_dev_dirname, "recovery_point_")
                                 + dt.Year.ToString() + dt.Month.ToString() + dt.Day.ToString()
                                 + "_" + dt.Hour.ToString() + dt.Minute.ToString() + dt.Second.ToString()
                                 + DEFRECPOINTEXTENSION;
@@ -331,7 +331,7 @@ namespace CommClassLib.Recovery
 
                 foreach (var item in _id_arr)
                 {
-                    string target_renew_dir = this.PathToRecoveryFolder + "\\" + item.DevType.ToString() + "\\" + item.DevUID.ToString();
+                    string target_renew_dir = Path.Combine(this.PathToRecoveryFolder, item.DevType.ToString(), item.DevUID.ToString());
                     string last_point_filename = GetEarliestRecPointFilename(GetPointsFilenamesFromDir(target_renew_dir));
                     if (RecoveryPoint.isRecoveryFile(last_point_filename))
                     {

@@ -664,7 +664,7 @@ namespace CommClassLib.RequestManager
 		/// <summary>
 		/// Запросы к сервису работы с файлами
 		/// </summary>
-		public void file_service_req(byte to_dev, byte req_type, byte param, string filename) {
+		public void file_service_req(byte to_dev, byte req_type, byte param, string filename = null) {
 			comm_client.pc2device_frame req = new comm_client.pc2device_frame();
 
 			req.to_device = to_dev;

@@ -238,7 +238,7 @@ namespace CommClassLib.Scripts
                     if (!Aborted)
                     {
                         WorkThread = null;
-                        Status = result.Success == true ? ScriptStatus.Completed : ScriptStatus.Failed;
+                        Status = result.Success == true ? ScriptStatus.Success : ScriptStatus.Error;
                     }
                     else result.Success = false;
                     OnFinished(result);

@@ -7,6 +7,8 @@ namespace CommClassLib.Utils
         t_APP_TYPE_UPASK,
         t_APP_TYPE_ACS_CONTROLLER,
         t_APP_TYPE_ACS_CONVERTER,
-        t_APP_TYPE_PACS
+        t_APP_TYPE_PACS,
+        APP_TYPE_IEC61850_CONFIGURATOR,
+        e_app_all_sections
     }
 }

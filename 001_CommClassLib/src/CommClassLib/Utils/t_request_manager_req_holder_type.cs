@@ -11,5 +11,12 @@ namespace CommClassLib.Utils
         DEVELOPER_FORM,
         REG_FORM,
         ENDING_FORM,
+        DEV_61850,
+        REQ_HOLDER_EXTERNAL_UTILITY,
+        client_itself,
+        e_REQUEST_IN_MAIN_FORM,
+        none,
+        sys,
+        INVALID,
     };
 }

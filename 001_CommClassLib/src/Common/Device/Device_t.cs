@@ -493,7 +493,9 @@ namespace CommClassLib.Device
         public enum enum_fpa_identity
         {
             FPA_INDI_SCENARIO = 1,
-            CMDS_CS_INDI_ROUTE
+            CMDS_CS_INDI_ROUTE,
+            FAULT_CURRENT,
+            LOAD_CURRENT
         }
         public enum enum_rxtx_dgtl_settings_identity : byte
         {
@@ -572,7 +574,9 @@ namespace CommClassLib.Device
             FREQUENCY_PLAN_RX,
             RX_TX_MODE_KEY,
             TX_COM_FLAGS_DRTN,
-            FREQ_PLAN_NUM_DISP
+            FREQ_PLAN_NUM_DISP,
+            CHANNEL_TYPE_1,
+            CHANNEL_TYPE_2
         }
         [Serializable]
         [StructLayout(LayoutKind.Sequential, Pack = sizeof(byte))]

@@ -122,8 +122,8 @@ namespace CommClassLib.ValbelorComponents
 			for (int i = 0; i < NUM_PANS_IN_MODULE; i++)
 			{
 				KeyCondition keycond;
-				if ((my_condition & (1 << i)) > 0) keycond = KeyCondition.True;
-				else keycond = KeyCondition.False;
+				if ((my_condition & (1 << i)) > 0) keycond = KeyCondition.On;
+				else keycond = KeyCondition.Off;
 
 				MMPansArr[i].ConditionChange(keycond);
 			}

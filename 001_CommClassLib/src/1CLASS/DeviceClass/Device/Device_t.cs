@@ -511,6 +511,12 @@ namespace CommClassLib.Device
         public class StructuresVersion
         {
             const int RESERVE_COUNT = 58;
+            public const byte TYPE_000_DIG_SPEC_VERSION = 0;
+            public const byte TYPE_001_DIG_SPEC_VERSION = 1;
+            public const byte TYPE_002_DIG_SPEC_VERSION = 2;
+            public const byte TYPE_000_RXHF_SPEC_VERSION = 0;
+            public const byte TYPE_001_RXHF_SPEC_VERSION = 1;
+            public const byte TYPE_002_RXHF_SPEC_VERSION = 2;
             public bool IsParsed { get; private set; } = false;
             [Serializable]
             [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Pack = 1)]

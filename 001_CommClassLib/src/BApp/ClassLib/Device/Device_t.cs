@@ -452,7 +452,7 @@ namespace CommClassLib.Device
         /// 
         public void UpdateDevTimeFromBCDStruct()
         {
-            ushort tmp_ms = CommonUtils.BCDtoByte((byte)(dev_time_BCD.mSec / 1000));
+            ushort tmp_ms = (ushort)CommonUtils.BCDtoByte((byte)(dev_time_BCD.mSec / 1000));
             int _ms = (int)dev_time_BCD.mSec % 1000;
             try
             {
@@ -476,8 +476,8 @@ namespace CommClassLib.Device
             DateTime timestamp1 = new DateTime();
             DateTime timestamp2 = new DateTime();
 
-            if (CommonUtils.TryParseTimeFromCP56(_struct1.BeginTimeStamp, out timestamp1) &&
-                CommonUtils.TryParseTimeFromCP56(_struct2.BeginTimeStamp, out timestamp2))
+            if (CommonUtils.TryParseTimeFromCP56(_struct1.BeginTimeStamp, ref timestamp1) &&
+                CommonUtils.TryParseTimeFromCP56(_struct2.BeginTimeStamp, ref timestamp2))
                 return timestamp2.CompareTo(timestamp1);
             else
                 return 0;
@@ -604,7 +604,7 @@ namespace CommClassLib.Device
         {
             List<t_cbnt_ntwrk_dev_type> result = new List<t_cbnt_ntwrk_dev_type>();
 
-            for (t_cbnt_ntwrk_dev_type i = t_cbnt_ntwrk_dev_type.NO_TYPE; i < t_cbnt_ntwrk_dev_type.MX_NUM_DEV_TYPES; i++)
+            for (t_cbnt_ntwrk_dev_type i = t_cbnt_ntwrk_dev_type.NO_TYPE; i < t_cbnt_ntwrk_dev_type.ALL; i++)
             {
                 if (CbntNtwrkSpec.ContainsDevType(i))
                 {
@@ -630,7 +630,7 @@ namespace CommClassLib.Device
             if (_dev_type == t_cbnt_ntwrk_dev_type.ALL)
             {
                 //найти и добавить список устройств
-                for (t_cbnt_ntwrk_dev_type i = t_cbnt_ntwrk_dev_type.NO_TYPE; i < t_cbnt_ntwrk_dev_type.MX_NUM_DEV_TYPES; i++)
+                for (t_cbnt_ntwrk_dev_type i = t_cbnt_ntwrk_dev_type.NO_TYPE; i < t_cbnt_ntwrk_dev_type.ALL; i++)
                 {
                     if (CbntNtwrkSpec.ContainsDevType(i))
                     {

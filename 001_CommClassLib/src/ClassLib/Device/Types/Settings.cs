@@ -91,7 +91,7 @@ namespace CommClassLib.Device
                     data[_idx].relay_off_delay_ms[i] = 0;
                 }
                 data[_idx].t_erm_type = (byte)ERM_Settings2RAW.t_erm_type.t_8R;
-                data[_idx].relay_self_test_period_ms = (ushort)ERM_Settings2RAW.t_relay_self_test_period_ms.t_1s;
+                data[_idx].relay_self_test_period_ms = (byte)ERM_Settings2RAW.t_relay_self_test_period_ms.t_1s;
                 data[_idx].location_in_cbnt = (byte)_idx;
                 data[_idx].profile_exe_pa.profile = (byte)AlgTypes.enum_Algorithms_Profiles.ALG_Ask2;
                 data[_idx].fault_scenario = (byte)ERM_Settings2RAW.t_ERM_Faults_Scenario.USE_OUTPUT;

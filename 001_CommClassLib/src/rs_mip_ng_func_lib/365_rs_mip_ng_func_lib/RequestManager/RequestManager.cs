@@ -477,6 +477,9 @@ namespace CommClassLib.RequestManager
             req_mngr = _req_mngr;
 
         }
+        public ReqManagerSemaphore() : this(defsleeptime_ms)
+        {
+        }
         public ReqManagerSemaphore(int _sleeptime)
         {
             sleeptime = _sleeptime;

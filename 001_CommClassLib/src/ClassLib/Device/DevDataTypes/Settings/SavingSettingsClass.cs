@@ -174,7 +174,7 @@ namespace CommClassLib.Device.DevDataTypes.BlockSettings
             return ret;
         }
 
-        public List<SavingSettingsFieldClass> SetFieldDataToObj(ref object target_struct, int index)
+        public List<SavingSettingsFieldClass> SetFieldDataToObj(ref object target_struct, int index = -1)
         {
             var lst_allfields = new List<SavingSettingsFieldClass>();
 

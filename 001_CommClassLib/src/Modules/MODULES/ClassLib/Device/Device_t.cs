@@ -330,7 +330,7 @@ namespace CommClassLib.Device
                         }
                         if ((_obj.GetType() == devSupportedSerializeableTypes[t_DevSerializeTypes.t_WHOLE_COMMON_SETTINGS]) && Array.Exists(_types, x => x == _obj.GetType()))
                         {
-                            var settings = (CommonSettingSerializationStuct[])_obj;
+                            var settings = (DeviceSettings.CommonSettingSerializationStuct[])_obj;
                             foreach (var structElem in settings)
                             {
                                 var temp = structElem;
@@ -347,7 +347,7 @@ namespace CommClassLib.Device
                         if ((_obj.GetType() == devSupportedSerializeableTypes[t_DevSerializeTypes.t_WHOLE_COMM_MX_BYTE_ARR])
                            && Array.Exists(_types, x => x == _obj.GetType()))
                         {
-                            var settings = _obj as CommMxByteArray;
+                            var settings = _obj as DeviceCommMx.CommMxByteArray;
                             if (settings.data != null)
                             {
 
@@ -553,7 +553,7 @@ namespace CommClassLib.Device
             //FUNCTION 0x45
             devSupportedSerializeableTypes_.Add(t_DevSerializeTypes.t_WHOLE_RXTX_HF_SETTINGS, typeof(t_rxtx_hf_settings_struct[]));
             //FUNCTION 0x60,& //FUNCTION 0x61
-            devSupportedSerializeableTypes_.Add(t_DevSerializeTypes.t_WHOLE_COMMON_SETTINGS, typeof(CommonSettingSerializationStuct[]));
+            devSupportedSerializeableTypes_.Add(t_DevSerializeTypes.t_WHOLE_COMMON_SETTINGS, typeof(DeviceSettings.CommonSettingSerializationStuct[]));
             //FUNCTION 0x44
             devSupportedSerializeableTypes_.Add(t_DevSerializeTypes.t_101_SETTINGS, typeof(t_iec101_settings));
 
@@ -571,7 +571,7 @@ namespace CommClassLib.Device
             //FUNCTION 0x40
             devSupportedSerializeableTypes_.Add(t_DevSerializeTypes.t_WHOLE_COMM_MX, typeof(t_erm_pa_comm_mx_v2_struct[][]));
             //FUNCTION 0x80
-            devSupportedSerializeableTypes_.Add(t_DevSerializeTypes.t_WHOLE_COMM_MX_BYTE_ARR, typeof(CommMxByteArray));
+            devSupportedSerializeableTypes_.Add(t_DevSerializeTypes.t_WHOLE_COMM_MX_BYTE_ARR, typeof(DeviceCommMx.CommMxByteArray));
             //FUNCTION 0x80
             devSupportedSerializeableTypes_.Add(t_DevSerializeTypes.t_WHOLE_COMM_MX_BYTE_ARR_FROM_VALBELOR, typeof(CommMx.Mx));
 

@@ -27,7 +27,7 @@ namespace CommClassLib.Communication.Network
             startinfo.Arguments = arguments;
             startinfo.UseShellExecute = false;
 
-            myprocess = Process.Start(startinfo);
+            try { myprocess = Process.Start(startinfo); } catch (System.Exception) { } // нет arp (Linux): не мешает подключению
         }
     }
 }

@@ -49,6 +49,81 @@ namespace CommClassLib.Comm_client
 
         }
 
+        /// <summary>
+        /// Типы кадров ПК -> устройство (поле type; ответ устройства повторяет тип запроса)
+        /// </summary>
+        public enum eCommPc2DevMsgTypes : byte
+        {
+            FILE_REQUEST = 0x00,        // чтение контекста/файла: addr - fileId, param - подтип
+            TIME = 0x02,
+            FILE_PART_WRITE = 0x19,     // чтение настроек по частям: addr - тип настроек, param - часть
+            FIRMWARE_INFO_READ = 0x80,
+            FIRMWARE_WRITE = 0x81,
+            FIRMWARE_READ = 0x87,
+            BOOTLOADER_COMMAND_EXEC = 0x88,
+            DEBUG_READ = 0x8C,
+            EVENTS_REQUEST = 0x96,
+            LOG_REQUEST = 0x97,
+            LOG_REQUEST_EXT = 0x98,
+            FILE_DIR_READ = 0x99,
+            LOG_REQUEST_EXT2 = 0x9A,
+        }
+
+        public enum t_command_PC2DEV : byte
+        {
+            PING = 0x02,
+        }
+
+        /// <summary>
+        /// Параметр ответа устройства (поле param) на запись и команды
+        /// </summary>
+        public enum t_command_param_DEV2PC : byte
+        {
+            ACK = 5,
+            NACK = 6,
+            INVLD = 7,
+            PONG = 8,
+            FROM_DOWN_KD_ST = 9,
+            FROM_DOWN_MK_ST = 10,
+            FROM_DOWN_SX1509_ST = 11,
+            FROM_UP_KD_ST = 12,
+            FROM_UP_MK_ST = 13,
+            COMM_MNGR_CLOSED_DUE_TO_TIMEOUT = 14,
+            USER_RIGHTS_ERR = 15,
+            ACK_DO_LOGIN = 16,
+            WRONG_PASS = 17,
+            STORAGE_PROCESSING = 18,
+            AFTER_RELOGIN_ACT_1 = 19,
+            AFTER_RELOGIN_ACT_2 = 20,
+            AFTER_RELOGIN_ACT_3 = 21,
+            AFTER_RELOGIN_ACT_4 = 22,
+            ACK_FW_VERIFY_SUCC = 23,
+            ACK_FW_VERIFY_FAIL = 24,
+            FW_PROCESS_ERR = 25,
+        }
+
+        public enum t_memory_DEV2PC : byte
+        {
+            read_msgs = 0x96,
+            read_test_events = 0x97,
+        }
+
+        public enum t_req_answ_type : byte
+        {
+            type_answ = 0x00,
+        }
+
+        public enum t_pc2device_request_types : byte
+        {
+            GET = 0x00,
+        }
+
+        public enum t_pc2device_request : byte
+        {
+            PC_2_DEVICE_FRAME_ADDR_ID_READ__CBNT_NTWRK_SPEC = 0x02,
+            PC_2_DEVICE_FRAME_ADDR_ID_READ__DEV_FRAM = 0x0B,
+        }
+
         [StructLayout(LayoutKind.Sequential, Pack = 1)]
         public struct pc2device_frame
         {

@@ -8,7 +8,7 @@ namespace CommClassLib.SchEditor
     {
         public List<string> SVGFilePathList;
 
-        string root_path=AppDomain.CurrentDomain.BaseDirectory + @"Res\";
+        string root_path=Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Res");
 
         public SVGKeeper() 
         {
@@ -36,7 +36,7 @@ namespace CommClassLib.SchEditor
                 bool status=true;
                 string fname;
 
-                fname = root_path + "key.svg";
+                fname = Path.Combine(root_path, "key.svg");
 
                 try
                 {
@@ -49,7 +49,7 @@ namespace CommClassLib.SchEditor
                     SVGFilePathList.Add(fname);
                 }
 
-                fname = root_path + "cmdport.svg";
+                fname = Path.Combine(root_path, "cmdport.svg");
                 try
                 {
                     File.WriteAllBytes(fname, SchRes.cmdport);
@@ -61,7 +61,7 @@ namespace CommClassLib.SchEditor
                     SVGFilePathList.Add(fname);
                 }
 
-                fname = root_path + "clemma.svg";
+                fname = Path.Combine(root_path, "clemma.svg");
                 try
                 {
                     File.WriteAllBytes(fname, SchRes.clemma);
@@ -73,7 +73,7 @@ namespace CommClassLib.SchEditor
                     SVGFilePathList.Add(fname);
                 }
 
-                fname = root_path + "relaycoil.svg";
+                fname = Path.Combine(root_path, "relaycoil.svg");
                 try
                 {
                     File.WriteAllBytes(fname, SchRes.RelayCoil);
@@ -85,7 +85,7 @@ namespace CommClassLib.SchEditor
                     SVGFilePathList.Add(fname);
                 }
 
-                fname = root_path + "relaycontact.svg";
+                fname = Path.Combine(root_path, "relaycontact.svg");
                 try
                 {
                     File.WriteAllBytes(fname, SchRes.relaycontact);

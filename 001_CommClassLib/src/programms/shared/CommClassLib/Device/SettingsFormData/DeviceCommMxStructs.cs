@@ -16,10 +16,10 @@ namespace CommClassLib.Device {
         }
 
         public void CommMxSave2Xml(SaveFileDialog save_file_dialog, DeviceDataFlow flow) {
-            flow.Save2Xml<CommMxByteArray>(save_file_dialog, this.comm_mx);
+            flow.Save2Xml(save_file_dialog, this.comm_mx);
         }
         public void CommMxLoadFromXml(OpenFileDialog open_file_dialog, DeviceDataFlow flow) {
-            flow.LoadFromXml<CommMxByteArray>(open_file_dialog, ref this.comm_mx);
+            flow.LoadFromXml(open_file_dialog, ref this.comm_mx);
         }
         public void CommMxFromDeviceSet(Device_t dev, DeviceDataFlow flow) {
             flow.GetCommMxFromDevice(dev, ref this.comm_mx);

@@ -12,17 +12,17 @@ namespace CommClassLib.Device {
         }
 
         public void ERMSettingsSave2Xml(SaveFileDialog save_file_dialog, DeviceDataFlow flow) {
-            flow.Save2Xml<ERMSettingsByteArray>(save_file_dialog, this.erm_settings);
+            flow.Save2Xml(save_file_dialog, this.erm_settings);
         }
         public void ERMSettingsLoadFromXml(OpenFileDialog open_file_dialog, DeviceDataFlow flow) {
-            flow.LoadFromXml<ERMSettingsByteArray>(open_file_dialog, ref this.erm_settings);
+            flow.LoadFromXml(open_file_dialog, ref this.erm_settings);
         }
 
         public void MMSettingsSave2Xml(SaveFileDialog save_file_dialog, DeviceDataFlow flow) {
-            flow.Save2Xml<MMSettingsByteArray>(save_file_dialog, this.mm_settings);
+            flow.Save2Xml(save_file_dialog, this.mm_settings);
         }
         public void MMSettingsLoadFromXml(OpenFileDialog open_file_dialog, DeviceDataFlow flow) {
-            flow.LoadFromXml<MMSettingsByteArray>(open_file_dialog, ref this.mm_settings);
+            flow.LoadFromXml(open_file_dialog, ref this.mm_settings);
         }
         public class MMSettingsByteArray {
             public Device_t.t_mm_settings_struct[] data;

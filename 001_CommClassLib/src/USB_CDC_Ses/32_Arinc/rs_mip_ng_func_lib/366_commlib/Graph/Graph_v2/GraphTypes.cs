@@ -5,7 +5,8 @@ namespace CommClassLib.Graph
         t_NONE,
         t_CBNT_NTWRK,
         t_COMM_MX_V1,
-        t_COMM_MX_V2
+        t_COMM_MX_V2,
+        t_MM
     }
     public enum VertexTypes_t
     {

@@ -1,0 +1,127 @@
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.InteropServices;
+using System.Threading;
+using CommClassLib.Comm_client;
+using CommClassLib.Device;
+using CommClassLib.RequestManager;
+using CommClassLib.Utils;
+using Xunit;
+
+namespace IEC61850App.Tests
+{
+    /// <summary>
+    /// RequestManager_t -> comm_client -> sockets_transport (UDP) against the device stand-in started in-process.
+    /// </summary>
+    public class RequestManagerTests
+    {
+        static int FreePort()
+        {
+            using (var u = new UdpClient(0)) return ((IPEndPoint)u.Client.LocalEndPoint).Port;
+        }
+
+        static void RunAction(RequestManager_t rm, System.Action start)
+        {
+            var done = new ManualResetEventSlim();
+            RequestManager_t.ReqManagerActionProcessEv end = (h, a) => done.Set();
+            rm.OnEndAction += end;
+            start();
+            Assert.True(done.Wait(20000), "OnEndAction");
+            rm.OnEndAction -= end;
+        }
+
+        [Fact]
+        public void Connect_WriteSettings_ReadBackEqual()
+        {
+            int port = FreePort();
+            var dev = new DeviceStandIn.DeviceStandIn();
+            dev.Start(port);
+            var rm = RequestManager_t.Instance;
+            try
+            {
+                Assert.True(rm.Init(t_lolevel_connection_type.t_lolevel_connection_eth, "127.0.0.1", port));
+                Device_t.Instance.CommonDevInfo.AppType = t_app_type.APP_TYPE_IEC61850_CONFIGURATOR;
+                var ntp = Device_t.Instance.Settings_61850.ntp;
+                byte[] written = new byte[Marshal.SizeOf(ntp.Get())];
+                for (int i = 0; i < written.Length; i++) written[i] = (byte)(i * 7 + 1);
+                Assert.True(ntp.TryParse(written));
+
+                var types = new List<Device_t.BI2_settings_types> { Device_t.BI2_settings_types.SETTINGS_TYPE_NTP };
+                RunAction(rm, () => rm.Write61850Settings(t_request_manager_req_holder_type.MAIN_FORM, types, 0));
+                Assert.Equal(written, dev.Settings[(ushort)Device_t.BI2_settings_types.SETTINGS_TYPE_NTP]);
+
+                ntp.TryParse(new byte[written.Length]);
+                RunAction(rm, () => rm.Read61850Settings(t_request_manager_req_holder_type.MAIN_FORM, 0, (ushort)Device_t.BI2_settings_types.SETTINGS_TYPE_NTP));
+                Assert.Equal(written, CommonUtils.MarshallStructToArray(ntp.Get()));
+            }
+            finally { rm.Deinit(); dev.Stop(); }
+        }
+
+        [Fact]
+        public void NothingListening_EndsInErrorEvent()
+        {
+            var rm = RequestManager_t.Instance;
+            Assert.False(rm.Init(t_lolevel_connection_type.t_lolevel_connection_eth, "127.0.0.1", FreePort()));
+
+            int port = FreePort();
+            var dev = new DeviceStandIn.DeviceStandIn();
+            dev.Start(port);
+            var error = new ManualResetEventSlim();
+            t_comm_client_errors got = t_comm_client_errors.comm_client_dbg;
+            RequestManager_t.ReqManOnError onError = e => { got = e; error.Set(); };
+            rm.ReqManOnErrorDelegate += onError;
+            try
+            {
+                Assert.True(rm.Init(t_lolevel_connection_type.t_lolevel_connection_eth, "127.0.0.1", port));
+                dev.Stop();                                 // device gone: the request times out after its repeats
+                rm.read_dev_clock_req(0);
+                Assert.True(error.Wait(20000), "ReqManOnError");
+                Assert.Equal(t_comm_client_errors.comm_client_timeout, got);
+            }
+            finally { rm.ReqManOnErrorDelegate -= onError; rm.Deinit(); }
+        }
+
+        [Fact]
+        public void RequestFrame_HasTypeAddrParam_AndValidCrc()
+        {
+            // a device that echoes every frame back (a valid answer with the same id) and keeps what it got
+            int port = FreePort();
+            var frames = new List<byte[]>();
+            var udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, port));
+            var t = new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        var from = new IPEndPoint(IPAddress.Any, 0);
+                        byte[] rx = udp.Receive(ref from);
+                        lock (frames) frames.Add(rx);
+                        udp.Send(rx, rx.Length, from);
+                    }
+                }
+                catch (SocketException) { }
+                catch (System.ObjectDisposedException) { }
+            }) { IsBackground = true };
+            t.Start();
+            var rm = RequestManager_t.Instance;
+            try
+            {
+                Assert.True(rm.Init(t_lolevel_connection_type.t_lolevel_connection_eth, "127.0.0.1", port));
+                rm.read_dev_settings_req(3, 5, 48, 2);
+                Thread.Sleep(500);
+
+                var f = new comm_client.pc2device_frame();
+                lock (frames) f.ToStruct(frames[frames.Count - 1]);
+                Assert.Equal(3, f.to_device);
+                Assert.Equal(0x19, f.type);
+                Assert.Equal(5, f.addr);
+                Assert.Equal(2, f.param);
+                Assert.True(f.CheckCRC());
+                Assert.Equal(0, frames[frames.Count - 1].Length % 4);
+            }
+            finally { rm.Deinit(); udp.Close(); }
+        }
+    }
+}
