@@ -43,7 +43,7 @@ namespace IEC61850App.Tests
                 Assert.True(rm.Init(t_lolevel_connection_type.t_lolevel_connection_eth, "127.0.0.1", port));
                 Device_t.Instance.CommonDevInfo.AppType = t_app_type.APP_TYPE_IEC61850_CONFIGURATOR;
                 var ntp = Device_t.Instance.Settings_61850.ntp;
-                byte[] written = new byte[Marshal.SizeOf(ntp.Get())];
+                byte[] written = new byte[Marshal.SizeOf(typeof(Device_t.t_ntp_settings))];
                 for (int i = 0; i < written.Length; i++) written[i] = (byte)(i * 7 + 1);
                 Assert.True(ntp.TryParse(written));
 
