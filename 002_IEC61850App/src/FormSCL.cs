@@ -1,7 +1,6 @@
 using CommClassLib;
 using CommClassLib.Containers;
 using CommClassLib.Device;
-using CommClassLib.MMS;
 using CommClassLib.Utils;
 using System;
 using System.Collections.Generic;
@@ -19,73 +18,6 @@ namespace OpenSCLConfigurator
 {
     public partial class FormSCL
     {
-        private byte requestedAddr = 209;
-
-        private bool testTime_isActive = false;
-        private bool testTime_waitAnsw = false;
-        private bool testWithoutSynch = false;
-
-        private int timeTest_cycleCounter = 0;
-
-        private int test_count = 0;
-        private int test_add_val = 0;
-
-        private ColumnHeader SortingColumn = null;
-
-        private int device_event_count = 0;
-
-        private DateTimePicker date_pckr_event_filters_to;
-        private DateTimePicker date_pckr_event_filters_from;
-        private GroupBox gb_ev_filters_type;
-        private ListView lv_events;
-
-        private ListView lv_Params;
-        private CheckBox cb_filter_timeSynchEvents;
-
-        private ListView lv_timeTest;
-        private System.Windows.Forms.Timer timer_testTicks;
-
-        private System.Windows.Forms.Label label_timeTest_slvBr_1;
-
-        private System.Windows.Forms.Label label_timeTest_slvCab_1;
-
-        private System.Windows.Forms.Label label_timeTest_mstrCab_1;
-
-        private System.Windows.Forms.Label label_timeTest_br_1;
-        private System.Windows.Forms.Label label57;
-        private System.Windows.Forms.NumericUpDown nud_timeTest_cycleQuantity;
-        private System.Windows.Forms.Label label_timeTest_slvBr_3;
-
-        private System.Windows.Forms.Label label_timeTest_slvBr_2;
-
-        private System.Windows.Forms.Label label_timeTest_slvCab_3;
-
-
-
-        private System.Windows.Forms.Label label_timeTest_slvCab_2;
-
-        private System.Windows.Forms.Label label_timeTest_mstrCab_3;
-
-        private System.Windows.Forms.Label label_timeTest_mstrCab_2;
-
-        private System.Windows.Forms.Label label_timeTest_br_3;
-
-        private System.Windows.Forms.Label label_timeTest_br_2;
-        private System.Windows.Forms.Label l_timeTest_cycleCounter;
-        private System.Windows.Forms.CheckBox cb_timeTest_stopInError;
-
-        private System.Windows.Forms.ListView lv_TimeTestFaults;
-
-        private System.Windows.Forms.NumericUpDown nud_timeTest_requestCyclesCount;
-        private System.Windows.Forms.NumericUpDown nud_timeTest_spyingCyclesCount;
-        private System.Windows.Forms.CheckBox cb_timeTest_masterOnly;
-        private System.Windows.Forms.CheckBox cb_timeTest_bridgeOnly;
-        private System.Windows.Forms.TextBox textBox_test_nbr32;
-        private System.Windows.Forms.DataGridView dgv_testResult;
-        private System.Windows.Forms.TextBox textBox_test_pauseLen;
-        private System.Windows.Forms.TextBox textBox_test_actLen;
-        private System.Windows.Forms.TextBox tb_CabinetTest_addr;
-
         private void toolStripMenuItem_save_Click(object sender, EventArgs e)
         {
             using (var sfd = new SaveFileDialog())
@@ -117,7 +49,7 @@ namespace OpenSCLConfigurator
 
         # region TimeTest
 
-        private void timeTest_updateTime(DateTime device_time, byte sourceAddr)
+        private void timeTest_updateTime(DateTime device_time, byte sourceAddr = 0)
         {
             Console.WriteLine("--> Get time from ");
 
@@ -408,7 +340,7 @@ namespace OpenSCLConfigurator
             syncTime.Day = (byte)(testTime_startTestSetTime.Day);
             syncTime.Hour = (byte)(testTime_startTestSetTime.Hour);
             syncTime.Min = (byte)(testTime_startTestSetTime.Minute);
-            syncTime.mSec = (UInt32)(testTime_startTestSetTime.Second * 1000 + 300);
+            syncTime.mSec = (UInt16)(testTime_startTestSetTime.Second * 1000 + 300);
             requestedAddr = 209;
             ReqMan.timesynch_req(209, syncTime);
             Console.WriteLine("<-- Set time to master bridge");
@@ -491,7 +423,7 @@ namespace OpenSCLConfigurator
                 syncTime.Day = (byte)(testTime_startTestSetTime.Day);
                 syncTime.Hour = (byte)(testTime_startTestSetTime.Hour);
                 syncTime.Min = (byte)(testTime_startTestSetTime.Minute);
-                syncTime.mSec = (UInt32)(testTime_startTestSetTime.Second * 1000 + testTime_startTestSetTime.Millisecond);
+                syncTime.mSec = (UInt16)(testTime_startTestSetTime.Second * 1000 + testTime_startTestSetTime.Millisecond);
                 requestedAddr = 209;
                 nextRequestedAddr = 209;
                 ReqMan.timesynch_req(209, syncTime);

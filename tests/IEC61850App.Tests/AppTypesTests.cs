@@ -2,11 +2,9 @@ using System;
 using System.IO;
 using CommClassLib.INI;
 using Xunit;
-#if IEC61850APP_REFERENCED
 using CommClassLib.Device;
 using CommClassLib.IEC61850.DataTypes;
 using IEC61850App.Utils;
-#endif
 
 namespace IEC61850App.Tests
 {
@@ -51,7 +49,6 @@ namespace IEC61850App.Tests
             Assert.Equal("127.0.0.1", new InitialSettings61850DevInfo().IPAddr);
         }
 
-#if IEC61850APP_REFERENCED
         [Fact]
         public void BitsExtension_OnMasks()
         {
@@ -148,6 +145,5 @@ namespace IEC61850App.Tests
                 File.Delete(newPath);
             }
         }
-#endif
     }
 }

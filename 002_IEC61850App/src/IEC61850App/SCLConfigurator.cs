@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using IEC61850.TASE2;
 using IEC61850.SCL;
 using CommClassLib.INI;
 using OpenSCL.UI;
@@ -14,13 +13,10 @@ using iTextSharp.text.pdf;
 using iTextSharp.text;
 using CommClassLib.Device;
 using CommClassLib.RequestManager;
-using IEC61850.Client;
 using System.Threading;
 using OpenSCL;
-using IEC61850.Model;
 using System.Xml.Serialization;
 using CommClassLib.Containers;
-using CommClassLib.Firmware;
 using CommClassLib.IEC61850.DataTypes;
 using IEC61850App.Utils;
 namespace OpenSCLConfigurator
@@ -89,7 +85,7 @@ namespace OpenSCLConfigurator
         {
             return new InitialSettings61850DevInfo()
             {
-                IPAddr = "192.168.1.210",
+                IPAddr = "127.0.0.1",
                 Port = 7777,
                 DeviceAddr = 128,
                 blocked2save_settings = 0
@@ -101,7 +97,7 @@ namespace OpenSCLConfigurator
             settings.IPAddr = ts_ip_addr.Text;
             settings.Port = Convert.ToInt32(ts_port_num.Text);
             settings.DeviceAddr = (byte)Device_t.CurrDevType;
-            settings.Write(RegFormInitPath + "\\options_v2.ini");
+            settings.Write(Path.Combine(RegFormInitPath, "options_v2.ini"));
         }
 
         public void GetActualNetworkParams(out string ip, out int port)
@@ -195,7 +191,7 @@ namespace OpenSCLConfigurator
             }
             if(!isContains)
             {
-                Update_CurrDevType(Device_t.Controlle61850_DeviceTypes.DEVICE_TYPE_NONE);
+                Update_CurrDevType(Device_t.Controlle61850_DeviceTypes.CTRL_61850_DEVTYPE_UNDEF);
             }
         }
 
@@ -207,11 +203,11 @@ namespace OpenSCLConfigurator
             cms_ds_edit_menu.Enabled = true;
             
             // если оборудование не разумное
-            if (newType == Device_t.Controlle61850_DeviceTypes.DEVICE_TYPE_MU3)
+            if (newType == Device_t.Controlle61850_DeviceTypes.CTRL_61850_DEVTYPE_MASTER_CCM)
             {
                 CurrToDevAddr = 0xD1;
             }
-            else if (newType == Device_t.Controlle61850_DeviceTypes.MODULE_PRM)
+            else if (newType == Device_t.Controlle61850_DeviceTypes.CTRL_61850_DEVTYPE_SLAVE_CCM)
             {
                 CurrToDevAddr = 0xD2;
                 tabControl_subscriptions.Visible = false;
@@ -230,14 +226,14 @@ namespace OpenSCLConfigurator
             }
             else
             {
-                Device_t.CurrDevType = Device_t.Controlle61850_DeviceTypes.DEVICE_TYPE_NONE;
+                Device_t.CurrDevType = Device_t.Controlle61850_DeviceTypes.CTRL_61850_DEVTYPE_UNDEF;
             }
 
             string strTo;
             device.Dictionary61850_DeviceNames.TryGetValue(Device_t.CurrDevType, out strTo);
             cb_app_type.Text = strTo;
 
-            if(newType == Device_t.Controlle61850_DeviceTypes.MODULE_PRM)
+            if(newType == Device_t.Controlle61850_DeviceTypes.CTRL_61850_DEVTYPE_SLAVE_CCM)
             {
                 panel_slave.BackColor = System.Drawing.Color.LightGreen;
                 panel_master.BackColor = System.Drawing.Color.Transparent;
@@ -290,11 +286,11 @@ namespace OpenSCLConfigurator
             app_type = IEDConfigurator_app_types.APP_TYPE_RELEASE;
             InitializeComponent();
             MonitoringForm_InitializeComponents();
-            AllowedTypes.Add(CommClassLib.Utils.LogMessage.MessageTypes.MSS_ERROR);
-            AllowedTypes.Add(CommClassLib.Utils.LogMessage.MessageTypes.MSS_WARN);
-            AllowedTypes.Add(CommClassLib.Utils.LogMessage.MessageTypes.MSS_INFO);
+            AllowedTypes.Add(CommClassLib.Utils.LogMessage.MessageTypes.ERROR);
+            AllowedTypes.Add(CommClassLib.Utils.LogMessage.MessageTypes.WARNING);
+            AllowedTypes.Add(CommClassLib.Utils.LogMessage.MessageTypes.COMMON);
             if(app_type == IEDConfigurator_app_types.APP_TYPE_DEBUG)
-                AllowedTypes.Add(CommClassLib.Utils.LogMessage.MessageTypes.MSS_PROC);
+                AllowedTypes.Add(CommClassLib.Utils.LogMessage.MessageTypes.DEBUG);
 
             OnTransportLogMessagesUpdateHandler += new OnTransportLogMessagesUpdateDelegate(OnTransportLogMessagesUpdate);
             OnClientLogMessagesUpdateHandler += new OnClientLogMessagesUpdateDelegate(OnClientLogMessagesUpdate);
@@ -303,15 +299,15 @@ namespace OpenSCLConfigurator
             OnClientLogUpdateHandler += new OnClientLogUpdateDelegate(OnClientLogUpdate);
             RegFormInitPath = Application.StartupPath;
 
-            if (File.Exists(RegFormInitPath + @"\options_v2.ini"))
+            if (File.Exists(Path.Combine(RegFormInitPath, "options_v2.ini")))
             {
                 try
                 {
-                    settings = InitialSettingsBase.Read((RegFormInitPath + @"\options_v2.ini"), typeof(InitialSettings61850DevInfo)) as InitialSettings61850DevInfo;
+                    settings = InitialSettingsBase.Read((Path.Combine(RegFormInitPath, "options_v2.ini")), typeof(InitialSettings61850DevInfo)) as InitialSettings61850DevInfo;
                 }
                 catch
                 {
-                    File.Delete(RegFormInitPath + @"\options_v2.ini");
+                    File.Delete(Path.Combine(RegFormInitPath, "options_v2.ini"));
                     settings = null;
                 }
             }
@@ -319,7 +315,7 @@ namespace OpenSCLConfigurator
             if (settings == null)
             {
                 settings = GetDefaultInitSettings();
-                settings.Write(RegFormInitPath + @"\options_v2.ini");
+                settings.Write(Path.Combine(RegFormInitPath, "options_v2.ini"));
             }
             
             ts_ip_addr.Text = settings.IPAddr;
@@ -519,7 +515,7 @@ namespace OpenSCLConfigurator
 
         private void ReqMan_ClientOnError(t_comm_client_errors _error)
         {
-            if (_error == t_comm_client_errors.CLIENT_ERR_CONNECTION_LOST)
+            if (_error == t_comm_client_errors.comm_client_transport_error)
             {
                 MessageBox.Show("Разорвана связь с устройством!");
                 ReqMan.CancelAction();
@@ -531,40 +527,40 @@ namespace OpenSCLConfigurator
         {
             switch (_err)
             {
-                case t_ReqManagerMssg.MSSG_DEVICE_IN_BOOTLOADER:
+                case t_ReqManagerMssg.req2dev_when_cnnctd_dev_in_bootmode:
                     MessageBox.Show("Устройство, подключенное к ПК, находится в режиме обновления ВПО! Связь с другими устройствами отсутствует. Запрос отменен.");
                     break;
-                case t_ReqManagerMssg.MSSG_ACCESS_DENIED:
+                case t_ReqManagerMssg.user_rights_err:
                     MessageBox.Show("Запрошенная операция не возможна с текущим уровнем доступа", "Ошибка доступа", MessageBoxButtons.OK);
                     break;
-                case t_ReqManagerMssg.MSSG_FW_WRITE_ERROR:
+                case t_ReqManagerMssg.fw_process_err:
                     MessageBox.Show("Ошибка записи ВПО, процесс остановлен");
                     break;
-                case t_ReqManagerMssg.MSSG_FW_VERIFY_ERROR:
+                case t_ReqManagerMssg.fw_verify_err:
                     MessageBox.Show("Ошибка верификации ВПО");
                     break;
-                case t_ReqManagerMssg.MSSG_FW_VERIFY_OK:
+                case t_ReqManagerMssg.fw_verify_ok:
                     MessageBox.Show("Верификация ВПО успешна");
                     break;
-                case t_ReqManagerMssg.MSSG_DEVICE_STOP_ERROR:
+                case t_ReqManagerMssg.out_of_order_err:
                     MessageBox.Show("Не удалось вывести устройство из работы");
                     break;
-                case t_ReqManagerMssg.MSSG_PASSWORD_CHANGED:
+                case t_ReqManagerMssg.psswrd_changed:
                     MessageBox.Show("Пароль успешно изменен");
                     break;
-                case t_ReqManagerMssg.MSSG_DEVICE_START_ERROR:
+                case t_ReqManagerMssg.put_on_operate_err:
                     MessageBox.Show("Не удалось ввести устройство в работу");
                     break;
-                case t_ReqManagerMssg.MSSG_WRONG_PASSWORD:
+                case t_ReqManagerMssg.wrong_pass:
                     MessageBox.Show("Неверный пароль!");
                     break;
-                case t_ReqManagerMssg.MSSG_SETTINGS_WRITE_OK:
+                case t_ReqManagerMssg.set_settings_ok:
                     MessageBox.Show("Настройки устройства успешно изменены");
                     break;
-                case t_ReqManagerMssg.MSSG_SETTINGS_WRITE_ERROR:
+                case t_ReqManagerMssg.set_settings_err:
                     MessageBox.Show("Ошибка при записи настроек в устройство!");
                     break;
-                case t_ReqManagerMssg.MSSG_OPERATION_ERROR:
+                case t_ReqManagerMssg.action_err:
                     MessageBox.Show("Ошибка при выполнении текущей операции с устройством!");
                     break;
             }
@@ -585,37 +581,37 @@ namespace OpenSCLConfigurator
         {
             switch (_type)
             {
-                case t_view_man_refresh_view_type.VIEW_REFRESH_EVENTS:
+                case t_view_man_refresh_view_type.view_man_refresh_view_type_events:
                     UpdateEvents();
                     break;
-                case t_view_man_refresh_view_type.VIEW_REFRESH_DEBUG:
+                case t_view_man_refresh_view_type.view_man_refresh_view_type_dbg_read:
                     UpdateDebugView();
                     break;
-                case t_view_man_refresh_view_type.VIEW_REFRESH_SETTINGS:
+                case t_view_man_refresh_view_type.view_man_refresh_view_type_settings:
                     device.CopyToDevBlock(Device_t.CurrDevType);
                     UpdateSettings();
                     break;
-                case t_view_man_refresh_view_type.VIEW_REFRESH_FW_INFO:
+                case t_view_man_refresh_view_type.view_man_refresh_view_types_fw:
                     UpdateFWInfo();
                     break;
-                case t_view_man_refresh_view_type.VIEW_REFRESH_CLOCK:
+                case t_view_man_refresh_view_type.view_man_refresh_view_type_ntwrk_devclock:
                     UpdateClock();
                     break;
-                case t_view_man_refresh_view_type.VIEW_REFRESH_SUBS:
+                case t_view_man_refresh_view_type.view_man_refresh_view_type_read_subs:
                     UpdateSubs();
                     break;
-                case t_view_man_refresh_view_type.VIEW_REFRESH_SUBS_FROM_DEVICE:
+                case t_view_man_refresh_view_type.view_man_refresh_view_type_read_subs_cmd:
                     AddSubscriptionsFromDevice();
                     break;
-                case t_view_man_refresh_view_type.VIEW_REFRESH_TEST_MODE:
-                case t_view_man_refresh_view_type.VIEW_REFRESH_TEST_MODE_START:
-                case t_view_man_refresh_view_type.VIEW_REFRESH_TEST_MODE_STOP:
+                case t_view_man_refresh_view_type.view_man_refresh_view_type_61850_test_mode:
+                case t_view_man_refresh_view_type.view_man_refresh_view_type_61850_simPub_mode:
+                case t_view_man_refresh_view_type.view_man_refresh_view_type_61850_simRcv_mode:
                     UpdateTestMode();
                     break;
-                case t_view_man_refresh_view_type.VIEW_REFRESH_FW_VERSION:
+                case t_view_man_refresh_view_type.view_man_refresh_view_type_61850_fw_version_from_string:
                     UpdateFWversion_on_toolStrip();
                     break;
-                case t_view_man_refresh_view_type.VIEW_REFRESH_MONITOR:
+                case t_view_man_refresh_view_type.view_man_refresh_view_type_monitoring:
                     UpdateMonitorGooseSubView();
                     UpdateMCUCommXchangeValues();
                     UpdateTimeSourceValues();
@@ -625,19 +621,19 @@ namespace OpenSCLConfigurator
                     UpdateMonitorPPS();
                     UpdateMonitorETH();
                     break;
-                case t_view_man_refresh_view_type.VIEW_REFRESH_DEVICE_LOG:
+                case t_view_man_refresh_view_type.view_man_refresh_view_type_61850_devlogs:
                     UpdateDeviceLog();
                     break;
-                case t_view_man_refresh_view_type.VIEW_REFRESH_DEVICE_MAIN_INFO:
+                case t_view_man_refresh_view_type.view_man_refresh_view_type_61850_devices:
                     UpdateDeviceMainInfo();
                     break;
-                case t_view_man_refresh_view_type.VIEW_REFRESH_TEST_RESULT:
+                case t_view_man_refresh_view_type.view_man_refresh_view_type_61850_test_result:
                     UpdateTestResultStatus();
                     break;
-                case t_view_man_refresh_view_type.VIEW_REFRESH_FILE_LIST:
+                case t_view_man_refresh_view_type.view_man_refresh_view_type_61850_filelist:
                     UpdateFileList();
                     break;
-                case t_view_man_refresh_view_type.VIEW_REFRESH_FILE_FIELDS:
+                case t_view_man_refresh_view_type.view_man_refresh_view_type_61850_filefields:
                     UpdateFileFields();
                     break;
             }

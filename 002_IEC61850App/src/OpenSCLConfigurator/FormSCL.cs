@@ -1,17 +1,6 @@
 using IEC61850App.Core;
-using IEC61850App.Core.ReportControlBlock;
-using IEC61850App.Core.RewriteProgramm;
-using IEC61850App.Core.VirtualTerminal;
-using IEC61850App.EventReader;
-using IEC61850App.EventReader.EventElement;
-using IEC61850App.GOOSE;
-using IEC61850App.GOOSE.GooseHelpers;
-using IEC61850App.GOOSE.GSSE;
-using IEC61850App.Keys;
 using IEC61850App.Properties;
 using IEC61850App.UI;
-using IEC61850App.UI.Settings;
-using IEC61850App.UI.SettingsWrappers;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using System;
@@ -24,16 +13,14 @@ using System.Windows.Forms;
 using CommClassLib;
 using CommClassLib.INI;
 using CommClassLib.RequestManager;
-using CommClassLib.SupportClasses;
 using static IEC61850App.Core.BoardCommObjects;
-using static IEC61850App.Core.FirmwareUpdate;
 
 namespace OpenSCLConfigurator
 {
     public partial class FormSCL : Form
     {
         #region Поля
-        private byte requestedAddr;
+        private byte requestedAddr = 209;
         private bool testTime_isActive;
         private bool testTime_waitAnsw;
         private bool testWithoutSynch;
@@ -45,7 +32,7 @@ namespace OpenSCLConfigurator
         public IEDConfigurator_app_types app_type;
         bool use_pacs = false;
         private int pacs_port = (int)DG[BoardCommObjects.DevParamsGroup.PACS_port_num];
-        int device_event_count = UInt16.MaxValue;
+        int device_event_count = 0;
         int device_test_event_count = UInt16.MaxValue;
         private bool _plugged = false;
         const string RegFormInitFileName = "options_v2.ini";

@@ -1,19 +1,13 @@
 using CommClassLib.IEC61850.DataTypes;
 using CommClassLib.Utils;
 using IEC61850.SCL;
-using IEC61850App.Config;
 using OpenSCL;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using static IEC61850App.UI.SubscriptionControl;
-using static IEC61850App.UI.IED_UI;
-using IEC61850App.UI.Commands;
-using CommClassLib.Logger;
-using static IEC61850App.UI.TaskForm;
 using System.Xml.Linq;
-using IEC61850App.UI.Distributor;
 
 namespace IEC61850App.UI
 {

@@ -452,6 +452,18 @@ namespace CommClassLib.Device
             {
                 return (Settings_61850_t)this.MemberwiseClone();
             }
+
+            /// <summary>
+            /// Заменить группу настроек с номером index (порядок SettingsAsList)
+            /// </summary>
+            public bool SetValueByIndex(Controller_61850_Settings settings, int index)
+            {
+                System.Reflection.FieldInfo[] fields = this.GetType().GetFields();
+                if (index < 0 || index >= fields.Length)
+                    return false;
+                fields[index].SetValue(this, settings);
+                return true;
+            }
         }
     }
 }

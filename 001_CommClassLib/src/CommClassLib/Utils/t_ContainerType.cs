@@ -21,6 +21,10 @@ namespace CommClassLib.Utils
         /// <summary>
         /// состояния отдельных устройств, некоторые параметры (типа IDX, Rx, Tx)
         /// </summary>
-        t_DEVICE_LIMITS
+        t_DEVICE_LIMITS,
+        /// <summary>
+        /// события устройства МЭК 61850 (журнал событий программы)
+        /// </summary>
+        DEVICE_EVENTS
     }
 }

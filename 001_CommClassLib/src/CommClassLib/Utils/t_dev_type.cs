@@ -8,6 +8,7 @@ namespace CommClassLib.Utils
         t_dev_type_valbelor,
         t_dev_type_cedar2,
         t_dev_type_cedar2_linkModule,
-		t_dev_type_bi2
+		t_dev_type_bi2,
+		BSDU_61850
     }
 }

@@ -33,6 +33,7 @@ namespace CommClassLib.Device
         };
                 public enum BridgeBoardTypes { NONE, STM32DISC_TYPE, PROTOTYPE_BOARD_TYPE, CPI_BOARD_TYPE, CCC_BRIDGE_TYPE, BI2_BOARD_TYPE, CCC_V2_BRIDGE_TYPE = 6, CCC_V3_BRIDGE_TYPE = 8 };
         public enum LogicalDeviceTypes     { NONE, SYS, RX, TX, CMT               };
+        public enum DataSetElementTypes    { NONE };
 
         public static Dictionary<int, string> SettingsSavedDescription = new Dictionary<int, string>()
         {

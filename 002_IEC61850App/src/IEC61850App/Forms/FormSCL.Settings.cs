@@ -34,37 +34,37 @@ namespace OpenSCLConfigurator
 
             // Заполняем настройки
             if (availableToSaveSettingsTypes.Contains(0) && FillNetworkSettings() && device.Settings_61850.network.IsNotNull() && device.Settings_61850.network.MACisNotNull())
-                settingsToWrite.Add(Device_t.BI2_settings_types.eb_set_61850_network);
+                settingsToWrite.Add(Device_t.BI2_settings_types.SETTINGS_TYPE_NETWORK);
             if (availableToSaveSettingsTypes.Contains(8) && FillNTPSettings() && device.Settings_61850.ntp.IsNotNull())
-                settingsToWrite.Add(Device_t.BI2_settings_types.eb_set_61850_ntp);
+                settingsToWrite.Add(Device_t.BI2_settings_types.SETTINGS_TYPE_NTP);
             if (availableToSaveSettingsTypes.Contains(3) && Fill61850ComSettings() && device.Settings_61850.server61850_common.IsNotNull())
-                settingsToWrite.Add(Device_t.BI2_settings_types.eb_settings_settings_61850_common_2);
+                settingsToWrite.Add(Device_t.BI2_settings_types.SETTINGS_TYPE_COMMON_IEC61850);
             if (availableToSaveSettingsTypes.Contains(2) && FillPublisherSettings() && device.Settings_61850.publisher.IsNotNull())
-                settingsToWrite.Add(Device_t.BI2_settings_types.eb_settings_publisher_config);
+                settingsToWrite.Add(Device_t.BI2_settings_types.SETTINGS_TYPE_PUB_IEC61850);
             if (availableToSaveSettingsTypes.Contains(1) && FillCommonSettings() && device.Settings_61850.server61850_common.IsNotNull())
-                settingsToWrite.Add(Device_t.BI2_settings_types.eb_settings_61850_common);
+                settingsToWrite.Add(Device_t.BI2_settings_types.SETTINGS_TYPE_KEYS_STATE);
             if (availableToSaveSettingsTypes.Contains(4) && Fill61850ReportSettings() && device.Settings_61850.reports.IsNotNull())
-                settingsToWrite.Add(Device_t.BI2_settings_types.eb_settings_61850_reports);
+                settingsToWrite.Add(Device_t.BI2_settings_types.SETTINGS_TYPE_RCB_IEC61850);
             if (availableToSaveSettingsTypes.Contains(5) && FillComtradeSettings() && device.Settings_61850.comtrade_settings.IsNotNull())
-                settingsToWrite.Add(Device_t.BI2_settings_types.eb_settings_comtrade);
+                settingsToWrite.Add(Device_t.BI2_settings_types.SETTINGS_TYPE_COMTRADE);
             if (FillBoardConfig() && device.Settings_61850.config.IsNotNull())
-                settingsToWrite.Add(Device_t.BI2_settings_types.eb_settings_config);
+                settingsToWrite.Add(Device_t.BI2_settings_types.SETTINGS_TYPE_CONFIG);
             if (availableToSaveSettingsTypes.Contains(6) && Fill60870_101_Settings() && device.Settings_61850.slave60870_101.IsNotNull())
-                settingsToWrite.Add(Device_t.BI2_settings_types.eb_settings_slave_60870_101);
+                settingsToWrite.Add(Device_t.BI2_settings_types.SETTINGS_TYPE_IEC101);
             if (availableToSaveSettingsTypes.Contains(6) && FillRs485Settings() && device.Settings_61850.rs485.IsNotNull())
-                settingsToWrite.Add(Device_t.BI2_settings_types.eb_settings_uart0);
+                settingsToWrite.Add(Device_t.BI2_settings_types.SETTINGS_TYPE_RS485);
             if (availableToSaveSettingsTypes.Contains(10) && FillRs485Settings() && device.Settings_61850.rs232.IsNotNull())
-                settingsToWrite.Add(Device_t.BI2_settings_types.eb_settings_uart_rs232);
+                settingsToWrite.Add(Device_t.BI2_settings_types.SETTINGS_TYPE_RS232);
             if (availableToSaveSettingsTypes.Contains(10) && Fill_NMEA_Settings() && device.Settings_61850.nmea.IsNotNull())
-                settingsToWrite.Add(Device_t.BI2_settings_types.eb_settings_nmea);
+                settingsToWrite.Add(Device_t.BI2_settings_types.SETTINGS_TYPE_NMEA);
             if (availableToSaveSettingsTypes.Contains(7) && device.Settings_61850.slave60870_104.IsNotNull() && Fill60870_104_Settings())
-                settingsToWrite.Add(Device_t.BI2_settings_types.eb_settings_slave_60870_104);
+                settingsToWrite.Add(Device_t.BI2_settings_types.SETTINGS_TYPE_IEC104);
             if (availableToSaveSettingsTypes.Contains(11) && FillSpecSettings() && device.Settings_61850.spec.IsNotNull())
-                settingsToWrite.Add(Device_t.BI2_settings_types.eb_settings_spec);
+                settingsToWrite.Add(Device_t.BI2_settings_types.SETTINGS_TYPE_DEVICE_SPEC);
             if (availableToSaveSettingsTypes.Contains(3) && FillDataSetsSettingsFromForm() && device.Settings_61850.server61850_ds.IsNotNull() && device.mainInfo61850.FuncIsAvailableInFW_dynamicDS())
-                settingsToWrite.Add(Device_t.BI2_settings_types.eb_settings_61850_dynamic_ds);
+                settingsToWrite.Add(Device_t.BI2_settings_types.SETTINGS_TYPE_DATASET_IEC61850);
             if (availableToSaveSettingsTypes.Contains(12) && FillVirtualOutputsSettings() && device.Settings_61850.virtual_outputs.IsNotNull())
-                settingsToWrite.Add(Device_t.BI2_settings_types.eb_settings_virtual_signal);
+                settingsToWrite.Add(Device_t.BI2_settings_types.SETTINGS_TYPE_VIRTUAL_OUTPUTS);
 
             return settingsToWrite;
         }
@@ -99,9 +99,9 @@ namespace OpenSCLConfigurator
             List<Device_t.BI2_settings_types> settingsToWrite = new List<CommClassLib.Device.Device_t.BI2_settings_types>();
 
             if (FillCommonSettings() && device.Settings_61850.server61850_common.IsNotNull())
-                settingsToWrite.Add(Device_t.BI2_settings_types.eb_settings_61850_common);
+                settingsToWrite.Add(Device_t.BI2_settings_types.SETTINGS_TYPE_KEYS_STATE);
             if (FillSpecSettings() && device.Settings_61850.spec.IsNotNull())
-                settingsToWrite.Add(Device_t.BI2_settings_types.eb_settings_spec);
+                settingsToWrite.Add(Device_t.BI2_settings_types.SETTINGS_TYPE_DEVICE_SPEC);
             if (settingsToWrite.Count > 0)
             {
                 // Отменяем все действия в менеджере запросов.

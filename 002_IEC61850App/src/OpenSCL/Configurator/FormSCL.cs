@@ -8,9 +8,7 @@ using System.IO;
 using System.Reflection;
 
 using CommClassLib.IEC61850.DataTypes;
-using CommClassLib.IEC61850.DataParsing;
 using CommClassLib.RequestManager;
-using CommClassLib.EthernetConnect;
 using CommClassLib.Utils;
 using CommClassLib.Device;
 using CommClassLib.INI;
@@ -20,9 +18,6 @@ using IEC61850App.UI;
 using ClassLib;
 using IEC61850App.Utils.Pdf;
 
-using PcapDotNet.Core;
-using PcapDotNet.Packets;
-using PcapDotNet.Packets.Ethernet;
 
 namespace OpenSCLConfigurator
 {
@@ -36,7 +31,7 @@ namespace OpenSCLConfigurator
                 int udpPort;
                 GetActualNetworkParams(out ipAddr, out udpPort);
 
-                if (ReqMan.Init(CommClassLib.Utils.t_lolevel_connection_type.e_lolevel_udp, ipAddr, udpPort))
+                if (ReqMan.Init(CommClassLib.Utils.t_lolevel_connection_type.t_lolevel_connection_eth, ipAddr, udpPort))
                 {
                     ReqMan.Client.transport.Log.OnLogMessageChanged += Log_OnTransportLogMessagesChanged;
                     ReqMan.Client.Log.OnLogMessageChanged += Log_OnClientLogMessagesChanged;
@@ -267,14 +262,14 @@ namespace OpenSCLConfigurator
 
                         list.Add(new Device_t.SingleSettingsWithType
                         {
-                            subdev_type = Device_t.Controlle61850_DeviceTypes.e_CLIENT_61850_DEVICE,
+                            subdev_type = Device_t.Controlle61850_DeviceTypes.CTRL_61850_DEVTYPE_MASTER_CCM,
                             firmware_version = device.block_master.service_functions_definitions.fw_version,
                             settings = device.block_master.settings
                         });
 
                         list.Add(new Device_t.SingleSettingsWithType
                         {
-                            subdev_type = Device_t.Controlle61850_DeviceTypes.e_SERVER_61850_DEVICE,
+                            subdev_type = Device_t.Controlle61850_DeviceTypes.CTRL_61850_DEVTYPE_SLAVE_CCM,
                             firmware_version = device.block_slave.service_functions_definitions.fw_version,
                             settings = device.block_slave.settings
                         });
@@ -335,8 +330,8 @@ namespace OpenSCLConfigurator
                             {
                                 Device_t.DeviceBlock_info _device = null;
 
-                                if (deserialized_settings.subdev_type == Device_t.Controlle61850_DeviceTypes.e_CLIENT_61850_DEVICE) _device = device.block_master;
-                                else if (deserialized_settings.subdev_type == Device_t.Controlle61850_DeviceTypes.e_SERVER_61850_DEVICE) _device = device.block_slave;
+                                if (deserialized_settings.subdev_type == Device_t.Controlle61850_DeviceTypes.CTRL_61850_DEVTYPE_MASTER_CCM) _device = device.block_master;
+                                else if (deserialized_settings.subdev_type == Device_t.Controlle61850_DeviceTypes.CTRL_61850_DEVTYPE_SLAVE_CCM) _device = device.block_slave;
 
                                 if (_device.settings != null)
                                 {
@@ -396,7 +391,7 @@ namespace OpenSCLConfigurator
                                             device.Settings_61850.SetValueByIndex(list[i].settings.SettingsAsList[j], j);
 
                                             //фиксируем, были ли считаны настройки о МАС-адресе из файла или нет
-                                            if (device.Settings_61850.SettingsAsList[j].SettingsType == Device_t.BI2_settings_types.e_network_settings_my_mac_address)
+                                            if (device.Settings_61850.SettingsAsList[j].SettingsType == Device_t.BI2_settings_types.SETTINGS_TYPE_NETWORK)
                                             {
                                                 device.SetMACaddressHasGotFromFileFlag(list[i].subdev_type, true);
                                             }
@@ -563,10 +558,10 @@ namespace OpenSCLConfigurator
             if (MessageBox.Show(@"Вы точно хотите перезапустить сетевой контроллер?", "Warning", MessageBoxButtons.YesNo) == DialogResult.Yes)
             {
                 ReqMan.IEC61850_CommandSend(
-                    reqManReqType: t_request_manager_req_holder_type.e_REQUEST_IN_MAIN_FORM,
-                    thbyte_addr: CurrToDevAddr,
-                    cmd: (ushort)Device_t.CommandNum.SOFTWARE_RESET,
-                    param: 0);
+                    t_request_manager_req_holder_type.e_REQUEST_IN_MAIN_FORM,
+                    CurrToDevAddr,
+                    (ushort)Device_t.CommandNum.SOFTWARE_RESET,
+                    0);
             }
         }
         private void btn_fw_app_verify_Click(object sender, EventArgs e)

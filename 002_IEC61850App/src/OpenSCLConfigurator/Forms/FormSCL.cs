@@ -1,5 +1,4 @@
 using CommClassLib.Device;
-using IEC61850App.Extensions;
 using IEC61850App.UI;
 using IEC61850App.UI.UserControls;
 using IEC61850App.Utils;
@@ -616,7 +615,7 @@ namespace OpenSCLConfigurator
                     device.Settings_61850.server61850_ds.ds_list[i].element_list[k].elmt_index = 0;
                 }
                 device.Settings_61850.server61850_ds.ds_list[i].name = new byte[32];
-                device.Settings_61850.server61850_ds.ds_list[i].ld_num = (int)Controller_61850_Constants.LogicalNodes.NONE;
+                device.Settings_61850.server61850_ds.ds_list[i].ld_num = (int)Controller_61850_Constants.LogicalDeviceTypes.NONE;
             }
             return j;
         }
@@ -730,7 +729,7 @@ namespace OpenSCLConfigurator
                     }
                     else
                     {
-                        device.Settings_61850.server61850_ds.ds_list[i].ld_num = (int)Controller_61850_Constants.LogicalNodes.NONE;
+                        device.Settings_61850.server61850_ds.ds_list[i].ld_num = (int)Controller_61850_Constants.LogicalDeviceTypes.NONE;
                         device.Settings_61850.server61850_ds.ds_list[i].name = System.Text.Encoding.ASCII.GetBytes("");
                         Array.Resize(ref device.Settings_61850.server61850_ds.ds_list[i].name, 32);
                         for (int j = 0; j < device.Settings_61850.server61850_ds.ds_list[i].element_list.Length; ++j)

@@ -455,6 +455,20 @@ namespace CommClassLib.Device
             EVENT_TYPE_DBG_COMMON2 = 112,
             // Обновление времени отладка
             EVENT_TYPE_DBG_DEVICE_TIME_UPDATE = 113,
+
+            // Имена, под которыми события разбирает журнал событий программы
+            AccessDenial = EVENT_TYPE_PC_PROTO_BASIC,
+            clockSync = EVENT_TYPE_CHANGE_TIMESERVER_LINK_STATE,
+            Time_Synchronization = EVENT_TYPE_NTP_TIME_SYNCHRONIZED,
+            Restarted = EVENT_TYPE_SET_DEF_SETTINGS,
+            MMS_connstuchedSwitch = EVENT_TYPE_SWITCH_INTERRUPTION,
+            IEC104ConnectionClose = EVENT_TYPE_SRV104_CONNECTION_REQUEST,
+            ControlKeysSwitching = EVENT_TYPE_DEVICE_KEYS_MM_CMDDIR,
+            AWP_Timer = EVENT_TYPE_SRV61850SUB_RESET_SUB_TIMEALLOWEDTOLIVE_END,
+            Link_State_Change = EVENT_TYPE_ETH_PORT_CHNG_LINK_TO_UP,
+            Link_State_Change_Two = EVENT_TYPE_ETH_PORT_CHNG_LINK_TO_DOWN,
+            AWP_TimerStart = EVENT_TYPE_SRV61850_SUB_NEW_GOOSE_RCVED,
+            AlarmIndication = EVENT_TYPE_ALARM_EVENT,
         }
 
         /// <summary>
@@ -504,7 +518,13 @@ namespace CommClassLib.Device
             /// <summary>
             /// Существует проблема опроса ключей филичических входов
             /// </summary>
-            ALARM_EVENT_PARAM_PHY_KEYS_POLLING_WARNING
+            ALARM_EVENT_PARAM_PHY_KEYS_POLLING_WARNING,
+
+            BOD_RX_Goose_Fault = ALARM_EVENT_PARAM_GOOSE_RCV_FAULT,
+            BOD_TX_Goose_Fault = ALARM_EVENT_PARAM_GOOSE_SEND_FAULT,
+            BOD_RX_Goose_Violation = ALARM_EVENT_PARAM_GOOSE_RCV_WARNING,
+            BOD_TX_Goose_Violation = ALARM_EVENT_PARAM_GOOSE_SEND_WARNING,
+            BOD_KC_Request_Violation = ALARM_EVENT_PARAM_PHY_KEYS_POLLING_WARNING
         }
         #endregion
 
@@ -620,6 +640,24 @@ namespace CommClassLib.Device
             /// SINGLE device of CCM
             /// </summary>
             CTRL_61850_DEVTYPE_SINGLE_CCM
+        }
+
+        /// <summary>
+        /// Тип блока (DevState_Device_Info_t.type)
+        /// </summary>
+        public enum Controller_61850_checkTypes
+        {
+            MAIN_61850_TYPE_3 = 3,
+            MAIN_61850_TYPE_3_1 = 31,
+            MAIN_61850_TYPE_10 = 10
+        }
+
+        /// <summary>
+        /// Номера битов DevState_Device_Info_t.status_flag ведущего блока
+        /// </summary>
+        public enum Controller_61850_Master_Status_flag
+        {
+            BOOTLOADER_MODE = 4     // блок в режиме загрузчика
         }
 
         public partial class sPACS_Info

@@ -22,6 +22,15 @@ namespace CommClassLib.IEC61850.DataTypes
         public char[] goCBref;// 13
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = 129)]
         public char[] goID;// 269     // 398
+
+        public t_userSub DeepCopy()
+        {
+            t_userSub copyObj = this;
+            if (dst_mac != null) copyObj.dst_mac = (byte[])dst_mac.Clone();
+            if (goCBref != null) copyObj.goCBref = (char[])goCBref.Clone();
+            if (goID != null) copyObj.goID = (char[])goID.Clone();
+            return copyObj;
+        }
     }
 
     /// <summary>
@@ -35,6 +44,13 @@ namespace CommClassLib.IEC61850.DataTypes
         public byte activLvlCount;// 1
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = 6)]
         public byte[] levelNum;// 2     // 8
+
+        public t_pathInSub DeepCopy()
+        {
+            t_pathInSub copyObj = this;
+            if (levelNum != null) copyObj.levelNum = (byte[])levelNum.Clone();
+            return copyObj;
+        }
     }
 
     /// <summary>
@@ -51,5 +67,13 @@ namespace CommClassLib.IEC61850.DataTypes
         public UInt16 quality;// 4
         public t_pathInSub valuePath;// 6
         public t_pathInSub qualityPath;// 14     // 22
+
+        public t_subCommands DeepCopy()
+        {
+            t_subCommands copyObj = this;
+            copyObj.valuePath = valuePath.DeepCopy();
+            copyObj.qualityPath = qualityPath.DeepCopy();
+            return copyObj;
+        }
     }
 }

@@ -71,9 +71,9 @@ namespace OpenSCLConfigurator
                 foreach (tConnectedAP ap in sub.ConnectedAP)
                 {
                     tP ip_tag = Array.Find(ap.Address, x => x.type == tPTypeEnum.IP);
-                    tP subnet_mask_tag = Array.Find(ap.Address, x => x.type == tPTypeEnum.IPSUBNET);
-                    tP gateway_tag = Array.Find(ap.Address, x => x.type == tPTypeEnum.IPGATEWAY);
-                    tP mac_tag = Array.Find(ap.Address, x => x.type == tPTypeEnum.MACAddress);
+                    tP subnet_mask_tag = Array.Find(ap.Address, x => x.type == tPTypeEnum.IP_SUBNET);
+                    tP gateway_tag = Array.Find(ap.Address, x => x.type == tPTypeEnum.IP_GATEWAY);
+                    tP mac_tag = Array.Find(ap.Address, x => x.type == tPTypeEnum.MAC_Address);
                     Controller_61850_Network_Settings net_sett = new Controller_61850_Network_Settings(new Device_t.t_board_networkSettings());
                     net_sett.Self_ip_addr = GetArray(ip_tag.Value, '.', 10);
                     net_sett.Self_gw_addr = GetArray(gateway_tag.Value, '.', 10);
@@ -120,21 +120,21 @@ namespace OpenSCLConfigurator
         {
             if (inst == "SYS")
             {
-                return Controller_61850_Constants.LogicalDeviceTypes.LD_SYS;
+                return Controller_61850_Constants.LogicalDeviceTypes.SYS;
             }
             if (inst == "RX01")
             {
-                return Controller_61850_Constants.LogicalDeviceTypes.LD_DR1;
+                return Controller_61850_Constants.LogicalDeviceTypes.RX;
             }
             if (inst == "TX01")
             {
-                return Controller_61850_Constants.LogicalDeviceTypes.LD_DR2;
+                return Controller_61850_Constants.LogicalDeviceTypes.TX;
             }
             if (inst == "CMT01")
             {
-                return Controller_61850_Constants.LogicalDeviceTypes.LD_CMT1;
+                return Controller_61850_Constants.LogicalDeviceTypes.CMT;
             }
-            return Controller_61850_Constants.LogicalDeviceTypes.NO;
+            return Controller_61850_Constants.LogicalDeviceTypes.NONE;
         }
         private void GetDataSetsSettings()
         {
@@ -147,7 +147,7 @@ namespace OpenSCLConfigurator
                 {
                     Controller_61850_Constants.LogicalDeviceTypes type;
                     type = GetDevType(ld.inst);
-                    if (type == Controller_61850_Constants.LogicalDeviceTypes.NO)
+                    if (type == Controller_61850_Constants.LogicalDeviceTypes.NONE)
                     {
                         break;
                     }
@@ -226,7 +226,7 @@ namespace OpenSCLConfigurator
             {
                 foreach (tLDevice ld in srvc.LDevice)
                 {
-                    if (GetDevType(ld.inst) == Controller_61850_Constants.LogicalDeviceTypes.NO)
+                    if (GetDevType(ld.inst) == Controller_61850_Constants.LogicalDeviceTypes.NONE)
                     {
                         break;
                     }
@@ -353,7 +353,7 @@ namespace OpenSCLConfigurator
             {
                 foreach (tLDevice ld in srvc.LDevice)
                 {
-                    if (GetDevType(ld.inst) == Controller_61850_Constants.LogicalDeviceTypes.NO)
+                    if (GetDevType(ld.inst) == Controller_61850_Constants.LogicalDeviceTypes.NONE)
                     {
                         break;
                     }
@@ -365,10 +365,10 @@ namespace OpenSCLConfigurator
                             if (gse != null)
                             {
                                 Device_t.t_one_gcb_settings gcb_sett = new Device_t.t_one_gcb_settings();
-                                tP mac_tag = Array.Find(gse.Address, x => x.type == tPTypeEnum.MACAddress);
+                                tP mac_tag = Array.Find(gse.Address, x => x.type == tPTypeEnum.MAC_Address);
                                 tP appid_tag = Array.Find(gse.Address, x => x.type == tPTypeEnum.APPID);
-                                tP vlanprio_tag = Array.Find(gse.Address, x => x.type == tPTypeEnum.VLANPRIORITY);
-                                tP vlanid_tag = Array.Find(gse.Address, x => x.type == tPTypeEnum.VLANID);
+                                tP vlanprio_tag = Array.Find(gse.Address, x => x.type == tPTypeEnum.VLAN_PRIORITY);
+                                tP vlanid_tag = Array.Find(gse.Address, x => x.type == tPTypeEnum.VLAN_ID);
                                 gcb_sett.dst_mac = GetArray(mac_tag.Value, '-', 16);
                                 gcb_sett.appID = Convert.ToUInt16(appid_tag.Value, 16);
                                 ushort prio = Convert.ToUInt16(Convert.ToUInt16(vlanprio_tag.Value) << 13);

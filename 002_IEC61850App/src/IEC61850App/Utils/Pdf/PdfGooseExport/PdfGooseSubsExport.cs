@@ -1,4 +1,4 @@
-using IEC61850App.UI.SubscriptionControlManual;
+using static IEC61850App.UI.SubscriptionControlManual;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using System;

@@ -1,4 +1,4 @@
-using IEC61850App.UI.SubscriptionControlManual;
+using static IEC61850App.UI.SubscriptionControlManual;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using System;
@@ -11,7 +11,7 @@ namespace IEC61850App.Utils.Pdf.PdfGooseExport
 {
     static class PdfTableBuilder
     {
-        private static BaseFont baseFont = BaseFont.CreateFont(@"C:\Windows\Fonts\arial.ttf", BaseFont.IDENTITY_H, BaseFont.NOT_EMBEDDED);
+        private static BaseFont baseFont = BaseFont.CreateFont(PdfExporter.FontPath, BaseFont.IDENTITY_H, BaseFont.NOT_EMBEDDED);
         private static Font font = new Font(baseFont, 12, Font.NORMAL);
         private static Font boldFont = new Font(baseFont, 14, Font.BOLD);
         private static Dictionary<GooseNodeType, string> GooseNodeNames = new Dictionary<GooseNodeType, string>
@@ -27,7 +27,7 @@ namespace IEC61850App.Utils.Pdf.PdfGooseExport
         public static PdfPTable GooseHeaderToTable(GooseDeviceSub sub, string name)
         {
             List<string> values = new List<string>();
-            TableInfo t = new TableInfo(name, values, Header);
+            TableInfo t = new TableInfo(name, values, Map.Header);
 
             values.Add(sub.APPID.ToString());
             values.Add(sub.ConfRev.ToString());
@@ -111,7 +111,7 @@ namespace IEC61850App.Utils.Pdf.PdfGooseExport
             {
                 HeaderCell = new PdfPCell(new Phrase(new Phrase(t.IndexToName[i + 1], font)))
                 {
-                    BackgroundColor = BaseColor.LIGHT_GRAY,
+                    BackgroundColor = BaseColor.LightGray,
                     HorizontalAlignment = 1
                 };
                 datatable.AddCell(HeaderCell);
@@ -145,13 +145,13 @@ namespace IEC61850App.Utils.Pdf.PdfGooseExport
             datatable.AddCell(HeaderCell);
             HeaderCell = new PdfPCell(new Phrase(new Phrase("Параметр", font)))
             {
-                BackgroundColor = BaseColor.LIGHT_GRAY,
+                BackgroundColor = BaseColor.LightGray,
                 HorizontalAlignment = 1
             };
             datatable.AddCell(HeaderCell);
             HeaderCell = new PdfPCell(new Phrase(new Phrase("Значение", font)))
             {
-                BackgroundColor = BaseColor.LIGHT_GRAY,
+                BackgroundColor = BaseColor.LightGray,
                 HorizontalAlignment = 1
             };
             datatable.AddCell(HeaderCell);

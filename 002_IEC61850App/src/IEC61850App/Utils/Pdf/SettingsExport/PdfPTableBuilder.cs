@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
-using IEC61850App.ViewModel.Settings;
-using CommClassLib.Common;
-using ClassLib.ConfigFiles.Config_File;
 using CommClassLib.Device;
 using System.Linq;
 
@@ -15,7 +12,7 @@ namespace IEC61850App.Utils.Pdf.SettingsExport
     {
         #region Public methods
 
-        static BaseFont baseFont = BaseFont.CreateFont(@"C:\Windows\Fonts\arial.ttf", BaseFont.IDENTITY_H, false);
+        static BaseFont baseFont = BaseFont.CreateFont(PdfExporter.FontPath, BaseFont.IDENTITY_H, false);
         static Font font = new Font(baseFont, 12, Font.NORMAL);
         static Font boldFont = new Font(baseFont, 12, (int)Font.BOLD);
         static Font headerFont = new Font(baseFont, 14, (int)Font.BOLD);
@@ -763,11 +760,11 @@ namespace IEC61850App.Utils.Pdf.SettingsExport
             cell = new PdfPCell(new Phrase(t.Name, boldFont)) { PaddingBottom = 5, PaddingTop = 10, Colspan = 2, HorizontalAlignment = 1, Border = 0 };
             table.AddCell(cell);
             cell = new PdfPCell(new Phrase(new Phrase("Параметр", font)));
-            cell.BackgroundColor = iTextSharp.text.BaseColor.LIGHT_GRAY;
+            cell.BackgroundColor = iTextSharp.text.BaseColor.LightGray;
             cell.HorizontalAlignment = 1;
             table.AddCell(cell);
             cell = new PdfPCell(new Phrase(new Phrase("Значение", font)));
-            cell.BackgroundColor = iTextSharp.text.BaseColor.LIGHT_GRAY;
+            cell.BackgroundColor = iTextSharp.text.BaseColor.LightGray;
             cell.HorizontalAlignment = 1;
             table.AddCell(cell);
             for (int i = 0; i < t.Values.Count; i++)
@@ -828,15 +825,15 @@ namespace IEC61850App.Utils.Pdf.SettingsExport
             table.AddCell(cell);
 
             cell = new PdfPCell(new Phrase(new Phrase("Номер", font)));
-            cell.BackgroundColor = iTextSharp.text.BaseColor.LIGHT_GRAY;
+            cell.BackgroundColor = iTextSharp.text.BaseColor.LightGray;
             cell.HorizontalAlignment = 1;
             table.AddCell(cell);
             cell = new PdfPCell(new Phrase(new Phrase("Наименование", font)));
-            cell.BackgroundColor = iTextSharp.text.BaseColor.LIGHT_GRAY;
+            cell.BackgroundColor = iTextSharp.text.BaseColor.LightGray;
             cell.HorizontalAlignment = 1;
             table.AddCell(cell);
             cell = new PdfPCell(new Phrase(new Phrase("Описание", font)));
-            cell.BackgroundColor = iTextSharp.text.BaseColor.LIGHT_GRAY;
+            cell.BackgroundColor = iTextSharp.text.BaseColor.LightGray;
             cell.HorizontalAlignment = 1;
             table.AddCell(cell);
             for (int i = 0; i < t.Values.Count; i++)

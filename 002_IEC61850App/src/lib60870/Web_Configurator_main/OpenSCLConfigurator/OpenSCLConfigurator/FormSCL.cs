@@ -10,26 +10,16 @@ using System.Runtime.InteropServices;
 using CommClassLib.Containers;
 using CommClassLib.Utils;
 using CommClassLib.Device;
-using CommClassLib.Update;
 using CommClassLib.Bootload;
 using System.Net.Configuration;
-using RSV2;
 using IEC61850.SCL;
-using IEC61850.SCL.Communication;
-using IEC61850.SCL.LN;
-using IEC61850.SCL.DataTypeTemplates;
-using IEC61850.SCL.IED;
-using IEC61850.SCL.SCL;
-using IEC61850.SCL.Substation;
 using IEC61850App.PubsSnapshot;
 using Color = System.Drawing.Color;
 using SystemColors = System.Drawing.SystemColors;
 using Font = System.Drawing.Font;
 using FontStyle = System.Drawing.FontStyle;
-using OpenSCLConfigurator.Forms_partial.Grid;
 using OpenSCLConfigurator;
 using System.Drawing.Printing;
-using CommClassLib.Definitions;
 
 namespace OpenSCLConfigurator
 {
@@ -159,11 +149,11 @@ namespace OpenSCLConfigurator
         #region Publisher
         private void Update61850PublisherSettings()
         {
-            if (this.device.Settings_61850.publisher.cmd_1_32 != null)
+            if (this.device.Settings_61850.publisher.cmd_1_32.IsNotNull())
             {
                 gcb_settings_1.Set(this.device, this.device.Settings_61850.publisher.cmd_1_32, "GCB1", 0);
             }
-            if (this.device.Settings_61850.publisher.cmd_33_64 != null)
+            if (this.device.Settings_61850.publisher.cmd_33_64.IsNotNull())
             {
                 gcb_settings_2.Set(this.device, this.device.Settings_61850.publisher.cmd_33_64, "GCB2", 1);
             }

@@ -10,7 +10,6 @@ using OpenSCL;
 using IEC61850App.UI;
 
 using IEC61850App.Utils;
-using CommClassLib.Utils.EventsLogsDependent;
 
 namespace OpenSCLConfigurator
 {
@@ -89,7 +88,7 @@ namespace OpenSCLConfigurator
                     }
                     
                     string master_name;
-                    device.Dictionary61850_DeviceNames.TryGetValue(Device_t.Controlle61850_DeviceTypes.DEVICE_TYPE_CKK_1_1_MASTER, out master_name);
+                    device.Dictionary61850_DeviceNames.TryGetValue(Device_t.Controlle61850_DeviceTypes.CTRL_61850_DEVTYPE_MASTER_CCM, out master_name);
                     this.cb_app_type.Items.Add(master_name);
                 }
 
@@ -97,7 +96,7 @@ namespace OpenSCLConfigurator
                 {
                     this.label_master_name.Text = "БИ2";
                     string bi2;
-                    device.Dictionary61850_DeviceNames.TryGetValue(Device_t.Controlle61850_DeviceTypes.DEVICE_TYPE_BI_2, out bi2);
+                    device.Dictionary61850_DeviceNames.TryGetValue(Device_t.Controlle61850_DeviceTypes.CTRL_61850_DEVTYPE_BI2, out bi2);
                     this.cb_app_type.Items.Add(bi2);
                 }
                 if (device.Logs_61850.master_info.type == (byte)Device_t.Controller_61850_checkTypes.MAIN_61850_TYPE_10)
@@ -133,7 +132,7 @@ namespace OpenSCLConfigurator
                 {
                     this.panel_slave.Visible = true;
                     string Reserve;
-                    device.Dictionary61850_DeviceNames.TryGetValue(Device_t.Controlle61850_DeviceTypes.DEVICE_TYPE_CKK_1_2_RESERVE, out Reserve);
+                    device.Dictionary61850_DeviceNames.TryGetValue(Device_t.Controlle61850_DeviceTypes.CTRL_61850_DEVTYPE_SLAVE_CCM, out Reserve);
                     if (!cb_app_type.Items.Contains(Reserve))
                     {
                         this.cb_app_type.Items.Add(Reserve);
@@ -144,7 +143,7 @@ namespace OpenSCLConfigurator
                     this.panel_slave.Visible = false;
                 }
 
-                if (Device_t.CurrDevType != Device_t.Controlle61850_DeviceTypes.DEVICE_TYPE_CKK_1_2_RESERVE)
+                if (Device_t.CurrDevType != Device_t.Controlle61850_DeviceTypes.CTRL_61850_DEVTYPE_SLAVE_CCM)
                 {
                 this.cb_app_type.SelectedIndex = 0;
                 }
@@ -167,7 +166,7 @@ namespace OpenSCLConfigurator
                     }
 
                     string Reserve;
-                    device.Dictionary61850_DeviceNames.TryGetValue(Device_t.Controlle61850_DeviceTypes.DEVICE_TYPE_CKK_1_2_RESERVE, out Reserve);
+                    device.Dictionary61850_DeviceNames.TryGetValue(Device_t.Controlle61850_DeviceTypes.CTRL_61850_DEVTYPE_SLAVE_CCM, out Reserve);
                     if (!cb_app_type.Items.Contains(Reserve))
                     {
                         this.cb_app_type.Items.Add(Reserve);
@@ -183,7 +182,7 @@ namespace OpenSCLConfigurator
                 {
                     this.label_slave_fw.Text = "Версия ПО: Не получена";
                 }
-                if (Device_t.CurrDevType == Device_t.Controlle61850_DeviceTypes.DEVICE_TYPE_CKK_1_2_RESERVE)
+                if (Device_t.CurrDevType == Device_t.Controlle61850_DeviceTypes.CTRL_61850_DEVTYPE_SLAVE_CCM)
                 {
                     this.cb_app_type.SelectedIndex = 1;
                 }
@@ -303,14 +302,14 @@ namespace OpenSCLConfigurator
                    {
                        string typeName;
                        Controller_61850_Constants.SettingsDescription.TryGetValue((int)CID.ImportedSettings[i].SettingsType, out typeName);
-                       if(CID.ImportedSettings[i].SettingsType == Device_t.BI2_settings_types.NET_SETTINGS_TYPE_SELF_ADDR)
+                       if(CID.ImportedSettings[i].SettingsType == Device_t.BI2_settings_types.SETTINGS_TYPE_NETWORK)
                        {
                            Byte[] temp_self_ip_addr = ((Controller_61850_Network_Settings)CID.ImportedSettings[i]).Self_ip_addr;
                            typeName = typeName + " (IP: " + temp_self_ip_addr[0].ToString() + '.' + temp_self_ip_addr[1].ToString() + '.' + temp_self_ip_addr[2].ToString() + '.' + temp_self_ip_addr[3].ToString() + ')';
                        }
-                       if(CID.ImportedSettings[i].SettingsType == Device_t.BI2_settings_types.NET_SETTINGS_TYPE_SELF_ADDR ||
-                          CID.ImportedSettings[i].SettingsType == Device_t.BI2_settings_types.NET_SETTINGS_TYPE_REMOTE_IP_ADDR ||
-                          CID.ImportedSettings[i].SettingsType == Device_t.BI2_settings_types.NET_SETTINGS_TYPE_CHANGE_G_B_IDS)
+                       if(CID.ImportedSettings[i].SettingsType == Device_t.BI2_settings_types.SETTINGS_TYPE_NETWORK ||
+                          CID.ImportedSettings[i].SettingsType == Device_t.BI2_settings_types.SETTINGS_TYPE_NETWORK ||
+                          CID.ImportedSettings[i].SettingsType == Device_t.BI2_settings_types.SETTINGS_TYPE_COMMON_IEC61850)
                        {
                             sourceSettignsBI2.Add(i, typeName);
                        }
@@ -320,10 +319,10 @@ namespace OpenSCLConfigurator
                    Form_dictionarySelector selector = new Form_dictionarySelector("Выбор настроек для загрузки из SCL файла");
 
                    string ckk;
-                   Device_t.Controlle61850_DeviceNames.TryGetValue(Device_t.Controlle61850_DeviceTypes.DEVICE_TYPE_CKK_1_1_MASTER, out ckk);
+                   Device_t.Controlle61850_DeviceNames.TryGetValue(Device_t.Controlle61850_DeviceTypes.CTRL_61850_DEVTYPE_MASTER_CCM, out ckk);
                    selector.AddList(ckk, sourceSettigns, selectedCheckBoxes);
 
-                   Device_t.Controlle61850_DeviceNames.TryGetValue(Device_t.Controlle61850_DeviceTypes.DEVICE_TYPE_CKK_1_2_RESERVE, out ckk);
+                   Device_t.Controlle61850_DeviceNames.TryGetValue(Device_t.Controlle61850_DeviceTypes.CTRL_61850_DEVTYPE_SLAVE_CCM, out ckk);
                    selector.AddList(ckk, sourceSettignsBI2, selectedCheckBoxesBI2);
 
                    selector.ShowAndUpdate();

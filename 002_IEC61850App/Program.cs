@@ -1,0 +1,20 @@
+using System;
+using System.Windows.Forms;
+using OpenSCLConfigurator;
+
+namespace IEC61850App
+{
+    static class Program
+    {
+        /// <summary>
+        /// Главная точка входа для приложения.
+        /// </summary>
+        [STAThread]
+        static void Main()
+        {
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            Application.Run(new FormSCL());
+        }
+    }
+}
