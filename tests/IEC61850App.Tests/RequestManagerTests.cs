@@ -123,5 +123,58 @@ namespace IEC61850App.Tests
             }
             finally { rm.Deinit(); udp.Close(); }
         }
+            [Fact]
+        public void AnswerWithAnotherId_IsDroppedAndRequestRepeated()
+        {
+            // a device whose first answer carries another id; later frames are echoed back
+            int port = FreePort();
+            var frames = new List<byte[]>();
+            var udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, port));
+            var t = new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        var from = new IPEndPoint(IPAddress.Any, 0);
+                        byte[] rx = udp.Receive(ref from);
+                        int count;
+                        lock (frames) { frames.Add(rx); count = frames.Count; }
+                        var answer = new comm_client.pc2device_frame();
+                        answer.ToStruct(rx);
+                        if (count == 2)
+                        {
+                            answer.id += 0x40;
+                            answer.PutCRC();
+                        }
+                        byte[] tx = answer.ToArray();
+                        udp.Send(tx, tx.Length, from);
+                    }
+                }
+                catch (SocketException) { }
+                catch (System.ObjectDisposedException) { }
+            }) { IsBackground = true };
+            t.Start();
+            var rm = RequestManager_t.Instance;
+            try
+            {
+                Assert.True(rm.Init(t_lolevel_connection_type.t_lolevel_connection_eth, "127.0.0.1", port));
+                rm.read_dev_settings_req(3, 5, 48, 2);
+                Thread.Sleep(4500);                          // the time-out of one try is 3500 ms
+
+                lock (frames)
+                {
+                    Assert.True(frames.Count >= 3);
+                    var sent = new comm_client.pc2device_frame();
+                    var repeat = new comm_client.pc2device_frame();
+                    sent.ToStruct(frames[1]);
+                    repeat.ToStruct(frames[2]);
+                    Assert.Equal(sent.id, repeat.id);
+                    Assert.Equal(sent.type, repeat.type);
+                    Assert.True(repeat.CheckCRC());
+                }
+            }
+            finally { rm.Deinit(); udp.Close(); }
+        }
     }
 }
