@@ -31,6 +31,41 @@ namespace IEC61850App.Tests
             rm.OnEndAction -= end;
         }
 
+        /// <summary>
+        /// A device that echoes every frame back and keeps what it got; the answer to frame number
+        /// <paramref name="_other_id_at"/> (1-based) carries another id.
+        /// </summary>
+        static UdpClient StartEchoDevice(int port, List<byte[]> frames, int _other_id_at = 0)
+        {
+            var udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, port));
+            var t = new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        var from = new IPEndPoint(IPAddress.Any, 0);
+                        byte[] rx = udp.Receive(ref from);
+                        int count;
+                        lock (frames) { frames.Add(rx); count = frames.Count; }
+                        var answer = new comm_client.pc2device_frame();
+                        answer.ToStruct(rx);
+                        if (count == _other_id_at)
+                        {
+                            answer.id += 0x40;
+                            answer.PutCRC();
+                        }
+                        byte[] tx = answer.ToArray();
+                        udp.Send(tx, tx.Length, from);
+                    }
+                }
+                catch (SocketException) { }
+                catch (System.ObjectDisposedException) { }
+            }) { IsBackground = true };
+            t.Start();
+            return udp;
+        }
+
         [Fact]
         public void Connect_WriteSettings_ReadBackEqual()
         {
@@ -85,26 +120,9 @@ namespace IEC61850App.Tests
         [Fact]
         public void RequestFrame_HasTypeAddrParam_AndValidCrc()
         {
-            // a device that echoes every frame back (a valid answer with the same id) and keeps what it got
             int port = FreePort();
             var frames = new List<byte[]>();
-            var udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, port));
-            var t = new Thread(() =>
-            {
-                try
-                {
-                    while (true)
-                    {
-                        var from = new IPEndPoint(IPAddress.Any, 0);
-                        byte[] rx = udp.Receive(ref from);
-                        lock (frames) frames.Add(rx);
-                        udp.Send(rx, rx.Length, from);
-                    }
-                }
-                catch (SocketException) { }
-                catch (System.ObjectDisposedException) { }
-            }) { IsBackground = true };
-            t.Start();
+            var udp = StartEchoDevice(port, frames);
             var rm = RequestManager_t.Instance;
             try
             {
@@ -126,35 +144,10 @@ namespace IEC61850App.Tests
             [Fact]
         public void AnswerWithAnotherId_IsDroppedAndRequestRepeated()
         {
-            // a device whose first answer carries another id; later frames are echoed back
+            // the answer to the request (the second frame, after the find-device one) carries another id
             int port = FreePort();
             var frames = new List<byte[]>();
-            var udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, port));
-            var t = new Thread(() =>
-            {
-                try
-                {
-                    while (true)
-                    {
-                        var from = new IPEndPoint(IPAddress.Any, 0);
-                        byte[] rx = udp.Receive(ref from);
-                        int count;
-                        lock (frames) { frames.Add(rx); count = frames.Count; }
-                        var answer = new comm_client.pc2device_frame();
-                        answer.ToStruct(rx);
-                        if (count == 2)
-                        {
-                            answer.id += 0x40;
-                            answer.PutCRC();
-                        }
-                        byte[] tx = answer.ToArray();
-                        udp.Send(tx, tx.Length, from);
-                    }
-                }
-                catch (SocketException) { }
-                catch (System.ObjectDisposedException) { }
-            }) { IsBackground = true };
-            t.Start();
+            var udp = StartEchoDevice(port, frames, 2);
             var rm = RequestManager_t.Instance;
             try
             {
