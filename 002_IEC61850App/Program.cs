@@ -14,7 +14,7 @@ namespace IEC61850App
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            Application.Run(new FormSCL());
+            Application.Run((Form)CommClassLib.ViewManager.ViewManager.Instance.ShowForm(new CommClassLib.Utils.ViewManFormKeyInfo { _des = CommClassLib.Utils.t_view_man_form_designation.view_man_form_types_main, _name = "FormSCL", _type = typeof(FormSCL) }, false));
         }
     }
 }

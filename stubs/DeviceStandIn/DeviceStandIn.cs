@@ -116,7 +116,7 @@ namespace DeviceStandIn
                     byte[] all = Settings.TryGetValue(rq.addr, out var s) ? s : new byte[0];
                     if (rq.param == 0) partBlock[rq.addr] = rq.size;
                     int off = rq.param * (partBlock.TryGetValue(rq.addr, out var blk) ? blk : rq.size);
-                    return all.Skip(off).Take(rq.size).ToArray();
+                    return all.Skip(off).Take(rq.size).Concat(new byte[rq.size]).Take(rq.size).ToArray();   // часть полного размера
                 case 0x29:                                                             // запись настроек: addr - тип, param - флаг
                     if (!pending.ContainsKey(rq.addr) || rq.param == 0 || rq.param == WR_ONE_PACKET) pending[rq.addr] = new List<byte>();
                     pending[rq.addr].AddRange(data);

@@ -495,7 +495,7 @@ namespace CommClassLib.RequestManager
                     
                     case (byte)comm_client.eCommPc2DevMsgTypes.TIME:
                         int cp56sz = Marshal.SizeOf(device.dev_time_BCD);
-                        if (frame.to_device > 128)
+                        if (frame.to_device >= 128)
                         {
                             device.bridge_time_BCD = (sCP56)CommonUtils.MarshallArrayToStruct(data, typeof(sCP56));
                             device.bridge_time = CommonUtils.GetDateTimeFromCP56(device.bridge_time_BCD);

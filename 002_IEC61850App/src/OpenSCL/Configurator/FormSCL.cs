@@ -518,11 +518,11 @@ namespace OpenSCLConfigurator
                     saveFileDialog.DefaultExt = "cid";
                 }
                
-                string defaultIcdPath = Application.StartupPath + "\\default.icd";
+                string defaultIcdPath = Path.Combine(Application.StartupPath, "default.icd");
 
                 if (device.mainInfo61850.FuncIsAvailableInFW_cmtModel())
                 {
-                    defaultIcdPath = Application.StartupPath + "\\default_with_cmt.icd";
+                    defaultIcdPath = Path.Combine(Application.StartupPath, "default_with_cmt.icd");
                 }
 
                 OpenSCL.Object _object = new OpenSCL.Object();

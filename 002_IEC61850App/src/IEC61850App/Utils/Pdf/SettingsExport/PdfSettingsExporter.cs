@@ -50,7 +50,8 @@ namespace IEC61850App.Utils.Pdf.SettingsExport
                 {
                     try
                     {
-                        PdfWriter pdfWriter = PdfWriter.GetInstance(document, new FileStream(saveFile.FileName, FileMode.Create));
+                        FileStream pdfStream = new FileStream(saveFile.FileName, FileMode.Create);
+                        PdfWriter pdfWriter = PdfWriter.GetInstance(document, pdfStream);
 
                         document.Open();
                         AddMainPage(document, pdfWriter);
@@ -94,6 +95,7 @@ namespace IEC61850App.Utils.Pdf.SettingsExport
                         AddDataSets(document, device.block_master, "Наборы данных (DS)");
 
                         document.Close();
+                        pdfStream.Close(); // iTextSharp.LGPLv2.Core не закрывает поток файла
                         AddPageNumbers(saveFile.FileName);
                         MessageBox.Show("Настройки успешно сохранены", "Информация", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
@@ -183,11 +185,13 @@ namespace IEC61850App.Utils.Pdf.SettingsExport
         {
             if (masterStatus == BlockSettingsStatus.Readed)
             {
-                doc.Add(tableBuilder(block_master, tableName + " " + GetBlockName(true)));
+                PdfPTable table = tableBuilder(block_master, tableName + " " + GetBlockName(true));
+                if (table != null) doc.Add(table); // NtpToTable даёт null, когда NTP выключен
             }
             if (slaveStatus == BlockSettingsStatus.Readed)
             {
-                doc.Add(tableBuilder(block_slave, tableName + " " + GetBlockName(false)));
+                PdfPTable table = tableBuilder(block_slave, tableName + " " + GetBlockName(false));
+                if (table != null) doc.Add(table);
             }
             doc.NewPage();
         }

@@ -1,0 +1,77 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using CommClassLib.Device;
+using CommClassLib.RequestManager;
+using CommClassLib.Utils;
+using Xunit;
+
+namespace IEC61850App.Tests
+{
+    /// <summary>
+    /// Device jobs of the main window through the RequestManager_t calls its handlers make, against the stand-in started in-process.
+    /// </summary>
+    public class DeviceJobsTests
+    {
+        static int FreePort()
+        {
+            using (var u = new UdpClient(0)) return ((IPEndPoint)u.Client.LocalEndPoint).Port;
+        }
+
+        static void RunAction(RequestManager_t rm, Action start)
+        {
+            var done = new ManualResetEventSlim();
+            RequestManager_t.ReqManagerActionProcessEv end = (h, a) => done.Set();
+            rm.OnEndAction += end;
+            start();
+            Assert.True(done.Wait(20000), "OnEndAction");
+            rm.OnEndAction -= end;
+        }
+
+        // job 2: connect (ts_connect_Click -> OnStart61850ContextRead) reads the firmware version
+        [Fact]
+        public void Connect_ReadsFirmwareVersion()
+        {
+            int port = FreePort();
+            var dev = new DeviceStandIn.DeviceStandIn { FirmwareVersion = "1.4.2" };
+            dev.Start(port);
+            var rm = RequestManager_t.Instance;
+            try
+            {
+                Assert.True(rm.Init(t_lolevel_connection_type.t_lolevel_connection_eth, "127.0.0.1", port));
+                Device_t.Instance.CommonDevInfo.AppType = t_app_type.APP_TYPE_IEC61850_CONFIGURATOR;
+                RunAction(rm, () => rm.ReadFWversion(t_request_manager_req_holder_type.e_REQUEST_IN_MAIN_FORM, 128));
+                Assert.True(Device_t.Instance.block_master.service_functions_definitions.fw_version_have_got);
+                Assert.Equal("1.4.2", Device_t.Instance.block_master.service_functions_definitions.fw_version);
+            }
+            finally { rm.Deinit(); dev.Stop(); }
+        }
+
+        // job 11: timeread_OnClick (ReadDevClock to CurrToDevAddr 128) shows bridge_time; timesynch_OnClick sets the clock
+        [Fact]
+        public void Clock_ReadSyncRead()
+        {
+            int port = FreePort();
+            var dev = new DeviceStandIn.DeviceStandIn { ClockOffset = TimeSpan.FromHours(-3) };
+            dev.Start(port);
+            var rm = RequestManager_t.Instance;
+            var par = new DevAddAndReqHolderStruct { add = 128, holder = t_request_manager_req_holder_type.sys };
+            try
+            {
+                Assert.True(rm.Init(t_lolevel_connection_type.t_lolevel_connection_eth, "127.0.0.1", port));
+                Device_t.Instance.CommonDevInfo.AppType = t_app_type.APP_TYPE_IEC61850_CONFIGURATOR;
+                RunAction(rm, () => rm.ReadDevClock(par));
+                Assert.True(Math.Abs((DateTime.Now.AddHours(-3) - Device_t.Instance.bridge_time).TotalMinutes) < 1);
+
+                rm.timesynch_req(128, CommonUtils.GetCurrentTimeInCP56());
+                Thread.Sleep(1000);
+                Assert.True(Math.Abs(dev.ClockOffset.TotalMinutes) < 1);
+
+                RunAction(rm, () => rm.ReadDevClock(par));
+                Assert.True(Math.Abs((DateTime.Now - Device_t.Instance.bridge_time).TotalMinutes) < 1);
+            }
+            finally { rm.Deinit(); dev.Stop(); }
+        }
+    }
+}
