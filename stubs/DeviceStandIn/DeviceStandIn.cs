@@ -100,7 +100,10 @@ namespace DeviceStandIn
             if (!rq.CheckCRC()) return null;
             byte[] data = rq.data == null ? new byte[0] : rq.data.Take(rq.size).ToArray();
             Frame an = new Frame { to_device = rq.to_device, id = rq.id, type = rq.type, addr = rq.addr, param = rq.param };
+            if (rq.type == 0x82 || rq.type == 0x86) an.type = (byte)Msg.FIRMWARE_WRITE;   // адрес записи и ключ ВПО: ответ как на запись (res_write_param)
             lock (locker) an.data = Answer(rq, data, ref an.param);
+            if (rq.type == 0x89) { an.type = 0x70; an.param = ACK; }                  // верификация ВПО: MSTR_ANS_OK, DEV_FWV_OK
+            if ((rq.type == (byte)Msg.EVENTS_REQUEST || rq.type == (byte)Msg.LOG_REQUEST) && an.data == null) an.type = 0;   // журнал прочитан: ответ другого типа (res_get_logs) завершает чтение
             an.size = (ushort)(an.data == null ? 0 : an.data.Length);
             an.PutCRC();
             return an.ToArray();
@@ -122,11 +125,12 @@ namespace DeviceStandIn
                     pending[rq.addr].AddRange(data);
                     if (rq.param == WR_ONE_PACKET || rq.param == WR_END) Settings[rq.addr] = pending[rq.addr].ToArray();
                     param = ACK; return null;
-                case 0x31:                                                             // таблица подписок по пакетам
+                case 0x31:                                                             // таблица подписок по пакетам по 48 байт, addr - номер пакета (повтор пакета не сдвигает таблицу)
+                    if (subsIn.Count > rq.addr * 48) subsIn.RemoveRange(rq.addr * 48, subsIn.Count - rq.addr * 48);
                     subsIn.AddRange(data); param = ACK; return null;
                 case 0x8C: param = ACK; return Command(rq.addr, rq.param, data);
+                case (byte)Msg.LOG_REQUEST: return null;                                // тестовых событий нет (номер - в addr)
                 case (byte)Msg.EVENTS_REQUEST:
-                case (byte)Msg.LOG_REQUEST:
                     return rq.param < Events.Count ? Events.Skip(rq.param).SelectMany(e => e).ToArray() : null;
                 case (byte)Msg.LOG_REQUEST_EXT: return new byte[64];                   // мониторинг: нулевые счетчики
                 case (byte)Msg.LOG_REQUEST_EXT2: param = 0; return null;               // журнал моста пуст
@@ -134,7 +138,7 @@ namespace DeviceStandIn
                 case (byte)Msg.FIRMWARE_INFO_READ:
                     uint ra = BitConverter.ToUInt32(data, 0), rs = BitConverter.ToUInt32(data, 4);
                     return Flash.Skip((int)(ra % Flash.Length)).Take((int)Math.Min(rs, 1024)).ToArray();
-                case 0x82: flashWrAddr = BitConverter.ToUInt32(data, 0); param = ACK; return null;
+                case 0x82: flashWrAddr = BitConverter.ToUInt32(data, 0); param = 16; return null;
                 case (byte)Msg.FIRMWARE_WRITE:
                     Array.Copy(data, 0, Flash, (flashWrAddr + rq.addr) % Flash.Length, Math.Min(data.Length, Flash.Length - (int)((flashWrAddr + rq.addr) % Flash.Length)));
                     param = 16; return null;
@@ -148,7 +152,7 @@ namespace DeviceStandIn
                 case 0x85: return BitConverter.GetBytes(AREA_SIZE - APP_OFFSET);
                 case (byte)Msg.FIRMWARE_READ: return BitConverter.GetBytes(rq.param * AREA_SIZE + (rq.addr == 1 ? APP_OFFSET : 0));
                 case (byte)Msg.BOOTLOADER_COMMAND_EXEC: return new byte[] { 0 };
-                case 0x89: case 0x8D: param = (ushort)comm_client.t_command_param_DEV2PC.ACK_FW_VERIFY_SUCC; return null;
+                case 0x8D: param = (ushort)comm_client.t_command_param_DEV2PC.ACK_FW_VERIFY_SUCC; return null;
                 case 0x86: param = 16; return null;
                 case 0x01:                                                             // чтение ранее записанного (матрица и т.п.)
                     return Stored.TryGetValue("33/" + rq.addr, out var m) ? m : null;
@@ -170,6 +174,9 @@ namespace DeviceStandIn
                 case (ushort)Defs61850_2.fileId.FILEID_SUBSTITUTION:
                     int n = Marshal.SizeOf(typeof(CommClassLib.IEC61850.DataTypes.t_userSub));
                     return Subscriptions.Skip(param * n).Take(n).Concat(new byte[n]).Take(n).ToArray();
+                case (ushort)Defs61850_2.fileId.FILEID_62351SUBS_COLL:                 // команды таблицы подписок: 16 начиная с param
+                    int u = 32 * Marshal.SizeOf(typeof(CommClassLib.IEC61850.DataTypes.t_userSub)), k = 16 * Marshal.SizeOf(typeof(CommClassLib.IEC61850.DataTypes.t_subCommands));
+                    return Subscriptions.Skip(u + param * k / 16).Take(k).Concat(new byte[k]).Take(k).ToArray();
                 default: return Stored.TryGetValue("0/" + fileId, out var d) ? d : null;
             }
         }
@@ -178,7 +185,7 @@ namespace DeviceStandIn
         {
             switch (cmd)
             {
-                case 0x01:                                                             // синхронизация часов
+                case 0x01 when data.Length > 0:                                        // синхронизация часов (без данных - программный сброс)
                     ClockOffset = CommonUtils.GetDateTimeFromCP56((sCP56)CommonUtils.MarshallArrayToStruct(data, typeof(sCP56))) - DateTime.Now; break;
                 case (ushort)RequestManager_t.CmdType_t.PC_PROTO_CMD_INSTALL_SUBSCRIBES_BEGIN: subsIn = new List<byte>(); break;
                 case (ushort)RequestManager_t.CmdType_t.PC_PROTO_CMD_INSTALL_SUBSCRIBES_END: Subscriptions = subsIn.ToArray(); break;
@@ -189,7 +196,7 @@ namespace DeviceStandIn
                 case (ushort)Defs61850_2.command_type.COMMAND_TYPE_61850_CLIENT_SIM_RCV_WRITE: SimRcv = 1; break;
                 case (ushort)Defs61850_2.command_type.COMMAND_TYPE_61850_CLIENT_SIM_RCV_CLEAR: SimRcv = 0; break;
                 case 0x21: return new byte[Marshal.SizeOf(typeof(Device_t.server61850_dbg_monitor))]; // чтение отладки
-                default: if (data.Length > 0) Stored["140/" + cmd] = data; break;        // ключи, тесты, сброс
+                default: Stored["140/" + cmd] = data; break;                            // ключи, тесты, сброс
             }
             return null;
         }

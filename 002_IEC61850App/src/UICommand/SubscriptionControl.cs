@@ -106,8 +106,7 @@ namespace IEC61850App.UI
         public void SetRefObject(OpenSCL.Object _obj)
         {
             CurrentRefObject = _obj;
-            FillLDevice();
-            FillGoCB(CurrentSubscription.LDevice);
+            FillLDevice(); // выбор устройства сам заполняет GoCB (cb_ldevice_TextChanged); повторное заполнение под Mono теряет TextChanged и сигналы
             FillCmd();
         }
 

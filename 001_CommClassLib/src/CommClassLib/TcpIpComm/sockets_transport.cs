@@ -60,6 +60,7 @@ namespace CommClassLib.TcpIpComm
         {
             try { udp.Send(byte_array, byte_array.Length, remote_ep); }
             catch (Exception) { Log.AddString("Exception : send"); deinit(); }
+            Log.AddString("Tx array: " + CommonUtils.ByteArrayToString(byte_array, " "));
         }
 
         public bool empty_tx()
@@ -79,6 +80,7 @@ namespace CommClassLib.TcpIpComm
                 }
             }
             catch (Exception) { Log.AddString("Exception : get rx buffer"); }
+            if (rx != null) Log.AddString("Rx array: " + CommonUtils.ByteArrayToString(rx, " "));
             return rx;
         }
 

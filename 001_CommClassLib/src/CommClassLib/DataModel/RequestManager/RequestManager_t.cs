@@ -125,6 +125,7 @@ namespace CommClassLib.RequestManager
                 (Device_t.server61850_dbg_monitor)
                 CommonUtils.MarshallArrayToStruct(_frame_data, typeof(Device_t.server61850_dbg_monitor));
             view_manager.NeedRefreshView(t_view_man_refresh_view_type.view_man_refresh_view_type_monitoring);
+            view_manager.NeedRefreshView(t_view_man_refresh_view_type.view_man_refresh_view_type_dbg_read);
         }
 
         private void Controller_61850_subs_read_req_answ_processing(byte[] _frame_data, int index)

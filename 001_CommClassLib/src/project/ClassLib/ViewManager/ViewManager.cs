@@ -36,15 +36,15 @@ namespace CommClassLib.ViewManager
         }
         public void NeedRefreshView(t_view_man_refresh_view_type _type)
         {
-            if (RefreshViewDelegate != null)
+            OnRefreshView refresh = RefreshViewDelegate;   // вызывается из потоков обмена: подписка может меняться в это время
+            if (refresh != null)
             {
                 // расходятся по формам
-                foreach (ViewManFormKeyInfo _key in ApplicationForms.Keys)
+                foreach (Form frm in new List<Form>(ApplicationForms.Values))
                 {
-                    Form frm = ApplicationForms[_key];
-                    if (RefreshViewDelegate.Target.Equals(frm))
+                    if (ReferenceEquals(refresh.Target, frm))
                     {
-                        ApplicationForms[_key].BeginInvoke(RefreshViewDelegate, new object[] { _type });
+                        frm.BeginInvoke(refresh, new object[] { _type });
                     }
                 }
             }

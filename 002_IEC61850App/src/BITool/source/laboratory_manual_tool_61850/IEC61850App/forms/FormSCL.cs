@@ -62,7 +62,7 @@ namespace OpenSCLConfigurator
                         settings.blocked2save_settings |= (UInt32)(1 << el.Key);
                     }
                 }
-                settings.Write(RegFormInitPath + "\\options_v2.ini");
+                settings.Write(System.IO.Path.Combine(RegFormInitPath, "options_v2.ini"));
             }
         }
 

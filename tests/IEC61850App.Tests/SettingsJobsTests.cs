@@ -1,0 +1,141 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using CommClassLib.Device;
+using CommClassLib.RequestManager;
+using CommClassLib.Utils;
+using OpenSCLConfigurator;
+using Xunit;
+
+namespace IEC61850App.Tests
+{
+    /// <summary>
+    /// Job 3 from the main window's handlers against the stand-in started in-process: read, change and write, read back; writable groups kept in options_v2.ini.
+    /// </summary>
+    public class SettingsJobsTests : IDisposable
+    {
+        public void Dispose()
+        {
+            Device_t.Instance.Dictionary61850_DeviceNames.Clear();
+            Device_t.Instance.Dictionary61850_TimeZones.Clear();
+        }
+
+        static int FreePort()
+        {
+            using (var u = new UdpClient(0)) return ((IPEndPoint)u.Client.LocalEndPoint).Port;
+        }
+
+        static FormSCL NewForm()
+        {
+            Device_t.Instance.Dictionary61850_DeviceNames.Clear();
+            Device_t.Instance.Dictionary61850_TimeZones.Clear();
+            return new FormSCL();
+        }
+
+        static void Click(FormSCL form, string handler)
+        {
+            typeof(FormSCL).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(form, new object[] { form, EventArgs.Empty });
+        }
+
+        static T Get<T>(FormSCL form, string field)
+        {
+            return (T)typeof(FormSCL).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(form);
+        }
+
+        // runs a handler and pumps the form's messages until the request manager ends its action
+        static void ClickAndWait(FormSCL form, string handler)
+        {
+            var rm = RequestManager_t.Instance;
+            bool done = false;
+            RequestManager_t.ReqManagerActionProcessEv end = (h, a) => done = true;
+            rm.OnEndAction += end;
+            Click(form, handler);
+            DateTime until = DateTime.Now.AddSeconds(60);
+            while (!done && DateTime.Now < until) { Application.DoEvents(); Thread.Sleep(20); }
+            rm.OnEndAction -= end;
+            for (int i = 0; i < 20; i++) { Application.DoEvents(); Thread.Sleep(10); }
+            Assert.True(done, handler);
+        }
+
+        // ts_app_settings: the selector's answer leaves only the given groups checked
+        static void ChooseWritableGroups(FormSCL form, params int[] keys)
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms)
+                    if (f is IEC61850App.UI.Form_dictionarySelector sel && sel.Visible)
+                    {
+                        timer.Stop();
+                        CheckedListBox clb = Find<CheckedListBox>(sel);
+                        for (int i = 0; i < clb.Items.Count; i++) clb.SetItemChecked(i, Array.IndexOf(keys, i) >= 0);
+                        Find<Button>(sel, b => b.DialogResult == DialogResult.OK).PerformClick();
+                        return;
+                    }
+            };
+            timer.Start();
+            Click(form, "ts_app_settings_Click");
+            timer.Dispose();
+        }
+
+        static T Find<T>(Control c, Func<T, bool> pred = null) where T : Control
+        {
+            foreach (Control child in c.Controls)
+            {
+                if (child is T t && (pred == null || pred(t))) return t;
+                T g = Find(child, pred);
+                if (g != null) return g;
+            }
+            return null;
+        }
+
+        [Fact]
+        public void Job3_ReadChangeWriteReadBack_WritableGroupsKept()
+        {
+            int port = FreePort();
+            var dev = new DeviceStandIn.DeviceStandIn();
+            dev.Settings[(ushort)Device_t.BI2_settings_types.SETTINGS_TYPE_NTP] = CommonUtils.MarshallStructToArray(new Device_t.t_ntp_settings
+                { ntp_ip_addr = new byte[] { 10, 0, 0, 1 }, ntp_ip_addr_reserve = new byte[] { 10, 0, 0, 2 }, ntp_updtIntervalSec = 60, timezone = 3 });
+            dev.Start(port);
+            var rm = RequestManager_t.Instance;
+            var vm = CommClassLib.ViewManager.ViewManager.Instance;
+            Device_t.Instance.Dictionary61850_DeviceNames.Clear();
+            Device_t.Instance.Dictionary61850_TimeZones.Clear();
+            vm.RefreshViewDelegate = null;   // windows of earlier tests are gone
+            // as Program.Main opens it: the view manager passes the answers' refreshes to it
+            var form = (FormSCL)vm.ShowForm(new ViewManFormKeyInfo { _des = t_view_man_form_designation.view_man_form_types_main, _name = "FormSCL", _type = typeof(FormSCL) }, true);
+            try
+            {
+                Application.DoEvents();
+                Assert.True(rm.Init(t_lolevel_connection_type.t_lolevel_connection_eth, "127.0.0.1", port));
+                Device_t.Instance.CommonDevInfo.AppType = t_app_type.APP_TYPE_IEC61850_CONFIGURATOR;
+                Device_t.Instance.mainInfo61850.fw_version_have_got = true;
+
+                // read all settings: the NTP tab shows the device's values
+                ClickAndWait(form, "b_settings_rd_Click");
+                TextBox interval = Get<TextBox>(form, "tb_ntp_interval");
+                Assert.Equal("60", interval.Text);
+
+                // only the NTP group may be written; the choice is kept in options_v2.ini
+                ChooseWritableGroups(form, 8);
+                string ini = Path.Combine(Get<string>(form, "RegFormInitPath"), "options_v2.ini");
+                Assert.Contains("blocked2save_settings=" + (0x1FFF & ~(1 << 8)), File.ReadAllLines(ini));
+
+                // change, write, read back
+                interval.Text = "321";
+                ClickAndWait(form, "b_settings_wr_Click");
+                interval.Text = "";
+                ClickAndWait(form, "b_settings_rd_Click");
+                Assert.Equal("321", interval.Text);
+
+                ChooseWritableGroups(form, 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12);
+            }
+            finally { form.Close(); rm.Deinit(); dev.Stop(); }
+        }
+    }
+}
