@@ -56,6 +56,7 @@ namespace IEC61850App.Tests
             dev.Stop();
             Device_t.Instance.Dictionary61850_DeviceNames.Clear();
             Device_t.Instance.Dictionary61850_TimeZones.Clear();
+            WindowCleanup.DetachClosedWindows();
         }
     }
 

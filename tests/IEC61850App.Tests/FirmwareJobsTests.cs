@@ -24,6 +24,7 @@ namespace IEC61850App.Tests
         {
             Device_t.Instance.Dictionary61850_DeviceNames.Clear();
             Device_t.Instance.Dictionary61850_TimeZones.Clear();
+            WindowCleanup.DetachClosedWindows();
         }
 
         static int FreePort()

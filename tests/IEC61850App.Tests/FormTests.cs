@@ -25,6 +25,7 @@ namespace IEC61850App.Tests
                 Assert.NotEmpty(bar.Items.Find("ts_port_num", true)[0].Text);
                 form.Close();
             }
+            WindowCleanup.DetachClosedWindows();
         }
     }
 }
