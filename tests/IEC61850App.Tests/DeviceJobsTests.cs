@@ -21,11 +21,15 @@ namespace IEC61850App.Tests
 
         static void RunAction(RequestManager_t rm, Action start)
         {
+            WindowCleanup.WaitWorkerIdle();
             var done = new ManualResetEventSlim();
             RequestManager_t.ReqManagerActionProcessEv end = (h, a) => done.Set();
             rm.OnEndAction += end;
             start();
-            Assert.True(done.Wait(20000), "OnEndAction");
+            // the end is reported through the message loop when a window of an earlier test ran on this thread
+            DateTime until = DateTime.Now.AddSeconds(20);
+            while (!done.Wait(10) && DateTime.Now < until) System.Windows.Forms.Application.DoEvents();
+            Assert.True(done.IsSet, "OnEndAction");
             rm.OnEndAction -= end;
         }
 

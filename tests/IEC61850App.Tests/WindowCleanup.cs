@@ -12,6 +12,17 @@ namespace IEC61850App.Tests
     /// </summary>
     internal static class WindowCleanup
     {
+        /// <summary>
+        /// A request is refused while the worker of the last one (started by a window of an earlier test)
+        /// still has its end to report through the window thread's message loop: pump it until the worker is free.
+        /// </summary>
+        public static void WaitWorkerIdle()
+        {
+            var worker = (System.ComponentModel.BackgroundWorker)typeof(RequestManager_t).GetField("Worker", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(RequestManager_t.Instance);
+            DateTime until = DateTime.Now.AddSeconds(20);
+            while (worker.IsBusy && DateTime.Now < until) { Application.DoEvents(); System.Threading.Thread.Sleep(10); }
+        }
+
         public static void DetachClosedWindows()
         {
             foreach (object owner in new object[] { RequestManager_t.Instance, Device_t.Instance, CommClassLib.ViewManager.ViewManager.Instance })
