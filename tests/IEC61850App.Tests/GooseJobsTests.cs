@@ -30,13 +30,6 @@ namespace IEC61850App.Tests
             return Path.Combine(Path.GetTempPath(), "goose_" + Guid.NewGuid().ToString("N") + ext);
         }
 
-        private static FormSCL NewForm()
-        {
-            Device_t.Instance.Dictionary61850_DeviceNames.Clear();
-            Device_t.Instance.Dictionary61850_TimeZones.Clear();
-            return new FormSCL();
-        }
-
         private static void Click(FormSCL form, string handler)
         {
             typeof(FormSCL).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic)

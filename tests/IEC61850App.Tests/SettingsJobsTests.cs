@@ -30,13 +30,6 @@ namespace IEC61850App.Tests
             using (var u = new UdpClient(0)) return ((IPEndPoint)u.Client.LocalEndPoint).Port;
         }
 
-        static FormSCL NewForm()
-        {
-            Device_t.Instance.Dictionary61850_DeviceNames.Clear();
-            Device_t.Instance.Dictionary61850_TimeZones.Clear();
-            return new FormSCL();
-        }
-
         static void Click(FormSCL form, string handler)
         {
             typeof(FormSCL).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic)
