@@ -45,6 +45,7 @@ namespace DeviceStandIn
         public readonly byte[] Flash = Enumerable.Repeat((byte)0xFF, (int)(2 * AREA_SIZE)).ToArray();
         uint flashWrAddr;
         public string FirmwareVersion = "1.3.0";
+        public byte DeviceType = (byte)Device_t.Controller_61850_checkTypes.MAIN_61850_TYPE_3;   // тип блока в журнале состава
 
         public DeviceStandIn()
         {
@@ -132,7 +133,9 @@ namespace DeviceStandIn
                 case (byte)Msg.LOG_REQUEST: return null;                                // тестовых событий нет (номер - в addr)
                 case (byte)Msg.EVENTS_REQUEST:
                     return rq.param < Events.Count ? Events.Skip(rq.param).SelectMany(e => e).ToArray() : null;
-                case (byte)Msg.LOG_REQUEST_EXT: return new byte[64];                   // мониторинг: нулевые счетчики
+                case (byte)Msg.LOG_REQUEST_EXT:                                        // состав устройства: тип блока; мониторинг: нулевые счетчики
+                    if (rq.addr == (ushort)Defs61850_2.device_logs_types.LOG_T_STATE_BD_DEVIECES) return CommonUtils.MarshallStructToArray(new Device_t.DevState_Device_Info_t { type = DeviceType });
+                    return new byte[64];
                 case (byte)Msg.LOG_REQUEST_EXT2: param = 0; return null;               // журнал моста пуст
                 case (byte)Msg.FILE_DIR_READ: return FileService(rq.addr, data);
                 case (byte)Msg.FIRMWARE_INFO_READ:

@@ -122,6 +122,15 @@ namespace IEC61850App.Tests
         }
 
         [Fact]
+        public void Job2_ConnectShowsDeviceTypeAndFirmwareVersion()
+        {
+            string bi2;
+            Assert.True(Device_t.Instance.Dictionary61850_DeviceNames.TryGetValue(Device_t.Controlle61850_DeviceTypes.CTRL_61850_DEVTYPE_BI2, out bi2));
+            Assert.Equal(bi2, Get<ToolStripComboBox>("cb_app_type").Text);                  // тип блока из журнала состава устройства
+            Assert.Equal("Версия ПО: " + dev.FirmwareVersion, Get<Label>("label_master_fw").Text);
+        }
+
+        [Fact]
         public void Job10_ModesCommandsAndMonitoring()
         {
             Assert.True(WaitEnd(() => Click("btn_61850_testmode_on_Click")));

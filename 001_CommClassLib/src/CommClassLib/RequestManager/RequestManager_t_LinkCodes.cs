@@ -67,7 +67,7 @@ namespace CommClassLib.RequestManager
             LOG_T_STATE_IEC60870_MASTER = 5,
             LOG_T_STATE_TIME_SRC_GNSS = 6,
             LOG_T_STATE_NTP = 7,
-            LOG_T_STATE_BD_DEVIECES = 8,
+            LOG_T_STATE_BD_DEVIECES = 10,       // запрашивается при чтении версии (read_fw_version)
             LOG_T_STATE_RS485 = 9,
             LOG_T_STATE_RS232_M = 11,
             LOG_T_STATE_TIME_SRC_PPS = 12,
