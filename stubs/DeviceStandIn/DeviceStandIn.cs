@@ -53,6 +53,9 @@ namespace DeviceStandIn
             foreach (var s in new Device_t.Settings_61850_t().SettingsAsList)                       // настройки по умолчанию: нулевая структура новейшей версии
                 if (s != null && ((List<Type>)versions.GetValue(s)).Count > 0)
                     Settings[(ushort)s.SettingsType] = new byte[Marshal.SizeOf(((List<Type>)versions.GetValue(s))[0])];
+            Settings[(ushort)Device_t.BI2_settings_types.SETTINGS_TYPE_KEYS_STATE] = new byte[Marshal.SizeOf(typeof(Device_t.t_server61850_keys_state))];   // группа без списка версий
+            Encoding.ASCII.GetBytes("STANDIN").CopyTo(Settings[(ushort)Device_t.BI2_settings_types.SETTINGS_TYPE_COMMON_IEC61850],   // имя IED задано
+                (int)Marshal.OffsetOf(typeof(Device_t.t_server61850_settings_v2), "iedName"));
             for (ushort i = 1; i <= 3; i++)
             {
                 var ev = new Device_t.t_Event_simple { num_ev = i, obj_ie = (byte)i, time = CommonUtils.GetCP56FromDateTime(DateTime.Now.AddMinutes(-i)) };

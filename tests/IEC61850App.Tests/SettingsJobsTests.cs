@@ -14,7 +14,7 @@ using Xunit;
 namespace IEC61850App.Tests
 {
     /// <summary>
-    /// Job 3 from the main window's handlers against the stand-in started in-process: read, change and write, read back; writable groups kept in options_v2.ini.
+    /// Job 3 from the main window's handlers against the stand-in started in-process: read, change and write, read back; key states; writable groups kept in options_v2.ini.
     /// </summary>
     public class SettingsJobsTests : IDisposable
     {
@@ -128,6 +128,14 @@ namespace IEC61850App.Tests
                 Assert.Equal("321", interval.Text);
 
                 ChooseWritableGroups(form, 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12);
+
+                // key states: the ticked key is written and reads back ticked
+                CheckedListBox keys = Get<CheckedListBox>(form, "clb_tx_keys");
+                keys.SetItemChecked(2, true);
+                ClickAndWait(form, "b_keys_wr_Click");
+                keys.SetItemChecked(2, false);
+                ClickAndWait(form, "b_settings_rd_Click");
+                Assert.True(keys.GetItemChecked(2));
             }
             finally { form.Close(); rm.Deinit(); dev.Stop(); }
         }
