@@ -5,6 +5,7 @@ using Xunit;
 using CommClassLib.Device;
 using CommClassLib.IEC61850.DataTypes;
 using IEC61850App.Utils;
+using static IEC61850App.Tests.TestHelpers;
 
 namespace IEC61850App.Tests
 {
@@ -15,11 +16,6 @@ namespace IEC61850App.Tests
     /// </summary>
     public class AppTypesTests
     {
-        static string TempFile(string ext)
-        {
-            return Path.Combine(Path.GetTempPath(), "apptypes_" + Guid.NewGuid().ToString("N") + ext);
-        }
-
         [Fact]
         public void StartupSettings_WrittenAndReadBack()
         {

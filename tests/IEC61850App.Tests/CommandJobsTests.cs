@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -12,6 +10,7 @@ using CommClassLib.RequestManager;
 using CommClassLib.Utils;
 using OpenSCLConfigurator;
 using Xunit;
+using static IEC61850App.Tests.TestHelpers;
 
 namespace IEC61850App.Tests
 {
@@ -26,8 +25,7 @@ namespace IEC61850App.Tests
 
         public CommandJobsWindow()
         {
-            int port;
-            using (var u = new UdpClient(0)) port = ((IPEndPoint)u.Client.LocalEndPoint).Port;
+            int port = FreePort();
             dev.Start(port);
             Device_t.Instance.Dictionary61850_DeviceNames.Clear();
             Device_t.Instance.Dictionary61850_TimeZones.Clear();
@@ -35,9 +33,9 @@ namespace IEC61850App.Tests
             form = (FormSCL)CommClassLib.ViewManager.ViewManager.Instance.ShowForm(new ViewManFormKeyInfo
             { _des = t_view_man_form_designation.view_man_form_types_main, _name = "FormSCL", _type = typeof(FormSCL) }, true);
             CommandJobsTests.Pump(500);
-            CommandJobsTests.Get<ToolStripTextBox>(form, "ts_ip_addr").Text = "127.0.0.1";
-            CommandJobsTests.Get<ToolStripTextBox>(form, "ts_port_num").Text = port.ToString();
-            Assert.True(CommandJobsTests.WaitEnd(() => CommandJobsTests.Click(form, "ts_connect_Click"), 2));     // версия ВПО и контекст сервера
+            TestHelpers.Get<ToolStripTextBox>(form, "ts_ip_addr").Text = "127.0.0.1";
+            TestHelpers.Get<ToolStripTextBox>(form, "ts_port_num").Text = port.ToString();
+            Assert.True(CommandJobsTests.WaitEnd(() => TestHelpers.Click(form, "ts_connect_Click"), 2));     // версия ВПО и контекст сервера
         }
 
         public void Dispose()
@@ -74,20 +72,9 @@ namespace IEC61850App.Tests
             form = w.form;
         }
 
-        internal static void Click(FormSCL form, string handler)
-        {
-            typeof(FormSCL).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic)
-                .Invoke(form, new object[] { form, EventArgs.Empty });
-        }
+        void Click(string handler) { TestHelpers.Click(form, handler); }
 
-        internal static T Get<T>(FormSCL form, string field)
-        {
-            return (T)typeof(FormSCL).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(form);
-        }
-
-        void Click(string handler) { Click(form, handler); }
-
-        T Get<T>(string field) { return Get<T>(form, field); }
+        T Get<T>(string field) { return TestHelpers.Get<T>(form, field); }
 
         internal static void Pump(int ms)
         {
@@ -173,7 +160,7 @@ namespace IEC61850App.Tests
         [Fact]
         public void Job12_EventsReadFilterSortSaveClearLoad()
         {
-            string zip = Path.Combine(Path.GetTempPath(), "jobs_" + Guid.NewGuid().ToString("N") + ".zip");
+            string zip = TempFile(".zip");
             string pdf = Path.ChangeExtension(zip, ".pdf");
             ListView lv = Get<ListView>("lv_events");
             Click("b_clear_events_list_Click");
@@ -210,7 +197,7 @@ namespace IEC61850App.Tests
             Assert.True(WaitEnd(() => Click("button_getFileList_Click")));
             Assert.Equal("journal.txt", lv.Items[0].SubItems[1].Text);
 
-            string path = Path.Combine(Path.GetTempPath(), "jobs_" + Guid.NewGuid().ToString("N") + ".txt");
+            string path = TempFile(".txt");
             ShowTab(lv);
             lv.Items[0].Selected = true;
             using (var dd = new DialogDriver(path))

@@ -1,11 +1,11 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using CommClassLib.Device;
 using OpenSCLConfigurator;
 using Xunit;
+using static IEC61850App.Tests.TestHelpers;
 
 namespace IEC61850App.Tests
 {
@@ -19,11 +19,6 @@ namespace IEC61850App.Tests
             WindowCleanup.DetachClosedWindows();
         }
 
-        private static T Get<T>(object o, string field)
-        {
-            return (T)o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
-        }
-
         // the user opens the tab that holds the control
         private static void ShowTabOf(Control c)
         {
@@ -35,7 +30,7 @@ namespace IEC61850App.Tests
         [Fact]
         public void Job9_ControlBlocksEditedOnFormKeptForWriteAndExport()
         {
-            string cid = Path.Combine(Path.GetTempPath(), "cb_" + Guid.NewGuid().ToString("N") + ".cid");
+            string cid = TempFile(".cid");
             Device_t device = Device_t.Instance;
             // settings as read from the stand-in (firmware 1.3.0)
             device.mainInfo61850.fw_version = "1.3.0";

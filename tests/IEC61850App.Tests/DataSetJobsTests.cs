@@ -1,11 +1,11 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using CommClassLib.Device;
 using OpenSCLConfigurator;
 using Xunit;
+using static IEC61850App.Tests.TestHelpers;
 
 namespace IEC61850App.Tests
 {
@@ -17,29 +17,6 @@ namespace IEC61850App.Tests
             Device_t.Instance.Dictionary61850_DeviceNames.Clear();
             Device_t.Instance.Dictionary61850_TimeZones.Clear();
             WindowCleanup.DetachClosedWindows();
-        }
-
-        private static string TempFile(string ext)
-        {
-            return Path.Combine(Path.GetTempPath(), "ds_" + Guid.NewGuid().ToString("N") + ext);
-        }
-
-        private static FormSCL NewForm()
-        {
-            Device_t.Instance.Dictionary61850_DeviceNames.Clear();
-            Device_t.Instance.Dictionary61850_TimeZones.Clear();
-            return new FormSCL();
-        }
-
-        private static void Click(FormSCL form, string handler, object sender = null)
-        {
-            typeof(FormSCL).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic)
-                .Invoke(form, new object[] { sender ?? form, EventArgs.Empty });
-        }
-
-        private static T Get<T>(object o, string field)
-        {
-            return (T)o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
         }
 
         /// <summary>Answers the DataSetMenu dialog as a user: a name, a logical device, the first signal checked, "Применить".</summary>

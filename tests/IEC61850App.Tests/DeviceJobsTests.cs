@@ -1,11 +1,10 @@
 using System;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using CommClassLib.Device;
 using CommClassLib.RequestManager;
 using CommClassLib.Utils;
 using Xunit;
+using static IEC61850App.Tests.TestHelpers;
 
 namespace IEC61850App.Tests
 {
@@ -14,25 +13,6 @@ namespace IEC61850App.Tests
     /// </summary>
     public class DeviceJobsTests
     {
-        static int FreePort()
-        {
-            using (var u = new UdpClient(0)) return ((IPEndPoint)u.Client.LocalEndPoint).Port;
-        }
-
-        static void RunAction(RequestManager_t rm, Action start)
-        {
-            WindowCleanup.WaitWorkerIdle();
-            var done = new ManualResetEventSlim();
-            RequestManager_t.ReqManagerActionProcessEv end = (h, a) => done.Set();
-            rm.OnEndAction += end;
-            start();
-            // the end is reported through the message loop when a window of an earlier test ran on this thread
-            DateTime until = DateTime.Now.AddSeconds(20);
-            while (!done.Wait(10) && DateTime.Now < until) System.Windows.Forms.Application.DoEvents();
-            Assert.True(done.IsSet, "OnEndAction");
-            rm.OnEndAction -= end;
-        }
-
         // job 2: connect (ts_connect_Click -> OnStart61850ContextRead) reads the firmware version
         [Fact]
         public void Connect_ReadsFirmwareVersion()

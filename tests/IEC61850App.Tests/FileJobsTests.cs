@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using CommClassLib.Device;
 using OpenSCLConfigurator;
 using Xunit;
+using static IEC61850App.Tests.TestHelpers;
 
 namespace IEC61850App.Tests
 {
@@ -89,30 +90,6 @@ namespace IEC61850App.Tests
             Device_t.Instance.Dictionary61850_DeviceNames.Clear();
             Device_t.Instance.Dictionary61850_TimeZones.Clear();
             WindowCleanup.DetachClosedWindows();
-        }
-
-        private static string TempFile(string ext)
-        {
-            return Path.Combine(Path.GetTempPath(), "jobs_" + Guid.NewGuid().ToString("N") + ext);
-        }
-
-        // the main window fills the device's name and time-zone tables on start; one process opens it more than once here
-        private static FormSCL NewForm()
-        {
-            Device_t.Instance.Dictionary61850_DeviceNames.Clear();
-            Device_t.Instance.Dictionary61850_TimeZones.Clear();
-            return new FormSCL();
-        }
-
-        private static void Click(FormSCL form, string handler)
-        {
-            typeof(FormSCL).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic)
-                .Invoke(form, new object[] { form, EventArgs.Empty });
-        }
-
-        private static T Get<T>(FormSCL form, string field)
-        {
-            return (T)typeof(FormSCL).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(form);
         }
 
         [Fact]

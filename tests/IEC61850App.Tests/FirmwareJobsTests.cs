@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -14,6 +12,7 @@ using CommClassLib.RequestManager;
 using CommClassLib.Utils;
 using OpenSCLConfigurator;
 using Xunit;
+using static IEC61850App.Tests.TestHelpers;
 
 namespace IEC61850App.Tests
 {
@@ -25,21 +24,6 @@ namespace IEC61850App.Tests
             Device_t.Instance.Dictionary61850_DeviceNames.Clear();
             Device_t.Instance.Dictionary61850_TimeZones.Clear();
             WindowCleanup.DetachClosedWindows();
-        }
-
-        static int FreePort()
-        {
-            using (var u = new UdpClient(0)) return ((IPEndPoint)u.Client.LocalEndPoint).Port;
-        }
-
-        static void Click(FormSCL form, string handler)
-        {
-            typeof(FormSCL).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { form, EventArgs.Empty });
-        }
-
-        static T Get<T>(FormSCL form, string field)
-        {
-            return (T)typeof(FormSCL).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(form);
         }
 
         // answers the handlers' yes/no questions with "Yes" and notes every message box
@@ -95,7 +79,7 @@ namespace IEC61850App.Tests
                         new FirmwareStr { FW_StringOffSet = 0, FWString = new uint[] { 0xC0DE0001, 0xC0DE0002, 0xC0DE0003, 0xC0DE0004 } } } } }
                 });
             }
-            string path = Path.Combine(Path.GetTempPath(), "fw_" + Guid.NewGuid().ToString("N") + ".ues");
+            string path = TempFile(".ues");
             fw.SaveToFile(path);
             return path;
         }

@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -12,6 +10,7 @@ using CommClassLib.Utils;
 using IEC61850App.UI;
 using OpenSCLConfigurator;
 using Xunit;
+using static IEC61850App.Tests.TestHelpers;
 
 namespace IEC61850App.Tests
 {
@@ -23,22 +22,6 @@ namespace IEC61850App.Tests
             Device_t.Instance.Dictionary61850_DeviceNames.Clear();
             Device_t.Instance.Dictionary61850_TimeZones.Clear();
             WindowCleanup.DetachClosedWindows();
-        }
-
-        private static string TempFile(string ext)
-        {
-            return Path.Combine(Path.GetTempPath(), "goose_" + Guid.NewGuid().ToString("N") + ext);
-        }
-
-        private static void Click(FormSCL form, string handler)
-        {
-            typeof(FormSCL).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic)
-                .Invoke(form, new object[] { form, EventArgs.Empty });
-        }
-
-        private static T Get<T>(object o, string field)
-        {
-            return (T)o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
         }
 
         // as CommandJobsTests: under Mono Close() does not reach FormClosed, so the window leaves the view manager by hand
@@ -94,8 +77,7 @@ namespace IEC61850App.Tests
         {
             string cid = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "sample.cid");
             string xml = TempFile(".xml"), pdf = TempFile(".pdf");
-            int port;
-            using (var u = new UdpClient(0)) port = ((IPEndPoint)u.Client.LocalEndPoint).Port;
+            int port = FreePort();
             var dev = new DeviceStandIn.DeviceStandIn();
             dev.Start(port);
             var rm = RequestManager_t.Instance;
@@ -141,8 +123,7 @@ namespace IEC61850App.Tests
         {
             string cid = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "sample.cid");
             string xml = TempFile(".xml");
-            int port;
-            using (var u = new UdpClient(0)) port = ((IPEndPoint)u.Client.LocalEndPoint).Port;
+            int port = FreePort();
             var dev = new DeviceStandIn.DeviceStandIn();
             dev.Start(port);
             var rm = RequestManager_t.Instance;

@@ -14,6 +14,7 @@ using CommClassLib.SchEditor;
 using CommClassLib.Scripts;
 using CommClassLib.Utils;
 using Xunit;
+using static IEC61850App.Tests.TestHelpers;
 
 namespace IEC61850App.Tests
 {
@@ -39,7 +40,7 @@ namespace IEC61850App.Tests
         {
             // dxf templates are embedded as resources of CommClassLib (dxf_export.Пустой_template ...)
             byte[] bytes = name == "A3" ? CommClassLib.dxf_export.dxf_export.А3_вертикальный_template1 : CommClassLib.dxf_export.dxf_export.Пустой_template;
-            string path = Path.Combine(Path.GetTempPath(), "cclib_template_" + Guid.NewGuid().ToString("N") + ".dxf");
+            string path = TempFile(".dxf");
             File.WriteAllBytes(path, bytes);
             return path;
         }

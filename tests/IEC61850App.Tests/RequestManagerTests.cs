@@ -8,6 +8,7 @@ using CommClassLib.Device;
 using CommClassLib.RequestManager;
 using CommClassLib.Utils;
 using Xunit;
+using static IEC61850App.Tests.TestHelpers;
 
 namespace IEC61850App.Tests
 {
@@ -16,25 +17,6 @@ namespace IEC61850App.Tests
     /// </summary>
     public class RequestManagerTests
     {
-        static int FreePort()
-        {
-            using (var u = new UdpClient(0)) return ((IPEndPoint)u.Client.LocalEndPoint).Port;
-        }
-
-        static void RunAction(RequestManager_t rm, System.Action start)
-        {
-            WindowCleanup.WaitWorkerIdle();
-            var done = new ManualResetEventSlim();
-            RequestManager_t.ReqManagerActionProcessEv end = (h, a) => done.Set();
-            rm.OnEndAction += end;
-            start();
-            // the end is reported through the message loop when a window of an earlier test ran on this thread
-            System.DateTime until = System.DateTime.Now.AddSeconds(20);
-            while (!done.Wait(10) && System.DateTime.Now < until) System.Windows.Forms.Application.DoEvents();
-            Assert.True(done.IsSet, "OnEndAction");
-            rm.OnEndAction -= end;
-        }
-
         /// <summary>
         /// A device that echoes every frame back and keeps what it got; the answer to frame number
         /// <paramref name="_other_id_at"/> (1-based) carries another id.

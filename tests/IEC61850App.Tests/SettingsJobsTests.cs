@@ -1,8 +1,5 @@
 using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using CommClassLib.Device;
@@ -10,6 +7,7 @@ using CommClassLib.RequestManager;
 using CommClassLib.Utils;
 using OpenSCLConfigurator;
 using Xunit;
+using static IEC61850App.Tests.TestHelpers;
 
 namespace IEC61850App.Tests
 {
@@ -23,22 +21,6 @@ namespace IEC61850App.Tests
             Device_t.Instance.Dictionary61850_DeviceNames.Clear();
             Device_t.Instance.Dictionary61850_TimeZones.Clear();
             WindowCleanup.DetachClosedWindows();
-        }
-
-        static int FreePort()
-        {
-            using (var u = new UdpClient(0)) return ((IPEndPoint)u.Client.LocalEndPoint).Port;
-        }
-
-        static void Click(FormSCL form, string handler)
-        {
-            typeof(FormSCL).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic)
-                .Invoke(form, new object[] { form, EventArgs.Empty });
-        }
-
-        static T Get<T>(FormSCL form, string field)
-        {
-            return (T)typeof(FormSCL).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(form);
         }
 
         // runs a handler and pumps the form's messages until the request manager ends its action
