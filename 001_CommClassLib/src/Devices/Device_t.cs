@@ -368,7 +368,7 @@ namespace CommClassLib.Device
                                         settingsObj.relay_on_delay_ms[i] = new ushort[8];
                                         for (int l = 0; l < 8; l++)
                                         {
-                                            settingsObj.relay_on_delay_ms[i][l] = MemStreamUtils.MemStreamReadUInt16(stream);
+                                            settingsObj.relay_on_delay_ms[i][l] = stream.MemStreamReadUInt16();
                                         }
                                     }
                                     for (int i = 0; i < amnt; i++)
@@ -376,11 +376,11 @@ namespace CommClassLib.Device
                                         settingsObj.relay_off_delay_ms[i] = new ushort[8];
                                         for (int l = 0; l < 8; l++)
                                         {
-                                            settingsObj.relay_off_delay_ms[i][l] = MemStreamUtils.MemStreamReadUInt16(stream);
+                                            settingsObj.relay_off_delay_ms[i][l] = stream.MemStreamReadUInt16();
                                         }
                                     }
 
-                                    settingsObj.relay_self_test_period_ms = MemStreamUtils.MemStreamReadByte(stream);
+                                    settingsObj.relay_self_test_period_ms = stream.MemStreamReadByte();
                                 }
                                 dataStruct = settingsObj;
                             }
@@ -406,11 +406,11 @@ namespace CommClassLib.Device
                                         settingsObj.Disa_period_ms = new ushort[amnt];
                                         for (int i= 0; i < amnt; i++)
                                         {
-                                            settingsObj.Anti_bounce_period_ms[i] = MemStreamUtils.MemStreamReadUInt16(stream);
+                                            settingsObj.Anti_bounce_period_ms[i] = stream.MemStreamReadUInt16();
                                         }
                                         for (int i= 0; i < amnt; i++)
                                         {
-                                            settingsObj.Disa_period_ms[i] = MemStreamUtils.MemStreamReadUInt16(stream);
+                                            settingsObj.Disa_period_ms[i] = stream.MemStreamReadUInt16();
                                         }
                                     }
                                     dataStruct = settingsObj;
@@ -547,12 +547,12 @@ namespace CommClassLib.Device
                                 List<byte> part_sett = new List<byte>();
                                 for (int i = 0; i < conv_array_size; i++)
                                 {
-                                    var tmp = CommonUtils.ToByteArrayConv(((RelaySpiPartSettingsV1)dataStruct).relay_on_delay_ms[i]);
+                                    var tmp = ((RelaySpiPartSettingsV1)dataStruct).relay_on_delay_ms[i].ToByteArrayConv();
                                     part_sett.AddRange(tmp);
                                 }
                                 for (int i = 0; i < conv_array_size; i++)
                                 {
-                                    var tmp = CommonUtils.ToByteArrayConv(((RelaySpiPartSettingsV1)dataStruct).relay_off_delay_ms[i]);
+                                    var tmp = ((RelaySpiPartSettingsV1)dataStruct).relay_off_delay_ms[i].ToByteArrayConv();
                                     part_sett.AddRange(tmp);
                                 }
                                 part_sett.Add(((RelaySpiPartSettingsV1)dataStruct).relay_self_test_period_ms);
@@ -604,19 +604,19 @@ namespace CommClassLib.Device
                 {
                     using (var stream = new MemoryStream(data))
                     {
-                        data_length = (byte)(MemStreamUtils.MemStreamReadByte(stream) - 1);//учет байта с информацией о длине данных
+                        data_length = (byte)(stream.MemStreamReadByte() - 1);//учет байта с информацией о длине данных
                         while (stream.Position < (data_length - 1))
                         {
                             {
 
-                                byte util_num = MemStreamUtils.MemStreamReadByte(stream);
-                                byte prop_length = MemStreamUtils.MemStreamReadByte(stream);
+                                byte util_num = stream.MemStreamReadByte();
+                                byte prop_length = stream.MemStreamReadByte();
                                 if (stream.Position + prop_length - 2 <= stream.Length)
                                 {
                                     byte[] buff = new byte[prop_length - 2];
                                     for (int i = 0; i < buff.Length; i++)
                                     {
-                                        buff[i] = MemStreamUtils.MemStreamReadByte(stream);
+                                        buff[i] = stream.MemStreamReadByte();
                                     }
                                     switch (block_subtype)
                                     {
@@ -750,7 +750,7 @@ namespace CommClassLib.Device
                         using (var stream = new MemoryStream(data))
                         {
                             InputForVolCntrl_prop = new t_input_vol_cntrl_properties();
-                            InputForVolCntrl_prop.inputs_for_vol_cntrl_amnt = MemStreamUtils.MemStreamReadByte(stream);
+                            InputForVolCntrl_prop.inputs_for_vol_cntrl_amnt = stream.MemStreamReadByte();
                         }
                     }
                     catch (Exception) { result = false; }

@@ -82,7 +82,7 @@ namespace CommClassLib.Utils
             return bytes;
         }
 
-        public static byte[] ToByteArrayConv(ushort[] _arr)
+        public static byte[] ToByteArrayConv(this ushort[] _arr)
         {
             int _len = _arr.Length * 2;
             byte[] _res = new byte[_len];

@@ -45,17 +45,17 @@ namespace CommClassLib.Device
                         using (MemoryStream memStream = new MemoryStream(data))
                         {
                             FPA_Lcd_driver_state = new t_fpa_lcd_state();
-                            FPA_Lcd_driver_state.rx_guard_pow = MemStreamUtils.MemStreamReadSByte(memStream);
-                            FPA_Lcd_driver_state.rx_guard_snr = MemStreamUtils.MemStreamReadSByte(memStream);
-                            FPA_Lcd_driver_state.tx_out_lvl = MemStreamUtils.MemStreamReadByte(memStream);
-                            FPA_Lcd_driver_state.opp_rx_guard_snr = MemStreamUtils.MemStreamReadSByte(memStream);
-                            FPA_Lcd_driver_state.opp_rx_guard_pow = MemStreamUtils.MemStreamReadSByte(memStream);
-                            FPA_Lcd_driver_state.opp_tx_out_scale = MemStreamUtils.MemStreamReadByte(memStream);
-                            FPA_Lcd_driver_state.opp_last_rxd_com = MemStreamUtils.MemStreamReadByte(memStream);
-                            FPA_Lcd_driver_state.opp_last_txd_com = MemStreamUtils.MemStreamReadByte(memStream);
+                            FPA_Lcd_driver_state.rx_guard_pow = memStream.MemStreamReadSByte();
+                            FPA_Lcd_driver_state.rx_guard_snr = memStream.MemStreamReadSByte();
+                            FPA_Lcd_driver_state.tx_out_lvl = memStream.MemStreamReadByte();
+                            FPA_Lcd_driver_state.opp_rx_guard_snr = memStream.MemStreamReadSByte();
+                            FPA_Lcd_driver_state.opp_rx_guard_pow = memStream.MemStreamReadSByte();
+                            FPA_Lcd_driver_state.opp_tx_out_scale = memStream.MemStreamReadByte();
+                            FPA_Lcd_driver_state.opp_last_rxd_com = memStream.MemStreamReadByte();
+                            FPA_Lcd_driver_state.opp_last_txd_com = memStream.MemStreamReadByte();
                             FPA_Lcd_driver_state.dbg_cntr = new ushort[2];
-                            FPA_Lcd_driver_state.dbg_cntr[0] = MemStreamUtils.MemStreamReadUInt16(memStream);
-                            FPA_Lcd_driver_state.dbg_cntr[1] = MemStreamUtils.MemStreamReadUInt16(memStream);
+                            FPA_Lcd_driver_state.dbg_cntr[0] = memStream.MemStreamReadUInt16();
+                            FPA_Lcd_driver_state.dbg_cntr[1] = memStream.MemStreamReadUInt16();
                         }
                         tryResult = true;
                     }
@@ -144,7 +144,7 @@ namespace CommClassLib.Device
                         using (MemoryStream memStream = new MemoryStream(data))
                         {
                             InputShortCircuitScan_state = new t_inputs_short_circuit_cntrl_state();
-                            InputShortCircuitScan_state.flags = MemStreamUtils.MemStreamReadByte(memStream);
+                            InputShortCircuitScan_state.flags = memStream.MemStreamReadByte();
                         }
                         tryResult = true;
                     }
@@ -244,26 +244,26 @@ namespace CommClassLib.Device
                                 InputVolCntrlScan_state.inputs_voltage = new UInt16[inputs_for_vol_cntrl_amnt];
                                 for (int i = 0; i < inputs_for_vol_cntrl_amnt; i++)
                                 {
-                                    InputVolCntrlScan_state.inputs_flags[i] = MemStreamUtils.MemStreamReadByte(memStream);
+                                    InputVolCntrlScan_state.inputs_flags[i] = memStream.MemStreamReadByte();
                                 }
                                 for (int i = 0; i < inputs_for_vol_cntrl_amnt; i++)
                                 {
-                                    InputVolCntrlScan_state.inputs_voltage[i] = MemStreamUtils.MemStreamReadUInt16(memStream);
+                                    InputVolCntrlScan_state.inputs_voltage[i] = memStream.MemStreamReadUInt16();
                                 }
-                                InputVolCntrlScan_state.source_voltage = MemStreamUtils.MemStreamReadUInt16(memStream);
+                                InputVolCntrlScan_state.source_voltage = memStream.MemStreamReadUInt16();
                                 if(inputs_for_vol_cntrl_amnt < 9)
                                 {
-                                    InputVolCntrlScan_state.inputs_vol_err_bin_indi = MemStreamUtils.MemStreamReadByte(memStream);
+                                    InputVolCntrlScan_state.inputs_vol_err_bin_indi = memStream.MemStreamReadByte();
                                 }
                                 else if (inputs_for_vol_cntrl_amnt < 17)
                                 {
-                                    InputVolCntrlScan_state.inputs_vol_err_bin_indi = MemStreamUtils.MemStreamReadUInt16(memStream);
+                                    InputVolCntrlScan_state.inputs_vol_err_bin_indi = memStream.MemStreamReadUInt16();
                                 }
                                 else if (inputs_for_vol_cntrl_amnt < 33)
                                 {
-                                    InputVolCntrlScan_state.inputs_vol_err_bin_indi = MemStreamUtils.MemStreamReadUInt32(memStream);
+                                    InputVolCntrlScan_state.inputs_vol_err_bin_indi = memStream.MemStreamReadUInt32();
                                 }
-                                InputVolCntrlScan_state.vol_source_flags = MemStreamUtils.MemStreamReadByte(memStream);
+                                InputVolCntrlScan_state.vol_source_flags = memStream.MemStreamReadByte();
                             }
                         }
                         tryResult = true;
@@ -368,8 +368,8 @@ namespace CommClassLib.Device
                         using (MemoryStream memStream = new MemoryStream(data))
                         {
                             SysCntrlPwrState = new t_sys_cntrl_pwr_state();
-                            SysCntrlPwrState.voltage_in_mV = MemStreamUtils.MemStreamReadUInt32(memStream);                          
-                            SysCntrlPwrState.state = (SysPwrState_TypeDef)MemStreamUtils.MemStreamReadByte(memStream);
+                            SysCntrlPwrState.voltage_in_mV = memStream.MemStreamReadUInt32();                          
+                            SysCntrlPwrState.state = (SysPwrState_TypeDef)memStream.MemStreamReadByte();
                         }
                         tryResult = true;
                     }
@@ -449,19 +449,19 @@ namespace CommClassLib.Device
                         using (MemoryStream memStream = new MemoryStream(data))
                         {
                             LPA_Work_Manager_state = new t_lpa_work_manager_state();
-                            LPA_Work_Manager_state.U_0 = MemStreamUtils.MemStreamReadFloat(memStream);
-                            LPA_Work_Manager_state.U_in = MemStreamUtils.MemStreamReadFloat(memStream);
-                            LPA_Work_Manager_state.U_LPA = MemStreamUtils.MemStreamReadFloat(memStream);
-                            LPA_Work_Manager_state.I_LPA = MemStreamUtils.MemStreamReadFloat(memStream);
-                            LPA_Work_Manager_state.R_LPA = MemStreamUtils.MemStreamReadFloat(memStream);
-                            LPA_Work_Manager_state.U_LF = MemStreamUtils.MemStreamReadFloat(memStream);
-                            LPA_Work_Manager_state.I_LF = MemStreamUtils.MemStreamReadFloat(memStream);
-                            LPA_Work_Manager_state.R_LF = MemStreamUtils.MemStreamReadFloat(memStream);
-                            LPA_Work_Manager_state.Freq = MemStreamUtils.MemStreamReadUInt32(memStream);
-                            LPA_Work_Manager_state.Tempr = MemStreamUtils.MemStreamReadUInt32(memStream);
-                            LPA_Work_Manager_state.TX_state = (lpa_tx_state_e)MemStreamUtils.MemStreamReadByte(memStream);
-                            LPA_Work_Manager_state.State = (lpa_state_e)MemStreamUtils.MemStreamReadByte(memStream);
-                            LPA_Work_Manager_state.Flags = MemStreamUtils.MemStreamReadUInt16(memStream);
+                            LPA_Work_Manager_state.U_0 = memStream.MemStreamReadFloat();
+                            LPA_Work_Manager_state.U_in = memStream.MemStreamReadFloat();
+                            LPA_Work_Manager_state.U_LPA = memStream.MemStreamReadFloat();
+                            LPA_Work_Manager_state.I_LPA = memStream.MemStreamReadFloat();
+                            LPA_Work_Manager_state.R_LPA = memStream.MemStreamReadFloat();
+                            LPA_Work_Manager_state.U_LF = memStream.MemStreamReadFloat();
+                            LPA_Work_Manager_state.I_LF = memStream.MemStreamReadFloat();
+                            LPA_Work_Manager_state.R_LF = memStream.MemStreamReadFloat();
+                            LPA_Work_Manager_state.Freq = memStream.MemStreamReadUInt32();
+                            LPA_Work_Manager_state.Tempr = memStream.MemStreamReadUInt32();
+                            LPA_Work_Manager_state.TX_state = (lpa_tx_state_e)memStream.MemStreamReadByte();
+                            LPA_Work_Manager_state.State = (lpa_state_e)memStream.MemStreamReadByte();
+                            LPA_Work_Manager_state.Flags = memStream.MemStreamReadUInt16();
                         }
                         tryResult = true;
                     }
@@ -590,75 +590,75 @@ namespace CommClassLib.Device
                                 FPA_Indi_driver_state = new t_fpa_indi_state();
                                 if (tx_cmd_leds_amnt < 9)
                                 {
-                                    FPA_Indi_driver_state.tx_cmds = MemStreamUtils.MemStreamReadByte(memStream);
+                                    FPA_Indi_driver_state.tx_cmds = memStream.MemStreamReadByte();
                                 }
                                 else if (tx_cmd_leds_amnt < 17)
                                 {
-                                    FPA_Indi_driver_state.tx_cmds = MemStreamUtils.MemStreamReadUInt16(memStream);
+                                    FPA_Indi_driver_state.tx_cmds = memStream.MemStreamReadUInt16();
                                 }
                                 else if (tx_cmd_leds_amnt < 33)
                                 {
-                                    FPA_Indi_driver_state.tx_cmds = MemStreamUtils.MemStreamReadUInt32(memStream);
+                                    FPA_Indi_driver_state.tx_cmds = memStream.MemStreamReadUInt32();
                                 }
                                 else if (tx_cmd_leds_amnt < 65)
                                 {
-                                    FPA_Indi_driver_state.tx_cmds = MemStreamUtils.MemStreamReadUInt64(memStream);
+                                    FPA_Indi_driver_state.tx_cmds = memStream.MemStreamReadUInt64();
                                 }
 
                                 if (rx_cmd_leds_amnt < 9)
                                 {
-                                    FPA_Indi_driver_state.rx_cmds = MemStreamUtils.MemStreamReadByte(memStream);
+                                    FPA_Indi_driver_state.rx_cmds = memStream.MemStreamReadByte();
                                 }
                                 else if (rx_cmd_leds_amnt < 17)
                                 {
-                                    FPA_Indi_driver_state.rx_cmds = MemStreamUtils.MemStreamReadUInt16(memStream);
+                                    FPA_Indi_driver_state.rx_cmds = memStream.MemStreamReadUInt16();
                                 }
                                 else if (rx_cmd_leds_amnt < 33)
                                 {
-                                    FPA_Indi_driver_state.rx_cmds = MemStreamUtils.MemStreamReadUInt32(memStream);
+                                    FPA_Indi_driver_state.rx_cmds = memStream.MemStreamReadUInt32();
                                 }
                                 else if (rx_cmd_leds_amnt < 65)
                                 {
-                                    FPA_Indi_driver_state.rx_cmds = MemStreamUtils.MemStreamReadUInt64(memStream);
+                                    FPA_Indi_driver_state.rx_cmds = memStream.MemStreamReadUInt64();
                                 }
 
                                 if (tx_cmd_leds_amnt < 9)
                                 {
-                                    FPA_Indi_driver_state.disp_tx_cmds = MemStreamUtils.MemStreamReadByte(memStream);
+                                    FPA_Indi_driver_state.disp_tx_cmds = memStream.MemStreamReadByte();
                                 }
                                 else if (tx_cmd_leds_amnt < 17)
                                 {
-                                    FPA_Indi_driver_state.disp_tx_cmds = MemStreamUtils.MemStreamReadUInt16(memStream);
+                                    FPA_Indi_driver_state.disp_tx_cmds = memStream.MemStreamReadUInt16();
                                 }
                                 else if (tx_cmd_leds_amnt < 33)
                                 {
-                                    FPA_Indi_driver_state.disp_tx_cmds = MemStreamUtils.MemStreamReadUInt32(memStream);
+                                    FPA_Indi_driver_state.disp_tx_cmds = memStream.MemStreamReadUInt32();
                                 }
                                 else if (tx_cmd_leds_amnt < 65)
                                 {
-                                    FPA_Indi_driver_state.disp_tx_cmds = MemStreamUtils.MemStreamReadUInt64(memStream);
+                                    FPA_Indi_driver_state.disp_tx_cmds = memStream.MemStreamReadUInt64();
                                 }
                                 if (rx_cmd_leds_amnt < 9)
                                 {
-                                    FPA_Indi_driver_state.disp_rx_cmds = MemStreamUtils.MemStreamReadByte(memStream);
+                                    FPA_Indi_driver_state.disp_rx_cmds = memStream.MemStreamReadByte();
                                 }
                                 else if (rx_cmd_leds_amnt < 17)
                                 {
-                                    FPA_Indi_driver_state.disp_rx_cmds = MemStreamUtils.MemStreamReadUInt16(memStream);
+                                    FPA_Indi_driver_state.disp_rx_cmds = memStream.MemStreamReadUInt16();
                                 }
                                 else if (rx_cmd_leds_amnt < 33)
                                 {
-                                    FPA_Indi_driver_state.disp_rx_cmds = MemStreamUtils.MemStreamReadUInt32(memStream);
+                                    FPA_Indi_driver_state.disp_rx_cmds = memStream.MemStreamReadUInt32();
                                 }
                                 else if (rx_cmd_leds_amnt < 65)
                                 {
-                                    FPA_Indi_driver_state.disp_rx_cmds = MemStreamUtils.MemStreamReadUInt64(memStream);
+                                    FPA_Indi_driver_state.disp_rx_cmds = memStream.MemStreamReadUInt64();
                                 }
 
-                                FPA_Indi_driver_state.tx_cf = MemStreamUtils.MemStreamReadByte(memStream);
-                                FPA_Indi_driver_state.rx_cf = MemStreamUtils.MemStreamReadByte(memStream);
-                                FPA_Indi_driver_state.device_state = MemStreamUtils.MemStreamReadUInt32(memStream);
-                                FPA_Indi_driver_state.com_keys = MemStreamUtils.MemStreamReadUInt32(memStream);
+                                FPA_Indi_driver_state.tx_cf = memStream.MemStreamReadByte();
+                                FPA_Indi_driver_state.rx_cf = memStream.MemStreamReadByte();
+                                FPA_Indi_driver_state.device_state = memStream.MemStreamReadUInt32();
+                                FPA_Indi_driver_state.com_keys = memStream.MemStreamReadUInt32();
                             }
                         }
                         tryResult = true;

@@ -306,14 +306,14 @@ namespace CommClassLib.Device
 
                         for (int i = 0; i < relay_drivers_amnt; i++)
                         {
-                            Byte[] input_ary = CommonUtils.ToByteArrayConv(Relay_driver_settings.relay_on_delay_ms[i]);
+                            Byte[] input_ary = Relay_driver_settings.relay_on_delay_ms[i].ToByteArrayConv();
                             input_ary.CopyTo(_res, r_c);
                             r_c += input_ary.Length;
                         }
 
                         for (int i = 0; i < relay_drivers_amnt; i++)
                         {
-                            Byte[] input_ary = CommonUtils.ToByteArrayConv(Relay_driver_settings.relay_off_delay_ms[i]);
+                            Byte[] input_ary = Relay_driver_settings.relay_off_delay_ms[i].ToByteArrayConv();
                             input_ary.CopyTo(_res, r_c);
                             r_c += input_ary.Length;
                         }

@@ -5,21 +5,21 @@ using System.Linq;
 
 namespace CommClassLib.Utils
 {
-    public class MemStreamUtils
+    public static class MemStreamUtils
     {
-        public static byte MemStreamReadByte(MemoryStream _stream)
+        public static byte MemStreamReadByte(this MemoryStream _stream)
         {
             return Convert.ToByte(_stream.ReadByte());
         }
 
-        public static sbyte MemStreamReadSByte(MemoryStream _stream)
+        public static sbyte MemStreamReadSByte(this MemoryStream _stream)
         {
             byte _value = Convert.ToByte(_stream.ReadByte());
             sbyte v = (sbyte)(((_value & 0x80) > 0) ? -((~_value) + 1) : _value);
             return v;
         }
 
-        public static float MemStreamReadFloat(MemoryStream _stream)
+        public static float MemStreamReadFloat(this MemoryStream _stream)
         {
             byte[] _b = new byte[4];
 
@@ -32,7 +32,7 @@ namespace CommClassLib.Utils
 
         }
 
-        public static UInt16 MemStreamReadUInt16(MemoryStream _stream)
+        public static UInt16 MemStreamReadUInt16(this MemoryStream _stream)
         {
             UInt16 _val = 0x0000;
             _val = Convert.ToByte(_stream.ReadByte());
@@ -40,7 +40,7 @@ namespace CommClassLib.Utils
             return _val;
         }
 
-        public static UInt32 MemStreamReadUInt24(MemoryStream _stream)
+        public static UInt32 MemStreamReadUInt24(this MemoryStream _stream)
         {
             UInt32 _val = 0x00000000;
             _val = Convert.ToByte(_stream.ReadByte());
@@ -49,7 +49,7 @@ namespace CommClassLib.Utils
             return _val;
         }
 
-        public static UInt32 MemStreamReadUInt32(MemoryStream _stream)
+        public static UInt32 MemStreamReadUInt32(this MemoryStream _stream)
         {
             UInt32 _val = 0x00000000;
             _val = Convert.ToByte(_stream.ReadByte());
@@ -59,7 +59,7 @@ namespace CommClassLib.Utils
             return _val;
         }
 
-        public static UInt32 MemStreamReadUInt64(MemoryStream _stream)
+        public static UInt32 MemStreamReadUInt64(this MemoryStream _stream)
         {
             UInt32 _val = 0x00000000;
             _val = Convert.ToByte(_stream.ReadByte());
@@ -73,7 +73,7 @@ namespace CommClassLib.Utils
             return _val;
         }
 
-        public static byte[] MemStreamReadByteArr(Stream _stream, int _count)
+        public static byte[] MemStreamReadByteArr(this Stream _stream, int _count)
         {
             List<byte> _array = new List<byte>();
             int i = 0;
@@ -86,7 +86,7 @@ namespace CommClassLib.Utils
             return _array.ToArray();
         }
 
-        public static UInt16[] MemStreamReadUint16Arr(MemoryStream _stream, int _count)
+        public static UInt16[] MemStreamReadUint16Arr(this MemoryStream _stream, int _count)
         {
             List<UInt16> _array = new List<UInt16>();
             int i = 0;
