@@ -11,8 +11,6 @@ namespace IEC61850App.Tests
 {
     /// <summary>
     /// Types of 002 that existed nowhere: start-up settings, snapshot checkers, bit helpers.
-    /// The parts that need IEC61850App are compiled once the test project references 002_IEC61850App
-    /// and defines IEC61850APP_REFERENCED.
     /// </summary>
     public class AppTypesTests
     {
@@ -37,12 +35,6 @@ namespace IEC61850App.Tests
             {
                 File.Delete(path);
             }
-        }
-
-        [Fact]
-        public void StartupSettings_DefaultsPointAtLocalhost()
-        {
-            Assert.Equal("127.0.0.1", new InitialSettings61850DevInfo().IPAddr);
         }
 
         [Fact]

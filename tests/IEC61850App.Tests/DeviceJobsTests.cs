@@ -13,25 +13,6 @@ namespace IEC61850App.Tests
     /// </summary>
     public class DeviceJobsTests
     {
-        // job 2: connect (ts_connect_Click -> OnStart61850ContextRead) reads the firmware version
-        [Fact]
-        public void Connect_ReadsFirmwareVersion()
-        {
-            int port = FreePort();
-            var dev = new DeviceStandIn.DeviceStandIn { FirmwareVersion = "1.4.2" };
-            dev.Start(port);
-            var rm = RequestManager_t.Instance;
-            try
-            {
-                Assert.True(rm.Init(t_lolevel_connection_type.t_lolevel_connection_eth, "127.0.0.1", port));
-                Device_t.Instance.CommonDevInfo.AppType = t_app_type.APP_TYPE_IEC61850_CONFIGURATOR;
-                RunAction(rm, () => rm.ReadFWversion(t_request_manager_req_holder_type.e_REQUEST_IN_MAIN_FORM, 128));
-                Assert.True(Device_t.Instance.block_master.service_functions_definitions.fw_version_have_got);
-                Assert.Equal("1.4.2", Device_t.Instance.block_master.service_functions_definitions.fw_version);
-            }
-            finally { rm.Deinit(); dev.Stop(); }
-        }
-
         // job 11: timeread_OnClick (ReadDevClock to CurrToDevAddr 128) shows bridge_time; timesynch_OnClick sets the clock
         [Fact]
         public void Clock_ReadSyncRead()

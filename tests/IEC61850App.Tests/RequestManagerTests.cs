@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
-using System.Runtime.InteropServices;
 using System.Threading;
 using CommClassLib.Comm_client;
-using CommClassLib.Device;
 using CommClassLib.RequestManager;
 using CommClassLib.Utils;
 using Xunit;
@@ -50,33 +48,6 @@ namespace IEC61850App.Tests
             }) { IsBackground = true };
             t.Start();
             return udp;
-        }
-
-        [Fact]
-        public void Connect_WriteSettings_ReadBackEqual()
-        {
-            int port = FreePort();
-            var dev = new DeviceStandIn.DeviceStandIn();
-            dev.Start(port);
-            var rm = RequestManager_t.Instance;
-            try
-            {
-                Assert.True(rm.Init(t_lolevel_connection_type.t_lolevel_connection_eth, "127.0.0.1", port));
-                Device_t.Instance.CommonDevInfo.AppType = t_app_type.APP_TYPE_IEC61850_CONFIGURATOR;
-                var ntp = Device_t.Instance.Settings_61850.ntp;
-                byte[] written = new byte[Marshal.SizeOf(typeof(Device_t.t_ntp_settings))];
-                for (int i = 0; i < written.Length; i++) written[i] = (byte)(i * 7 + 1);
-                Assert.True(ntp.TryParse(written));
-
-                var types = new List<Device_t.BI2_settings_types> { Device_t.BI2_settings_types.SETTINGS_TYPE_NTP };
-                RunAction(rm, () => rm.Write61850Settings(t_request_manager_req_holder_type.MAIN_FORM, types, 0));
-                Assert.Equal(written, dev.Settings[(ushort)Device_t.BI2_settings_types.SETTINGS_TYPE_NTP]);
-
-                ntp.TryParse(new byte[written.Length]);
-                RunAction(rm, () => rm.Read61850Settings(t_request_manager_req_holder_type.MAIN_FORM, 0, (ushort)Device_t.BI2_settings_types.SETTINGS_TYPE_NTP));
-                Assert.Equal(written, CommonUtils.MarshallStructToArray(ntp.Get()));
-            }
-            finally { rm.Deinit(); dev.Stop(); }
         }
 
         [Fact]

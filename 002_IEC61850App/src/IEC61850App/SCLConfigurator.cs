@@ -85,7 +85,7 @@ namespace OpenSCLConfigurator
         {
             return new InitialSettings61850DevInfo()
             {
-                IPAddr = "127.0.0.1",
+                IPAddr = "192.168.1.210",
                 Port = 7777,
                 DeviceAddr = 128,
                 blocked2save_settings = 0

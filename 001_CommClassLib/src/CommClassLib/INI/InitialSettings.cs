@@ -65,9 +65,9 @@ namespace CommClassLib.INI
     /// </summary>
     public class InitialSettings61850DevInfo : InitialSettingsBase
     {
-        public string IPAddr = "127.0.0.1";
-        public int Port = 7777;
-        public byte DeviceAddr = 128;
+        public string IPAddr;
+        public int Port;
+        public byte DeviceAddr;
         /// <summary>
         /// Маска типов настроек, запрещенных для записи (бит = ключ Controller_61850_Constants.SettingsSavedDescription)
         /// </summary>

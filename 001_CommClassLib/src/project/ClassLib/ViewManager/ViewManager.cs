@@ -36,15 +36,15 @@ namespace CommClassLib.ViewManager
         }
         public void NeedRefreshView(t_view_man_refresh_view_type _type)
         {
-            OnRefreshView refresh = RefreshViewDelegate;   // вызывается из потоков обмена: подписка может меняться в это время
-            if (refresh != null)
+            if (RefreshViewDelegate != null)
             {
                 // расходятся по формам
-                foreach (Form frm in new List<Form>(ApplicationForms.Values))
+                foreach (ViewManFormKeyInfo _key in ApplicationForms.Keys)
                 {
-                    if (ReferenceEquals(refresh.Target, frm))
+                    Form frm = ApplicationForms[_key];
+                    if (RefreshViewDelegate.Target.Equals(frm))
                     {
-                        frm.BeginInvoke(refresh, new object[] { _type });
+                        ApplicationForms[_key].BeginInvoke(RefreshViewDelegate, new object[] { _type });
                     }
                 }
             }

@@ -27,7 +27,7 @@ namespace CommClassLib.Communication.Network
             startinfo.Arguments = arguments;
             startinfo.UseShellExecute = false;
 
-            try { myprocess = Process.Start(startinfo); } catch (System.Exception) { } // нет arp (Linux): не мешает подключению
+            myprocess = Process.Start(startinfo);
         }
     }
 }
