@@ -167,6 +167,16 @@ namespace IEC61850App.Tests
         }
 
         [Fact]
+        public void RelaySchemeControlsCreated()
+        {
+            using (var container = new CommClassLib.ValbelorComponents.ValbelorContainer())
+            using (var face = new CommClassLib.ValbelorComponents.UserBoxFace())
+            using (var back = new CommClassLib.ValbelorComponents.UserBoxBack())
+            using (var module = new CommClassLib.ValbelorComponents.RelayModule())
+                Assert.Equal(8, module.rel.Count(r => r != null));
+        }
+
+        [Fact]
         public void SchemeSymbolsWrittenAsSvgAndDrawn()
         {
             using (SVGKeeper keeper = new SVGKeeper())

@@ -434,6 +434,7 @@ namespace CommClassLib.ValbelorComponents
         {
             //resizing proc, that height is saved (want to resize only width)
             base.OnResize(e);
+            if (PseudoMM == null) return;//автомасштаб в InitializeComponent (Mono) меняет размер до создания полей
             if (IsSizeChg) return;
             if (ComponentHeight == this.Height) return;
             ComponentHeight = this.Height;

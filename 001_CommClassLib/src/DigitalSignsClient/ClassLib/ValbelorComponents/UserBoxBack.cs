@@ -465,6 +465,7 @@ namespace CommClassLib.ValbelorComponents
         protected override void OnResize(EventArgs e)
         {
             base.OnResize(e);
+            if (PseudoERM == null) return;//автомасштаб в InitializeComponent (Mono) меняет размер до создания полей
             if ((ComponentHeight != this.Height) || (!(ComponentWidth == this.Width)))
             {
                 ComponentHeight = this.Height;

@@ -243,6 +243,7 @@ namespace CommClassLib.ValbelorComponents
 		protected override void OnResize(EventArgs e)
 		{
 			base.OnResize(e);
+			if (rel[0] == null) return;//автомасштаб в InitializeComponent (Mono) меняет размер до создания реле
 
 			if ((ComponentHeight != this.Height) || (ComponentWidth != this.Width))
 			{
