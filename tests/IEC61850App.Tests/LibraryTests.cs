@@ -73,6 +73,16 @@ namespace IEC61850App.Tests
             Assert.True(entities_at > 0 && endsec_at > entities_at);
             Assert.Contains("LWPOLYLINE", lines.Skip(entities_at).Take(endsec_at - entities_at));
             Assert.Contains("EOF", lines);
+
+            // each inserted block has its BLOCK definition, the texts' style is in the STYLE table
+            List<string> inserted = Enumerable.Range(entities_at, endsec_at - entities_at).Where(i => lines[i] == "INSERT")
+                .Select(i => lines[Array.IndexOf(lines, "  2", i) + 1]).Distinct().ToList();
+            Assert.Equal(5, inserted.Count);
+            int blocks_at = Array.IndexOf(lines, "BLOCKS"), style_at = Array.IndexOf(lines, "STYLE");
+            Assert.True(blocks_at > 0 && style_at > 0);
+            foreach (string name in inserted)
+                Assert.True(Enumerable.Range(blocks_at, entities_at - blocks_at).Any(i => lines[i] == "BLOCK" && lines[Array.IndexOf(lines, "  2", i) + 1] == name), name);
+            Assert.Contains("KTEXTSTYLE", lines.Skip(style_at).Take(Array.IndexOf(lines, "ENDTAB", style_at) - style_at));
         }
 
         [Fact]
