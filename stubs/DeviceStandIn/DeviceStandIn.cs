@@ -1,6 +1,6 @@
 // Stands in for the device (a host): a UDP peer on 127.0.0.1 that speaks the comm_client frames
 // (CommClassLib's own pc2device_frame and CRC code), keeps what is written to it and answers reads from that state.
-// Start: DeviceStandIn.exe [port]   (default 7777); tests: new DeviceStandIn().Start(port) / Stop().
+// Start: DeviceStandIn.exe [port] [block type]   (default 7777, 3 - БИ2); tests: new DeviceStandIn().Start(port) / Stop().
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -54,6 +54,8 @@ namespace DeviceStandIn
                 if (s != null && ((List<Type>)versions.GetValue(s)).Count > 0)
                     Settings[(ushort)s.SettingsType] = new byte[Marshal.SizeOf(((List<Type>)versions.GetValue(s))[0])];
             Settings[(ushort)Device_t.BI2_settings_types.SETTINGS_TYPE_KEYS_STATE] = new byte[Marshal.SizeOf(typeof(Device_t.t_server61850_keys_state))];   // группа без списка версий
+            Settings[(ushort)Device_t.BI2_settings_types.SETTINGS_TYPE_NETWORK] = new byte[] { 0x02, 0x00, 0x5E, 0x61, 0x85, 0x01,   // сеть: MAC, IP, шлюз, маска
+                192, 168, 0, 10, 192, 168, 0, 1, 255, 255, 255, 0 };
             Encoding.ASCII.GetBytes("STANDIN").CopyTo(Settings[(ushort)Device_t.BI2_settings_types.SETTINGS_TYPE_COMMON_IEC61850],   // имя IED задано
                 (int)Marshal.OffsetOf(typeof(Device_t.t_server61850_settings_v2), "iedName"));
             for (ushort i = 1; i <= 3; i++)
@@ -191,7 +193,7 @@ namespace DeviceStandIn
         {
             switch (cmd)
             {
-                case 0x01 when data.Length > 0:                                        // синхронизация часов (без данных - программный сброс)
+                case 0x01:                                                             // синхронизация часов
                     ClockOffset = CommonUtils.GetDateTimeFromCP56((sCP56)CommonUtils.MarshallArrayToStruct(data, typeof(sCP56))) - DateTime.Now; break;
                 case (ushort)RequestManager_t.CmdType_t.PC_PROTO_CMD_INSTALL_SUBSCRIBES_BEGIN: subsIn = new List<byte>(); break;
                 case (ushort)RequestManager_t.CmdType_t.PC_PROTO_CMD_INSTALL_SUBSCRIBES_END: Subscriptions = subsIn.ToArray(); break;
@@ -234,6 +236,7 @@ namespace DeviceStandIn
         {
             int port = args.Length > 0 ? int.Parse(args[0]) : 7777;
             var dev = new DeviceStandIn();
+            if (args.Length > 1) dev.DeviceType = byte.Parse(args[1]);                  // тип блока: 3 - БИ2, 5 и 6 - ЦКК
             dev.Start(port);
             Console.WriteLine("Device stand-in on 127.0.0.1:" + port + " (Ctrl+C to stop)");
             Thread.Sleep(Timeout.Infinite);

@@ -3,6 +3,8 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using CommClassLib.Device;
+using CommClassLib.RequestManager;
+using CommClassLib.Utils;
 using OpenSCLConfigurator;
 using Xunit;
 using static IEC61850App.Tests.TestHelpers;
@@ -83,6 +85,28 @@ namespace IEC61850App.Tests
                 Assert.Equal("MyGoose", new string(device.Settings_61850.publisher.cmd_1_32.goID).TrimEnd('\0'));
                 Assert.Equal(0x42, device.Settings_61850.publisher.cmd_1_32.appID);
                 form.Close();
+
+                // written to the stand-in and read back: the texts come back as they were written
+                int port = FreePort();
+                var dev = new DeviceStandIn.DeviceStandIn();
+                dev.Start(port);
+                var rm = RequestManager_t.Instance;
+                try
+                {
+                    Assert.True(rm.Init(t_lolevel_connection_type.t_lolevel_connection_eth, "127.0.0.1", port));
+                    device.CommonDevInfo.AppType = t_app_type.APP_TYPE_IEC61850_CONFIGURATOR;
+                    RunAction(rm, () => rm.Write61850Settings(t_request_manager_req_holder_type.MAIN_FORM, toWrite, 0));
+                    byte[] rcbs = CommonUtils.MarshallStructToArray(device.Settings_61850.reports.Get()), gcbs = CommonUtils.MarshallStructToArray(device.Settings_61850.publisher.Get());
+                    device.Settings_61850.reports.TryParse(new byte[rcbs.Length]);
+                    device.Settings_61850.publisher.TryParse(new byte[gcbs.Length]);
+                    RunAction(rm, () => rm.Read61850Settings(t_request_manager_req_holder_type.MAIN_FORM, 0, (ushort)Device_t.BI2_settings_types.SETTINGS_TYPE_RCB_IEC61850));
+                    RunAction(rm, () => rm.Read61850Settings(t_request_manager_req_holder_type.MAIN_FORM, 0, (ushort)Device_t.BI2_settings_types.SETTINGS_TYPE_PUB_IEC61850));
+                    Assert.Equal("MY_OUTPUTS", new string(device.Settings_61850.reports.outputs_1_32.rptID).TrimEnd('\0'));
+                    Assert.Equal("MyGoose", new string(device.Settings_61850.publisher.cmd_1_32.goID).TrimEnd('\0'));
+                    Assert.Equal(rcbs, CommonUtils.MarshallStructToArray(device.Settings_61850.reports.Get()));
+                    Assert.Equal(gcbs, CommonUtils.MarshallStructToArray(device.Settings_61850.publisher.Get()));
+                }
+                finally { rm.Deinit(); dev.Stop(); }
             }
 
             // the same settings exported as a CID (as DataSetJobsTests does)

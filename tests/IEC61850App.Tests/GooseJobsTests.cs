@@ -113,6 +113,11 @@ namespace IEC61850App.Tests
                     Assert.NotEmpty(dev.Subscriptions);
 
                     Assert.Contains(sub.GoCBRef, System.Text.Encoding.ASCII.GetString(dev.Subscriptions));
+
+                    // loaded back from the device: the texts come back as they were written
+                    ClickAndWait(form, "b_loadFromDevice_Click");
+                    Assert.Equal(sub.GoCBRef, manual.DeviceSubs[0].GoCBRef);
+                    Assert.Equal(sub.GOID, manual.DeviceSubs[0].GOID);
                 }
                 finally { Release(form, rm, dev); }
             }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using CommClassLib.Device;
@@ -109,6 +110,14 @@ namespace IEC61850App.Tests
                 ClickAndWait(form, "b_settings_rd_Click");
                 Assert.Equal("321", interval.Text);
 
+                // network: the device's address is shown; a changed IP, mask and gateway are written
+                ChooseWritableGroups(form, 0);
+                MaskedTextBox ip = Get<MaskedTextBox>(form, "mtb_ip"), mask = Get<MaskedTextBox>(form, "mtb_mask"), gw = Get<MaskedTextBox>(form, "mtb_gateway");
+                Assert.Equal("192.168.0.10", ip.Text);
+                ip.Text = "10.1.2.3"; mask.Text = "255.255.0.0"; gw.Text = "10.1.0.1";
+                ClickAndWait(form, "b_settings_wr_Click");
+                Assert.Equal(new byte[] { 10, 1, 2, 3, 10, 1, 0, 1, 255, 255, 0, 0 }, dev.Settings[(ushort)Device_t.BI2_settings_types.SETTINGS_TYPE_NETWORK].Skip(6).ToArray());
+                ip.Text = "";
                 ChooseWritableGroups(form, 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12);
 
                 // key states: the ticked key is written and reads back ticked
@@ -118,6 +127,7 @@ namespace IEC61850App.Tests
                 keys.SetItemChecked(2, false);
                 ClickAndWait(form, "b_settings_rd_Click");
                 Assert.True(keys.GetItemChecked(2));
+                Assert.Equal("10.1.2.3", ip.Text);
             }
             finally { form.Close(); rm.Deinit(); dev.Stop(); }
         }

@@ -106,7 +106,8 @@ namespace IEC61850App.UI
         public void SetRefObject(OpenSCL.Object _obj)
         {
             CurrentRefObject = _obj;
-            FillLDevice(); // выбор устройства сам заполняет GoCB (cb_ldevice_TextChanged); повторное заполнение под Mono теряет TextChanged и сигналы
+            FillLDevice();
+            FillGoCB(CurrentSubscription.LDevice);
             FillCmd();
         }
 
@@ -184,6 +185,8 @@ namespace IEC61850App.UI
                         }
                     }
                 }
+                // Mono не вызывает TextChanged, если после Items.Clear() и Text = "" выбран тот же текст, что и до очистки
+                cb_gcbref_TextChanged(cb_gocbref, EventArgs.Empty);
             }
         }
 
@@ -224,7 +227,7 @@ namespace IEC61850App.UI
                 CurrentSubscription.MACAddr = GetCommunicationGSESettingValue(CurrentRefObject, _ldevice_name, _gcb, tPTypeEnum.MAC_Address);
                 CurrentSubscription.VLAN_ID = GetCommunicationGSESettingValue(CurrentRefObject, _ldevice_name, _gcb, tPTypeEnum.VLAN_ID);
                 CurrentSubscription.VLAN_PRIO = GetCommunicationGSESettingValue(CurrentRefObject, _ldevice_name, _gcb, tPTypeEnum.VLAN_PRIORITY);
-                CurrentSubscription.GoCBRef = CurrentRefObject.ConfiguredDevices[0].name + _ldevice_name + "/LLN0$GO$" + _gcb;
+                CurrentSubscription.GoCBRef = CurrentRefObject.ConfiguredDevices.First(ied => ied.AccessPoint.Any(ap => ap.Server?.LDevice != null && ap.Server.LDevice.Any(ld => ld.LN0.GSEControl != null && ld.LN0.GSEControl.Contains(gse)))).name + _ldevice_name + "/LLN0$GO$" + _gcb;
                 string strAPPID = GetCommunicationGSESettingValue(CurrentRefObject, _ldevice_name, _gcb, tPTypeEnum.APPID);
                 if (strAPPID != string.Empty)
                 {

@@ -291,6 +291,7 @@ namespace CommClassLib.Utils
             Int32 size = Marshal.SizeOf(_struct);
             byte[] _buf = new byte[size];
             IntPtr pindroute = Marshal.AllocHGlobal(size);
+            Marshal.Copy(_buf, 0, pindroute, size);   // память AllocHGlobal не очищена: хвосты char[] ByValArray не должны попасть в массив
             Marshal.StructureToPtr(_struct, pindroute, false);
             Marshal.Copy(pindroute, _buf, 0, size);
             Marshal.FreeHGlobal(pindroute);

@@ -247,9 +247,9 @@ namespace CommClassLib.Device
         //Номера команд IEC61850_CommandSend
         public enum CommandNum : ushort
         {
-            SOFTWARE_RESET = 1,
-            ONE_KEY_SET = 2,
-            ONE_KEY_RESET = 3,
+            SOFTWARE_RESET = 0x46,
+            ONE_KEY_SET = 0x47,
+            ONE_KEY_RESET = 0x48,
         }
 
         //Флаги параметра команды одного ключа (младший байт - номер ПА ПРМ)

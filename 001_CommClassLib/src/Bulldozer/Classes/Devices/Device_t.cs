@@ -648,8 +648,8 @@ namespace CommClassLib.Device
         public enum Controller_61850_checkTypes
         {
             MAIN_61850_TYPE_3 = 3,
-            MAIN_61850_TYPE_3_1 = 31,
-            MAIN_61850_TYPE_10 = 10
+            MAIN_61850_TYPE_3_1 = 5,
+            MAIN_61850_TYPE_10 = 6
         }
 
         /// <summary>
