@@ -23,8 +23,12 @@ namespace IEC61850App.Tests
         public readonly DeviceStandIn.DeviceStandIn dev = new DeviceStandIn.DeviceStandIn();
         public readonly FormSCL form;
 
-        public CommandJobsWindow()
+        public CommandJobsWindow() : this((byte)Device_t.Controller_61850_checkTypes.MAIN_61850_TYPE_3) { }
+
+        // the stand-in as a block of the given type (3 - БИ2, 5 and 6 - ЦКК)
+        internal CommandJobsWindow(byte _device_type)
         {
+            dev.DeviceType = _device_type;
             int port = FreePort();
             dev.Start(port);
             Device_t.Instance.Dictionary61850_DeviceNames.Clear();

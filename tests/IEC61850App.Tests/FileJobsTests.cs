@@ -3,8 +3,11 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using CommClassLib.Device;
+using iTextSharp.text.pdf;
 using OpenSCLConfigurator;
 using Xunit;
 using static IEC61850App.Tests.TestHelpers;
@@ -126,14 +129,42 @@ namespace IEC61850App.Tests
             }
         }
 
+        // the text that the pages of a PDF show, read back through the fonts' ToUnicode maps (the exporters write Identity-H glyph codes)
+        static string PdfText(string path)
+        {
+            var reader = new PdfReader(path);
+            var map = new Dictionary<int, char>();
+            for (int i = 1; i < reader.XrefSize; i++)
+                if (reader.GetPdfObject(i) is PrStream st)
+                    foreach (Match m in Regex.Matches(Encoding.ASCII.GetString(PdfReader.GetStreamBytes(st)), "<(\\w{4})><(\\w{4})><(\\w{4})>"))
+                        map[Convert.ToInt32(m.Groups[1].Value, 16)] = (char)Convert.ToInt32(m.Groups[3].Value, 16);
+            var text = new StringBuilder();
+            for (int p = 1; p <= reader.NumberOfPages; p++)
+            {
+                var parser = new PdfContentParser(new PrTokeniser(reader.GetPageContent(p)));
+                var ops = new List<PdfObject>();
+                while (parser.Parse(ops).Count > 0)
+                    foreach (PdfObject o in ops)
+                        foreach (PdfObject e in o is PdfArray a ? a.ArrayList : new List<PdfObject> { o })
+                            if (e is PdfString s)
+                            {
+                                byte[] b = s.GetOriginalBytes();
+                                for (int i = 0; i + 1 < b.Length; i += 2) text.Append(map.TryGetValue(b[i] << 8 | b[i + 1], out char c) ? c : '?');
+                            }
+                text.Append('\n');
+            }
+            return text.ToString();
+        }
+
         [Fact]
         public void Job4_SettingsSavedToXmlLoadedBackAndExportedToPdf()
         {
-            string xml = TempFile(".xml");
-            using (FormSCL form = NewForm())
+            string xml = TempFile(".xml"), pdf = TempFile(".pdf");
+            // connected to the stand-in as a ЦКК block, whose settings the PDF holds
+            using (var w = new CommandJobsWindow((byte)Device_t.Controller_61850_checkTypes.MAIN_61850_TYPE_10))
             {
-                form.Show();
-                Application.DoEvents();
+                FormSCL form = w.form;
+                Assert.True(CommandJobsTests.WaitEnd(() => Click(form, "b_settings_rd_Click")));
                 using (new DialogDriver(xml)) Click(form, "b_settings_xml_save_Click");
                 Assert.Contains("SingleSettingsWithType", File.ReadAllText(xml));
                 using (DialogDriver d = new DialogDriver(xml))
@@ -141,19 +172,14 @@ namespace IEC61850App.Tests
                     Click(form, "b_settings_xml_load_Click");
                     Assert.Contains(d.Seen, f => f is IEC61850App.UI.Form_dictionarySelector);
                 }
-                string pdf = TempFile(".pdf");
-                Device_t.Instance.Logs_61850.master_info.type = 5;
-                // as if the master block had been read from a device: its config and GOOSE blocks filled
-                Device_t.Instance.block_master.settings.config = new Controller_61850_Config_Settings(new Device_t.t_server61850_config_v1 { functions_config = 1 });
-                Device_t.t_one_gcb_settings g1 = new Device_t.t_one_gcb_settings { dst_mac = new byte[6], goID = new char[129], appID = 1 };
-                Device_t.Instance.block_master.settings.publisher = new Controller61850_GCB_Settings(new Device_t.t_server61850_publisher_64cmd { cmd_1_32 = g1, cmd_33_64 = g1 });
                 using (DialogDriver d = new DialogDriver(pdf))
                 {
                     Click(form, "b_settings_pdf_save_Click");
-                    Assert.True(File.Exists(pdf) && new FileInfo(pdf).Length > 0, string.Join("; ", d.Messages));
+                    Assert.True(File.Exists(pdf), string.Join("; ", d.Messages));
                 }
-                Assert.StartsWith("%PDF", File.ReadAllText(pdf));
-                form.Close();
+                string text = PdfText(pdf);
+                Assert.Contains("ЦКК1.1 (Master)", text);
+                Assert.Contains("192.168.0.10", text);
             }
         }
 

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using CommClassLib.Device;
 using CommClassLib.RequestManager;
 using CommClassLib.Utils;
@@ -127,7 +128,7 @@ namespace IEC61850App.Tests
         public void Job7_SubscriptionsBuiltInSubscriptionControl_ExportedImportedAndWritten()
         {
             string cid = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "sample.cid");
-            string xml = TempFile(".xml");
+            string xml = TempFile(".xml"), scdFile = TempFile(".scd");
             int port = FreePort();
             var dev = new DeviceStandIn.DeviceStandIn();
             dev.Start(port);
@@ -141,19 +142,28 @@ namespace IEC61850App.Tests
                     form.Show();
                     Application.DoEvents();
                     SubscriptionControl sc = Get<SubscriptionControl>(form, "sub_control");
-                    using (DialogDriver d = new DialogDriver(cid)) { Click(form, "AddSCLFileToSub"); Assert.Empty(d.Messages); }
-                    // the user picks the logical device, the GOOSE block, the command and the signal, then adds
+                    // an SCD with two IEDs: the publisher PUBIED (its LDevice PUB) after IED1
+                    XNamespace ns = "http://www.iec.ch/61850/2003/SCL";
+                    XDocument scd = XDocument.Load(cid);
+                    XElement pub = new XElement(scd.Root.Element(ns + "IED"));
+                    pub.SetAttributeValue("name", "PUBIED");
+                    pub.Descendants(ns + "LDevice").First().SetAttributeValue("inst", "PUB");
+                    scd.Root.Element(ns + "IED").AddAfterSelf(pub);
+                    scd.Save(scdFile);
+                    using (DialogDriver d = new DialogDriver(scdFile)) { Click(form, "AddSCLFileToSub"); Assert.Empty(d.Messages); }
+                    // the user picks the publisher's logical device, the GOOSE block, the command and the signal, then adds
                     foreach (string cb in new[] { "cb_ldevice", "cb_gocbref", "cb_cmd", "cb_signal" })
                     {
                         ComboBox c = Get<ComboBox>(sc, cb);
                         Assert.True(c.Items.Count > 0, cb);
-                        if (cb == "cb_cmd") c.Text = c.Items[2].ToString(); else if (c.Text != c.Items[0].ToString()) c.Text = c.Items[0].ToString();
+                        string pick = cb == "cb_ldevice" ? "PUB" : c.Items[cb == "cb_cmd" ? 2 : 0].ToString();
+                        if (c.Text != pick) c.Text = pick;
                     }
                     Assert.NotNull(Get<Button>(sc, "b_add_sygn"));
                     typeof(SubscriptionControl).GetMethod("b_add_sign_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(sc, new object[] { sc, EventArgs.Empty });
                     Assert.Single(sc.SubscriptionsList);
                     SubscriptionControl.SubscriptionInfo_t info = sc.SubscriptionsList[0];
-                    Assert.False(string.IsNullOrEmpty(info.GoCBRef));
+                    Assert.Equal("PUBIEDPUB/LLN0$GO$gcb01", info.GoCBRef);
 
                     using (new DialogDriver(xml)) Click(form, "SCLSubscriptionExport");
                     sc.SubscriptionsList.Clear();
