@@ -492,6 +492,10 @@ namespace CommClassLib.RequestManager
                     case (byte)comm_client.eCommPc2DevMsgTypes.FIRMWARE_WRITE:
                         break;
 
+                    case 0x8D://FLASH_VERIFY_BY_STRING_REQ
+                        device.FirmwareInProcess.VerifyResult = frame.param == (byte)comm_client.t_command_param_DEV2PC.ACK_FW_VERIFY_SUCC;
+                        break;
+
                     
                     case (byte)comm_client.eCommPc2DevMsgTypes.TIME:
                         int cp56sz = Marshal.SizeOf(device.dev_time_BCD);
