@@ -160,7 +160,11 @@ namespace DeviceStandIn
                 case 0x85: return BitConverter.GetBytes(AREA_SIZE - APP_OFFSET);
                 case (byte)Msg.FIRMWARE_READ: return BitConverter.GetBytes(rq.param * AREA_SIZE + (rq.addr == 1 ? APP_OFFSET : 0));
                 case (byte)Msg.BOOTLOADER_COMMAND_EXEC: return new byte[] { 0 };
-                case 0x8D: param = (ushort)comm_client.t_command_param_DEV2PC.ACK_FW_VERIFY_SUCC; return null;
+                case 0x8D:                                                             // верификация по строке: строки сравниваются с флешем по адресу param:addr
+                    uint va = (uint)(rq.param << 16 | rq.addr) % (uint)Flash.Length;
+                    param = (ushort)(va + data.Length <= Flash.Length && Flash.Skip((int)va).Take(data.Length).SequenceEqual(data)
+                        ? comm_client.t_command_param_DEV2PC.ACK_FW_VERIFY_SUCC : comm_client.t_command_param_DEV2PC.ACK_FW_VERIFY_FAIL);
+                    return null;
                 case 0x86: param = 16; return null;
                 case 0x01:                                                             // чтение ранее записанного (матрица и т.п.)
                     return Stored.TryGetValue("33/" + rq.addr, out var m) ? m : null;

@@ -122,12 +122,23 @@ namespace IEC61850App.Tests
                     Click(form, "btn_fw_app_verify_Click");
                     Assert.True(Pump(() => d.Messages.Any(m => m.Contains("Верификация ВПО успешна"))), string.Join("; ", d.Messages));
 
+                    // verify by string: the device compares the record's strings with its flash, after the update they match
+                    Func<string, bool> verifyByString = text =>
+                    {
+                        Assert.True(Pump(() => rm.isReady() && !rm.Launcher.isEnabled));     // the update's own verify has ended
+                        int seen = d.Messages.Count;
+                        Click(form, "btn_fw_app_verify_by_string_Click");
+                        return Pump(() => d.Messages.Skip(seen).Any(m => m.Contains(text)));
+                    };
+                    Assert.True(verifyByString("Верификация ВПО успешна"), string.Join("; ", d.Messages));
+
                     // erase the application area after the header has been read
                     Assert.True(Pump(() => rm.isReady()));
                     Click(form, "btn_fw_header_read_Click");
                     Assert.True(Pump(() => Device_t.Instance.FirmwareInProcess.FWInfoReaded && rm.isReady()));
                     Click(form, "btn_fw_header_erase_Click");
                     Assert.True(Pump(() => dev.Flash.Skip(app).Take(4).All(b => b == 0xFF)), "erased");
+                    Assert.True(verifyByString("Ошибка верификации ВПО"), string.Join("; ", d.Messages));
 
                     // start the bootloader: the board config (shown as after a settings read) is written to the device
                     Assert.True(Pump(() => rm.isReady()));
