@@ -67,7 +67,7 @@ namespace IEC61850App.Tests
             {
                 var header = new t_header_struct
                 {
-                    AppType = 2, DevType = 5, DevSubType = 13, Version = 0x0105, Date = CommonUtils.GetCP56FromDateTime(DateTime.Now),
+                    AppType = 2, DevType = 5, DevSubType = 13, Version = 0x0105, Date = CommonUtils.GetCP56FromDateTime(new DateTime(2024, 5, 17, 10, 30, 15)),
                     SectorCount = 1, SectorOffSet = new uint[16], SectorSize = new uint[16], SectorCRC = new uint[16]
                 };
                 header.SectorOffSet[0] = (uint)(area - 1) * 0x40000 + 0x1000;
@@ -106,6 +106,7 @@ namespace IEC61850App.Tests
 
                     using (new DialogDriver(path)) Click(form, "btn_load_firmware_Click");
                     Assert.Equal(2, Get<TabControl>(form, "tc_hex_files").TabPages.Count);
+                    Assert.Contains("Время: " + new DateTime(2024, 5, 17, 10, 30, 15), Get<TabControl>(form, "tc_hex_files").TabPages[0].Controls.OfType<ListBox>().Single().Items.Cast<string>());
 
                     // the header read from the device is shown
                     Click(form, "btn_fw_header_read_Click");
