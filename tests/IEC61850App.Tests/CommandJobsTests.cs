@@ -213,6 +213,14 @@ namespace IEC61850App.Tests
             Assert.True(WaitEnd(() => Click("btn_61850_testmode_on_Click")));
             Assert.NotEmpty(Get<ListBox>("lb_debug_log").Items);
             Assert.NotEmpty(Get<ListBox>("lb_debug_logTransport").Items);
+
+            // тест времени (его вкладка в этом типе программы снята): один запрос часов моста - одна строка
+            Click("b_timeTest_startSpying_Click");
+            Assert.True(WaitEnd(() => Click("timer_testTicks_Tick")));
+            Click("b_timeTest_stopSpying_Click");
+            Click("timer_testTicks_Tick");                                            // тест окончен, таймер остановлен
+            Assert.Single(Get<ListView>("lv_timeTest").Items);
+            Assert.Equal("Ответов: 1", Get<Label>("label_timeTest_br_1").Text);
         }
     }
 }

@@ -565,7 +565,7 @@ namespace OpenSCLConfigurator
         }
         private void ReqManager_From2DeviceReqClockSet(t_request_manager_req_holder_type holder)
         {
-            if (holder == t_request_manager_req_holder_type.sys)
+            if (holder == t_request_manager_req_holder_type.sys || holder == t_request_manager_req_holder_type.REQ_HOLDER_EXTERNAL_UTILITY)
             {
                 UpdateClock();
             }
