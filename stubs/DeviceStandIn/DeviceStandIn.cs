@@ -1,8 +1,9 @@
 // Stands in for the device (a host): a UDP peer on 127.0.0.1 that speaks the comm_client frames
 // (CommClassLib's own pc2device_frame and CRC code), keeps what is written to it and answers reads from that state.
-// Start: DeviceStandIn.exe [port] [block type]   (default 7777, 3 - БИ2); tests: new DeviceStandIn().Start(port) / Stop().
+// Start: DeviceStandIn.exe [port] [block type] [folder]   (default 7777, 3 - БИ2, without a folder one journal file); tests: new DeviceStandIn().Start(port) / Stop().
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -66,6 +67,16 @@ namespace DeviceStandIn
                 Events.Add(CommonUtils.MarshallStructToArray(ev));
             }
             Files["journal.txt"] = Encoding.ASCII.GetBytes("device stand-in journal\r\n");
+        }
+
+        /// <summary> Файлы устройства - файлы папки (вместо журнала) </summary>
+        public void LoadFiles(string folder)
+        {
+            lock (locker)
+            {
+                Files.Clear();
+                foreach (string f in Directory.GetFiles(folder).OrderBy(f => f)) Files[Path.GetFileName(f)] = File.ReadAllBytes(f);
+            }
         }
 
         public void Start(int port)
@@ -241,6 +252,7 @@ namespace DeviceStandIn
             int port = args.Length > 0 ? int.Parse(args[0]) : 7777;
             var dev = new DeviceStandIn();
             if (args.Length > 1) dev.DeviceType = byte.Parse(args[1]);                  // тип блока: 3 - БИ2, 5 и 6 - ЦКК
+            if (args.Length > 2) dev.LoadFiles(args[2]);                                // папка с файлами устройства
             dev.Start(port);
             Console.WriteLine("Device stand-in on 127.0.0.1:" + port + " (Ctrl+C to stop)");
             Thread.Sleep(Timeout.Infinite);

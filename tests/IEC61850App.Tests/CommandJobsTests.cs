@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -193,18 +194,23 @@ namespace IEC61850App.Tests
         [Fact]
         public void Job14_FilesListAndDownload()
         {
+            string dir = Directory.CreateDirectory(TempFile("")).FullName;           // папка с двумя файлами устройства
+            File.WriteAllText(Path.Combine(dir, "a.log"), "first file\r\n");
+            File.WriteAllBytes(Path.Combine(dir, "b.bin"), new byte[600].Select((b, i) => (byte)i).ToArray());
+            dev.LoadFiles(dir);
             ListView lv = Get<ListView>("lv_fileInfo");
             Assert.True(WaitEnd(() => Click("button_getFileList_Click")));
-            Assert.Equal("journal.txt", lv.Items[0].SubItems[1].Text);
+            Assert.Equal(new[] { "a.log", "b.bin" }, lv.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text));
 
-            string path = TempFile(".txt");
+            string path = TempFile(".bin");
             ShowTab(lv);
-            lv.Items[0].Selected = true;
+            lv.Items[1].Selected = true;
             using (var dd = new DialogDriver(path))
                 Assert.True(WaitEnd(() => Click("fileServiceStripMenuItem_load_Click")));
-            Assert.Equal(dev.Files["journal.txt"], File.ReadAllBytes(path));
-            Assert.Equal("Загружено", lv.Items[0].SubItems[3].Text);
+            Assert.Equal(File.ReadAllBytes(Path.Combine(dir, "b.bin")), File.ReadAllBytes(path));
+            Assert.Equal("Загружено", lv.Items[1].SubItems[3].Text);
             File.Delete(path);
+            Directory.Delete(dir, true);
         }
 
         [Fact]
