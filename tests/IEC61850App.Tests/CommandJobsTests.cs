@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -197,18 +198,23 @@ namespace IEC61850App.Tests
         [Fact]
         public void Job14_FilesListAndDownload()
         {
+            string dir = Directory.CreateDirectory(TempFile("")).FullName;           // папка с двумя файлами устройства
+            File.WriteAllText(Path.Combine(dir, "a.log"), "first file\r\n");
+            File.WriteAllBytes(Path.Combine(dir, "b.bin"), new byte[600].Select((b, i) => (byte)i).ToArray());
+            dev.LoadFiles(dir);
             ListView lv = Get<ListView>("lv_fileInfo");
             Assert.True(WaitEnd(() => Click("button_getFileList_Click")));
-            Assert.Equal("journal.txt", lv.Items[0].SubItems[1].Text);
+            Assert.Equal(new[] { "a.log", "b.bin" }, lv.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text));
 
-            string path = TempFile(".txt");
+            string path = TempFile(".bin");
             ShowTab(lv);
-            lv.Items[0].Selected = true;
+            lv.Items[1].Selected = true;
             using (var dd = new DialogDriver(path))
                 Assert.True(WaitEnd(() => Click("fileServiceStripMenuItem_load_Click")));
-            Assert.Equal(dev.Files["journal.txt"], File.ReadAllBytes(path));
-            Assert.Equal("Загружено", lv.Items[0].SubItems[3].Text);
+            Assert.Equal(File.ReadAllBytes(Path.Combine(dir, "b.bin")), File.ReadAllBytes(path));
+            Assert.Equal("Загружено", lv.Items[1].SubItems[3].Text);
             File.Delete(path);
+            Directory.Delete(dir, true);
         }
 
         [Fact]
@@ -217,6 +223,14 @@ namespace IEC61850App.Tests
             Assert.True(WaitEnd(() => Click("btn_61850_testmode_on_Click")));
             Assert.NotEmpty(Get<ListBox>("lb_debug_log").Items);
             Assert.NotEmpty(Get<ListBox>("lb_debug_logTransport").Items);
+
+            // тест времени (его вкладка в этом типе программы снята): один запрос часов моста - одна строка
+            Click("b_timeTest_startSpying_Click");
+            Assert.True(WaitEnd(() => Click("timer_testTicks_Tick")));
+            Click("b_timeTest_stopSpying_Click");
+            Click("timer_testTicks_Tick");                                            // тест окончен, таймер остановлен
+            Assert.Single(Get<ListView>("lv_timeTest").Items);
+            Assert.Equal("Ответов: 1", Get<Label>("label_timeTest_br_1").Text);
         }
     }
 }

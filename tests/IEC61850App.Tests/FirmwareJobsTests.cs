@@ -67,7 +67,7 @@ namespace IEC61850App.Tests
             {
                 var header = new t_header_struct
                 {
-                    AppType = 2, DevType = 5, DevSubType = 13, Version = 0x0105, Date = CommonUtils.GetCP56FromDateTime(DateTime.Now),
+                    AppType = 2, DevType = 5, DevSubType = 13, Version = 0x0105, Date = CommonUtils.GetCP56FromDateTime(new DateTime(2024, 5, 17, 10, 30, 15)),
                     SectorCount = 1, SectorOffSet = new uint[16], SectorSize = new uint[16], SectorCRC = new uint[16]
                 };
                 header.SectorOffSet[0] = (uint)(area - 1) * 0x40000 + 0x1000;
@@ -106,6 +106,7 @@ namespace IEC61850App.Tests
 
                     using (new DialogDriver(path)) Click(form, "btn_load_firmware_Click");
                     Assert.Equal(2, Get<TabControl>(form, "tc_hex_files").TabPages.Count);
+                    Assert.Contains("Время: " + new DateTime(2024, 5, 17, 10, 30, 15), Get<TabControl>(form, "tc_hex_files").TabPages[0].Controls.OfType<ListBox>().Single().Items.Cast<string>());
 
                     // the header read from the device is shown
                     Click(form, "btn_fw_header_read_Click");
@@ -122,12 +123,23 @@ namespace IEC61850App.Tests
                     Click(form, "btn_fw_app_verify_Click");
                     Assert.True(Pump(() => d.Messages.Any(m => m.Contains("Верификация ВПО успешна"))), string.Join("; ", d.Messages));
 
+                    // verify by string: the device compares the record's strings with its flash, after the update they match
+                    Func<string, bool> verifyByString = text =>
+                    {
+                        Assert.True(Pump(() => rm.isReady() && !rm.Launcher.isEnabled));     // the update's own verify has ended
+                        int seen = d.Messages.Count;
+                        Click(form, "btn_fw_app_verify_by_string_Click");
+                        return Pump(() => d.Messages.Skip(seen).Any(m => m.Contains(text)));
+                    };
+                    Assert.True(verifyByString("Верификация ВПО успешна"), string.Join("; ", d.Messages));
+
                     // erase the application area after the header has been read
                     Assert.True(Pump(() => rm.isReady()));
                     Click(form, "btn_fw_header_read_Click");
                     Assert.True(Pump(() => Device_t.Instance.FirmwareInProcess.FWInfoReaded && rm.isReady()));
                     Click(form, "btn_fw_header_erase_Click");
                     Assert.True(Pump(() => dev.Flash.Skip(app).Take(4).All(b => b == 0xFF)), "erased");
+                    Assert.True(verifyByString("Ошибка верификации ВПО"), string.Join("; ", d.Messages));
 
                     // start the bootloader: the board config (shown as after a settings read) is written to the device
                     Assert.True(Pump(() => rm.isReady()));
