@@ -32,8 +32,7 @@ namespace IEC61850App.Tests
             dev.DeviceType = _device_type;
             int port = FreePort();
             dev.Start(port);
-            Device_t.Instance.Dictionary61850_DeviceNames.Clear();
-            Device_t.Instance.Dictionary61850_TimeZones.Clear();
+            ClearDeviceTables();
             CommClassLib.ViewManager.ViewManager.Instance.RefreshViewDelegate = null;   // windows of earlier tests are gone
             form = (FormSCL)CommClassLib.ViewManager.ViewManager.Instance.ShowForm(new ViewManFormKeyInfo
             { _des = t_view_man_form_designation.view_man_form_types_main, _name = "FormSCL", _type = typeof(FormSCL) }, true);
@@ -57,8 +56,7 @@ namespace IEC61850App.Tests
             form.Close();
             form.Dispose();
             dev.Stop();
-            Device_t.Instance.Dictionary61850_DeviceNames.Clear();
-            Device_t.Instance.Dictionary61850_TimeZones.Clear();
+            ClearDeviceTables();
             WindowCleanup.DetachClosedWindows();
         }
     }

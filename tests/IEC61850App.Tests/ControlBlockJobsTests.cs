@@ -16,8 +16,7 @@ namespace IEC61850App.Tests
     {
         public void Dispose()
         {
-            Device_t.Instance.Dictionary61850_DeviceNames.Clear();
-            Device_t.Instance.Dictionary61850_TimeZones.Clear();
+            ClearDeviceTables();
             WindowCleanup.DetachClosedWindows();
         }
 
@@ -50,8 +49,7 @@ namespace IEC61850App.Tests
             device.Settings_61850.reports.outputs_1_32 = new Device_t.t_one_rcb_settings { rcbName = "brcbOutputs01\0".ToCharArray(), rptID = "OLD_ID\0".ToCharArray(), intgPd = 4000, startConditions = 1 << 3 };
             Device_t.t_one_gcb_settings g1 = new Device_t.t_one_gcb_settings { dst_mac = new byte[] { 1, 0x0C, 0xCD, 1, 0, 5 }, goID = "OldGoose".ToCharArray(), appID = 0x15 };
             device.Settings_61850.publisher = new Controller61850_GCB_Settings(new Device_t.t_server61850_publisher_64cmd { cmd_1_32 = g1, cmd_33_64 = g1 });
-            device.Dictionary61850_DeviceNames.Clear();
-            device.Dictionary61850_TimeZones.Clear();
+            ClearDeviceTables();
             using (FormSCL form = new FormSCL())
             {
                 form.Show();

@@ -14,8 +14,7 @@ namespace IEC61850App.Tests
     {
         public void Dispose()
         {
-            Device_t.Instance.Dictionary61850_DeviceNames.Clear();
-            Device_t.Instance.Dictionary61850_TimeZones.Clear();
+            ClearDeviceTables();
             WindowCleanup.DetachClosedWindows();
         }
 

@@ -90,8 +90,7 @@ namespace IEC61850App.Tests
         // leave the tables empty for the next test that opens the main window
         public void Dispose()
         {
-            Device_t.Instance.Dictionary61850_DeviceNames.Clear();
-            Device_t.Instance.Dictionary61850_TimeZones.Clear();
+            ClearDeviceTables();
             WindowCleanup.DetachClosedWindows();
         }
 

@@ -21,8 +21,7 @@ namespace IEC61850App.Tests
     {
         public void Dispose()
         {
-            Device_t.Instance.Dictionary61850_DeviceNames.Clear();
-            Device_t.Instance.Dictionary61850_TimeZones.Clear();
+            ClearDeviceTables();
             WindowCleanup.DetachClosedWindows();
         }
 
@@ -92,8 +91,7 @@ namespace IEC61850App.Tests
             var dev = new DeviceStandIn.DeviceStandIn();
             dev.Start(port);
             var rm = RequestManager_t.Instance;
-            Device_t.Instance.Dictionary61850_DeviceNames.Clear();
-            Device_t.Instance.Dictionary61850_TimeZones.Clear();
+            ClearDeviceTables();
             try
             {
                 using (FormSCL form = new FormSCL())

@@ -20,8 +20,7 @@ namespace IEC61850App.Tests
     {
         public void Dispose()
         {
-            Device_t.Instance.Dictionary61850_DeviceNames.Clear();
-            Device_t.Instance.Dictionary61850_TimeZones.Clear();
+            ClearDeviceTables();
             WindowCleanup.DetachClosedWindows();
         }
 
@@ -83,8 +82,7 @@ namespace IEC61850App.Tests
             dev.Start(port);
             var rm = RequestManager_t.Instance;
             // as Program.Main opens it: through the view manager, which passes the device's answers to the window
-            Device_t.Instance.Dictionary61850_DeviceNames.Clear();
-            Device_t.Instance.Dictionary61850_TimeZones.Clear();
+            ClearDeviceTables();
             using (FormSCL form = (FormSCL)CommClassLib.ViewManager.ViewManager.Instance.ShowForm(new ViewManFormKeyInfo { _des = t_view_man_form_designation.view_man_form_types_none, _name = "FormSCL_goose", _type = typeof(FormSCL) }, false))
             {
                 try
@@ -133,8 +131,7 @@ namespace IEC61850App.Tests
             var dev = new DeviceStandIn.DeviceStandIn();
             dev.Start(port);
             var rm = RequestManager_t.Instance;
-            Device_t.Instance.Dictionary61850_DeviceNames.Clear();
-            Device_t.Instance.Dictionary61850_TimeZones.Clear();
+            ClearDeviceTables();
             using (FormSCL form = (FormSCL)CommClassLib.ViewManager.ViewManager.Instance.ShowForm(new ViewManFormKeyInfo { _des = t_view_man_form_designation.view_man_form_types_none, _name = "FormSCL_goose2", _type = typeof(FormSCL) }, false))
             {
                 try

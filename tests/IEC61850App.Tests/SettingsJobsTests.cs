@@ -19,8 +19,7 @@ namespace IEC61850App.Tests
     {
         public void Dispose()
         {
-            Device_t.Instance.Dictionary61850_DeviceNames.Clear();
-            Device_t.Instance.Dictionary61850_TimeZones.Clear();
+            ClearDeviceTables();
             WindowCleanup.DetachClosedWindows();
         }
 
@@ -81,8 +80,7 @@ namespace IEC61850App.Tests
             dev.Start(port);
             var rm = RequestManager_t.Instance;
             var vm = CommClassLib.ViewManager.ViewManager.Instance;
-            Device_t.Instance.Dictionary61850_DeviceNames.Clear();
-            Device_t.Instance.Dictionary61850_TimeZones.Clear();
+            ClearDeviceTables();
             vm.RefreshViewDelegate = null;   // windows of earlier tests are gone
             // as Program.Main opens it: the view manager passes the answers' refreshes to it
             var form = (FormSCL)vm.ShowForm(new ViewManFormKeyInfo { _des = t_view_man_form_designation.view_man_form_types_main, _name = "FormSCL", _type = typeof(FormSCL) }, true);

@@ -27,10 +27,15 @@ namespace IEC61850App.Tests
         }
 
         // the main window fills the device's name and time-zone tables on start; one process opens it more than once here
-        public static FormSCL NewForm()
+        public static void ClearDeviceTables()
         {
             Device_t.Instance.Dictionary61850_DeviceNames.Clear();
             Device_t.Instance.Dictionary61850_TimeZones.Clear();
+        }
+
+        public static FormSCL NewForm()
+        {
+            ClearDeviceTables();
             return new FormSCL();
         }
 
