@@ -125,7 +125,7 @@ namespace IEC61850App.Tests
             device.Settings_61850.config = new Controller_61850_Config_Settings(new Device_t.t_server61850_config_v1 { inputs_count = 32, outputs_count = 32 });
             device.Settings_61850.reports = new Controller_61850_RCB_Settings(new Device_t.t_server61850_rcb_settings_64cmd
             {
-                outputs_1_32 = new Device_t.t_one_rcb_settings { rcbName = "brcbOutputs01\0".ToCharArray(), rptID = "MY_OUTPUTS\0".ToCharArray(), intgPd = 4000, startConditions = 1 << 3 }
+                outputs_1_32 = new Device_t.t_one_rcb_settings { rcbName = "brcbOutputs01\0".ToCharArray(), rptID = "MY_OUTPUTS\0".ToCharArray(), intgPd = 4000, startConditions = 1 << 3, optFlds = 0x80 }
             });
             Device_t.t_one_gcb_settings g1 = new Device_t.t_one_gcb_settings { dst_mac = new byte[] { 1, 0x0C, 0xCD, 1, 0, 5 }, goID = "MyGoose".ToCharArray(), appID = 0x15 };
             device.Settings_61850.publisher = new Controller61850_GCB_Settings(new Device_t.t_server61850_publisher_64cmd { cmd_1_32 = g1, cmd_33_64 = g1 });
@@ -147,6 +147,15 @@ namespace IEC61850App.Tests
             Assert.Equal("MY_OUTPUTS", rcb.rptID);
             Assert.Equal(4000u, rcb.intgPd);
             Assert.Equal("DataSetOUTPUTS_1_32", rcb.datSet);
+            Assert.True(rcb.OptFields.configRef);
+            // imported again (less the blocks this test leaves unnamed): CONF_REV (0x80) as exported, BUFFER_OVERFLOW (0x20) not
+            foreach (IEC61850.SCL.tLDevice ld in exported.ConfiguredDevices[0].AccessPoint[0].Server.LDevice)
+                ld.LN0.ReportControl = ld.LN0.ReportControl?.Where(r => r.name != null).ToArray();
+            CID_Importer importer = new CID_Importer();
+            importer.ImportFromSCL(device, exported);
+            Device_t.t_one_rcb_settings imported = importer.ImportedSettings.OfType<Controller_61850_RCB_Settings>().Single().settings_mas
+                .First(r => new string(r.rcbName) == "brcbOutputs");
+            Assert.Equal(0x80, imported.optFlds & 0xA0);
             Assert.Equal("MyGoose", rx.LN0.GSEControl.Single(g => g.name == "gcb_1_32").appID);
             IEC61850.SCL.tGSE gse = exported.Configuration.Communication.SubNetwork[0].ConnectedAP[0].GSE.Single(g => g.cbName == "gcb_1_32");
             Assert.Equal("0015", gse.Address.First(p => p.type == IEC61850.SCL.tPTypeEnum.APPID).Value);

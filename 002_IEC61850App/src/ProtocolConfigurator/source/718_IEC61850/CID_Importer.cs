@@ -243,7 +243,7 @@ namespace OpenSCLConfigurator
                             rcb_sett.optFlds = 0;
                             if (rcb.OptFields.configRef)
                             {
-                                rcb_sett.optFlds |= (1 << 5);
+                                rcb_sett.optFlds |= (1 << 7);
                             }
                             if (rcb.OptFields.seqNum)
                             {
@@ -271,7 +271,7 @@ namespace OpenSCLConfigurator
                             }
                             if (rcb.OptFields.bufOvfl)
                             {
-                                rcb_sett.optFlds |= (1 << 7);
+                                rcb_sett.optFlds |= (1 << 5);
                             }
                             rcb_sett.trgOpt = 0;
                             if (rcb.TrgOps.dchg)
@@ -304,7 +304,7 @@ namespace OpenSCLConfigurator
                                 }
                                 if (rcb.OptFields.bufOvfl)
                                 {
-                                    rcb_sett.optFlds |= (1 << 7);
+                                    rcb_sett.optFlds |= (1 << 5);
                                 }
                             }
                             rcb_sett.startConditions |= (1 << 4);
