@@ -139,13 +139,18 @@ namespace IEC61850App.Tests
                     form.Show();
                     Application.DoEvents();
                     SubscriptionControl sc = Get<SubscriptionControl>(form, "sub_control");
-                    // an SCD with two IEDs: the publisher PUBIED (its LDevice PUB) after IED1
+                    // an SCD with two IEDs: the publisher PUBIED (its LDevice PUB) after IED1, each with a GOOSE block gcb01 of its own APPID
                     XNamespace ns = "http://www.iec.ch/61850/2003/SCL";
                     XDocument scd = XDocument.Load(cid);
                     XElement pub = new XElement(scd.Root.Element(ns + "IED"));
                     pub.SetAttributeValue("name", "PUBIED");
                     pub.Descendants(ns + "LDevice").First().SetAttributeValue("inst", "PUB");
                     scd.Root.Element(ns + "IED").AddAfterSelf(pub);
+                    XElement pubAP = new XElement(scd.Root.Descendants(ns + "ConnectedAP").First());
+                    pubAP.SetAttributeValue("iedName", "PUBIED");
+                    pubAP.Element(ns + "GSE").SetAttributeValue("ldInst", "PUB");
+                    pubAP.Element(ns + "GSE").Descendants(ns + "P").First(p => (string)p.Attribute("type") == "APPID").Value = "0002";
+                    scd.Root.Descendants(ns + "ConnectedAP").First().AddAfterSelf(pubAP);
                     scd.Save(scdFile);
                     using (DialogDriver d = new DialogDriver(scdFile)) { Click(form, "AddSCLFileToSub"); Assert.Empty(d.Messages); }
                     // the user picks the publisher's logical device, the GOOSE block, the command and the signal, then adds
@@ -161,6 +166,8 @@ namespace IEC61850App.Tests
                     Assert.Single(sc.SubscriptionsList);
                     SubscriptionControl.SubscriptionInfo_t info = sc.SubscriptionsList[0];
                     Assert.Equal("PUBIEDPUB/LLN0$GO$gcb01", info.GoCBRef);
+                    Assert.Equal(2, info.APPID);
+                    Assert.Equal(2, Get<SubscriptionControlManual>(form, "subcontrol_manual").DeviceSubs.Single(m => m.GoCBRef == info.GoCBRef).APPID);
 
                     using (new DialogDriver(xml)) Click(form, "SCLSubscriptionExport");
                     sc.SubscriptionsList.Clear();

@@ -287,7 +287,7 @@ namespace IEC61850App.UI
                     {
                         foreach (var gse in ap.GSE)
                         {
-                            if (gse.cbName == _gcb)
+                            if (gse.cbName == _gcb && gse.ldInst == _ldevice_name)
                             {
                                 foreach (var param in gse.Address)
                                 {
