@@ -87,9 +87,10 @@ namespace IEC61850App.Tests
             try
             {
                 Application.DoEvents();
-                Assert.True(rm.Init(t_lolevel_connection_type.t_lolevel_connection_eth, "127.0.0.1", port));
-                Device_t.Instance.CommonDevInfo.AppType = t_app_type.APP_TYPE_IEC61850_CONFIGURATOR;
-                Device_t.Instance.mainInfo61850.fw_version_have_got = true;
+                // connected from the toolbar, as a user connects: the БИ2's type is taken from its answers
+                Get<ToolStripTextBox>(form, "ts_ip_addr").Text = "127.0.0.1";
+                Get<ToolStripTextBox>(form, "ts_port_num").Text = port.ToString();
+                Assert.True(CommandJobsTests.WaitEnd(() => Click(form, "ts_connect_Click"), 2));
 
                 // read all settings: the NTP tab shows the device's values
                 ClickAndWait(form, "b_settings_rd_Click");
@@ -112,9 +113,16 @@ namespace IEC61850App.Tests
                 ChooseWritableGroups(form, 0);
                 MaskedTextBox ip = Get<MaskedTextBox>(form, "mtb_ip"), mask = Get<MaskedTextBox>(form, "mtb_mask"), gw = Get<MaskedTextBox>(form, "mtb_gateway");
                 Assert.Equal("192.168.0.10", ip.Text);
+                byte[] network = dev.Settings[(ushort)Device_t.BI2_settings_types.SETTINGS_TYPE_NETWORK].ToArray();
+                string xml = TempFile(".xml");
+                using (new DialogDriver(xml)) Click(form, "b_settings_xml_save_Click");
                 ip.Text = "10.1.2.3"; mask.Text = "255.255.0.0"; gw.Text = "10.1.0.1";
                 ClickAndWait(form, "b_settings_wr_Click");
                 Assert.Equal(new byte[] { 10, 1, 2, 3, 10, 1, 0, 1, 255, 255, 0, 0 }, dev.Settings[(ushort)Device_t.BI2_settings_types.SETTINGS_TYPE_NETWORK].Skip(6).ToArray());
+                // the settings saved before the change, loaded from XML and written: the saved address with the device's MAC
+                using (new DialogDriver(xml)) Click(form, "b_settings_xml_load_Click");
+                ClickAndWait(form, "b_settings_wr_Click");
+                Assert.Equal(network, dev.Settings[(ushort)Device_t.BI2_settings_types.SETTINGS_TYPE_NETWORK]);
                 ip.Text = "";
                 ChooseWritableGroups(form, 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12);
 
@@ -125,9 +133,9 @@ namespace IEC61850App.Tests
                 keys.SetItemChecked(2, false);
                 ClickAndWait(form, "b_settings_rd_Click");
                 Assert.True(keys.GetItemChecked(2));
-                Assert.Equal("10.1.2.3", ip.Text);
+                Assert.Equal("192.168.0.10", ip.Text);
             }
-            finally { form.Close(); rm.Deinit(); dev.Stop(); }
+            finally { rm.Deinit(); form.Close(); dev.Stop(); }
         }
     }
 }

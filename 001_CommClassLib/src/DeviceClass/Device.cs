@@ -437,7 +437,7 @@ namespace CommClassLib.Device
 
     public void SetReadMACaddress(byte dev_addr, byte[] mac)
     {
-      if (dev_addr == 0xD1)
+      if (dev_addr == 0xD1 || dev_addr == GetAddr(Controlle61850_DeviceTypes.CTRL_61850_DEVTYPE_BI2))
       {
         Array.Copy(mac, 0, block_master.rd_MAC_addr, 0, mac.Length);
         SetMACaddressHasGotFromFileFlag(Controlle61850_DeviceTypes.CTRL_61850_DEVTYPE_MASTER_CCM, false);
@@ -451,7 +451,7 @@ namespace CommClassLib.Device
 
     public byte[] GetReadMACaddress(Controlle61850_DeviceTypes dev)
     {
-      if (dev == Controlle61850_DeviceTypes.CTRL_61850_DEVTYPE_MASTER_CCM)
+      if (dev == Controlle61850_DeviceTypes.CTRL_61850_DEVTYPE_MASTER_CCM || dev == Controlle61850_DeviceTypes.CTRL_61850_DEVTYPE_BI2)
         return block_master.rd_MAC_addr;
       else if (dev == Controlle61850_DeviceTypes.CTRL_61850_DEVTYPE_SLAVE_CCM)
         return block_slave.rd_MAC_addr;
@@ -462,7 +462,7 @@ namespace CommClassLib.Device
 
     public void SetMACaddressHasGotFromFileFlag(Controlle61850_DeviceTypes dev, bool state)
     {
-      if (dev == Controlle61850_DeviceTypes.CTRL_61850_DEVTYPE_MASTER_CCM)
+      if (dev == Controlle61850_DeviceTypes.CTRL_61850_DEVTYPE_MASTER_CCM || dev == Controlle61850_DeviceTypes.CTRL_61850_DEVTYPE_BI2)
         block_master.MAC_was_loaded_from_file = state;
       else if (dev == Controlle61850_DeviceTypes.CTRL_61850_DEVTYPE_SLAVE_CCM)
         block_slave.MAC_was_loaded_from_file = state;
