@@ -276,7 +276,7 @@ namespace CommClassLib.ValbelorComponents
             if (MMModulesArr.Count == 0) return key_comments;
             for (int j = 0; j < mod_qt; j++)
             {
-                for (int i = 0; i < 7; i++)
+                for (int i = 0; i < MMSwitchModule.NUM_PANS_IN_MODULE; i++)
                 {
                     key_comments.Add(MMModulesArr[j].GetKeyShortName(i));
                 }

@@ -101,6 +101,9 @@ namespace CommClassLib.ValbelorComponents
             // верхний управляющий модуль и нижний, исполнительный
             ubf = new UserBoxFace();
             ubb = new UserBoxBack();
+            // они прозрачные: под Mono BackColorChanged при создании не приходит
+            ubf.BackColor = Color.Transparent;
+            ubb.BackColor = Color.Transparent;
 
             // Направляющая
             Guide = new SchGuide();
@@ -772,9 +775,6 @@ namespace CommClassLib.ValbelorComponents
 
                 // накладываем отрисованное в памяти содержимое компонента на представление компонента
                 g.DrawImage(ControlImg, ClientRectangle);
-
-                // удаляем контест рисования
-                g.Dispose();
             }
         }
 
