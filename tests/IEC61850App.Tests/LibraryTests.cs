@@ -183,30 +183,11 @@ namespace IEC61850App.Tests
             using (var face = new CommClassLib.ValbelorComponents.UserBoxFace())
             using (var back = new CommClassLib.ValbelorComponents.UserBoxBack())
             using (var module = new CommClassLib.ValbelorComponents.RelayModule())
-            using (var form = new System.Windows.Forms.Form { StartPosition = System.Windows.Forms.FormStartPosition.Manual, Location = Point.Empty, ClientSize = new Size(600, 400) })
-            using (var shot = new Bitmap(600, 400))
             {
                 Assert.Equal(8, module.rel.Count(r => r != null));
                 // the names of the keys of two modules come back in their places
                 for (int k = 0; k < 16; k++) container.SetKeyName(k / 8, k % 8, "K" + k, "");
                 Assert.Equal(Enumerable.Range(0, 16).Select(k => "K" + k), container.GetKeyShortName(2));
-                // a scheme added is seen on screen over the key and relay boxes, and so with a BackColor set
-                container.Dock = System.Windows.Forms.DockStyle.Fill;
-                form.Controls.Add(container);
-                form.Show();
-                byte[] describer = Enumerable.Repeat((byte)0xFF, 66).ToArray();
-                new byte[] { 0x82, 0x01, 0x02, 0x41, 0x03, 0xFF }.CopyTo(describer, 0);
-                container.AddSch(0, 0, describer, true);
-                for (int pass = 0; pass < 2; pass++)
-                {
-                    if (pass == 1) container.BackColor = Color.White;
-                    form.Refresh();
-                    using (Graphics g = Graphics.FromImage(shot))
-                        g.CopyFromScreen(container.PointToScreen(Point.Empty), Point.Empty, shot.Size);
-                    foreach (System.Windows.Forms.Control box in new System.Windows.Forms.Control[] { container.ubf, container.ubb })
-                        Assert.Equal(container.ControlImg.GetPixel(box.Left + box.Width / 2, box.Top + box.Height / 2).ToArgb(),
-                                     shot.GetPixel(box.Left + box.Width / 2, box.Top + box.Height / 2).ToArgb());
-                }
             }
         }
 

@@ -73,24 +73,13 @@ namespace IEC61850App.Tests
         [Fact]
         public void Job3_ReadChangeWriteReadBack_WritableGroupsKept()
         {
-            int port = FreePort();
-            var dev = new DeviceStandIn.DeviceStandIn();
-            dev.Settings[(ushort)Device_t.BI2_settings_types.SETTINGS_TYPE_NTP] = CommonUtils.MarshallStructToArray(new Device_t.t_ntp_settings
-                { ntp_ip_addr = new byte[] { 10, 0, 0, 1 }, ntp_ip_addr_reserve = new byte[] { 10, 0, 0, 2 }, ntp_updtIntervalSec = 60, timezone = 3 });
-            dev.Start(port);
-            var rm = RequestManager_t.Instance;
-            var vm = CommClassLib.ViewManager.ViewManager.Instance;
-            ClearDeviceTables();
-            vm.RefreshViewDelegate = null;   // windows of earlier tests are gone
-            // as Program.Main opens it: the view manager passes the answers' refreshes to it
-            var form = (FormSCL)vm.ShowForm(new ViewManFormKeyInfo { _des = t_view_man_form_designation.view_man_form_types_main, _name = "FormSCL", _type = typeof(FormSCL) }, true);
-            try
+            // as Program.Main opens it (the view manager passes the answers' refreshes to it), connected from the toolbar to a БИ2
+            using (var w = new CommandJobsWindow())
             {
-                Application.DoEvents();
-                // connected from the toolbar, as a user connects: the БИ2's type is taken from its answers
-                Get<ToolStripTextBox>(form, "ts_ip_addr").Text = "127.0.0.1";
-                Get<ToolStripTextBox>(form, "ts_port_num").Text = port.ToString();
-                Assert.True(CommandJobsTests.WaitEnd(() => Click(form, "ts_connect_Click"), 2));
+                DeviceStandIn.DeviceStandIn dev = w.dev;
+                FormSCL form = w.form;
+                dev.Settings[(ushort)Device_t.BI2_settings_types.SETTINGS_TYPE_NTP] = CommonUtils.MarshallStructToArray(new Device_t.t_ntp_settings
+                    { ntp_ip_addr = new byte[] { 10, 0, 0, 1 }, ntp_ip_addr_reserve = new byte[] { 10, 0, 0, 2 }, ntp_updtIntervalSec = 60, timezone = 3 });
 
                 // read all settings: the NTP tab shows the device's values
                 ClickAndWait(form, "b_settings_rd_Click");
@@ -135,7 +124,6 @@ namespace IEC61850App.Tests
                 Assert.True(keys.GetItemChecked(2));
                 Assert.Equal("192.168.0.10", ip.Text);
             }
-            finally { rm.Deinit(); form.Close(); dev.Stop(); }
         }
     }
 }
