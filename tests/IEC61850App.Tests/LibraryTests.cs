@@ -166,7 +166,7 @@ namespace IEC61850App.Tests
             CommMx mx = new CommMx();
             byte[] sch = { 0x82, 0x01, 0x02, 0x41, 0x03, 0xFF };
             Array.Copy(sch, mx.comm_mx.data[0][0].sw_str, sch.Length);
-            // the graph disposes the window's drawing context before the window goes (else Mono's finalizer thread frees it beside the X11 calls of the window thread)
+            // the graph disposes the window's drawing context it was handed, before the window goes
             using (System.Windows.Forms.Form form = new System.Windows.Forms.Form())
             using (CommClassLib.Graph.Graph graph = new CommClassLib.Graph.Graph(form.Controls, form.CreateGraphics(), null))
             {
