@@ -154,7 +154,7 @@ namespace IEC61850App.Tests
             CID_Importer importer = new CID_Importer();
             importer.ImportFromSCL(device, exported);
             Device_t.t_one_rcb_settings imported = importer.ImportedSettings.OfType<Controller_61850_RCB_Settings>().Single().settings_mas
-                .First(r => new string(r.rcbName) == "brcbOutputs");
+                .First(r => new string(r.rcbName)  == "brcbOutputs\0");
             Assert.Equal(0x80, imported.optFlds & 0xA0);
             Assert.Equal("MyGoose", rx.LN0.GSEControl.Single(g => g.name == "gcb_1_32").appID);
             IEC61850.SCL.tGSE gse = exported.Configuration.Communication.SubNetwork[0].ConnectedAP[0].GSE.Single(g => g.cbName == "gcb_1_32");
@@ -164,6 +164,14 @@ namespace IEC61850App.Tests
             template.Deserialize(icd);
             Assert.Equal("TEMPLATE", template.ConfiguredDevices[0].name);
             Assert.DoesNotContain(template.ConfiguredDevices[0].AccessPoint[0].Server.LDevice.First(ld => ld.inst == "SYS").LN0.DataSet, ds => ds.name == "MyDS");
+
+            // exported again at once, as "Экспорт CID" after the import: the report keeps its name, rptID, data set and options
+            foreach (var imported_settings in importer.ImportedSettings.Where(i => device.block_master.settings.SettingsAsList.Exists(x => x.SettingsType == i.SettingsType)))
+                device.block_master.settings.SetValueByType(imported_settings);
+            Export("default_with_cmt.icd", cid, device.block_master.settings.server61850_common.GetIEDName(), false);
+            exported.Deserialize(cid);
+            rcb = exported.ConfiguredDevices[0].AccessPoint[0].Server.LDevice.First(ld => ld.inst == "RX01").LN0.ReportControl.First(r => r.name == "brcbOutputs");
+            Assert.Equal(new object[] { "MY_OUTPUTS", "DataSetOUTPUTS_1_32", true }, new object[] { rcb.rptID, rcb.datSet, rcb.OptFields.configRef });
         }
     }
 }

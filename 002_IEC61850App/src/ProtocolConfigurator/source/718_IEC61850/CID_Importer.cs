@@ -235,8 +235,8 @@ namespace OpenSCLConfigurator
                         foreach (tReportControl rcb in ld.LN0.ReportControl)
                         {
                             Device_t.t_one_rcb_settings rcb_sett = new Device_t.t_one_rcb_settings();
-                            rcb_sett.rcbName = rcb.name.ToCharArray();
-                            rcb_sett.rptID = rcb.rptID.ToCharArray();
+                            rcb_sett.rcbName = (rcb.name + '\0').ToCharArray();
+                            rcb_sett.rptID = (rcb.rptID + '\0').ToCharArray();
                             rcb_sett.confRev = rcb.confRev;
                             rcb_sett.bufTm = rcb.bufTime;
                             rcb_sett.intgPd = rcb.intgPd;
