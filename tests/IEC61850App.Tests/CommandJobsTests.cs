@@ -39,7 +39,9 @@ namespace IEC61850App.Tests
             CommandJobsTests.Pump(500);
             TestHelpers.Get<ToolStripTextBox>(form, "ts_ip_addr").Text = "127.0.0.1";
             TestHelpers.Get<ToolStripTextBox>(form, "ts_port_num").Text = port.ToString();
-            Assert.True(CommandJobsTests.WaitEnd(() => TestHelpers.Click(form, "ts_connect_Click"), 2));     // версия ВПО и контекст сервера
+            // версия ВПО и контекст сервера; смена типа блока проверяет настройки отчетов, оставленные прежними тестами, и может показать сообщение
+            using (new DialogDriver())
+                Assert.True(CommandJobsTests.WaitEnd(() => TestHelpers.Click(form, "ts_connect_Click"), 2));
         }
 
         public void Dispose()
@@ -90,9 +92,12 @@ namespace IEC61850App.Tests
             int ended = 0;
             RequestManager_t.ReqManagerActionProcessEv end = (h, a) => ended++;
             RequestManager_t.Instance.OnEndAction += end;
-            start();
-            var until = DateTime.Now.AddMilliseconds(20000);
-            while (ended < actions && DateTime.Now < until) { Application.DoEvents(); Thread.Sleep(10); }
+            AsProgram(() =>
+            {
+                start();
+                var until = DateTime.Now.AddMilliseconds(20000);
+                while (ended < actions && DateTime.Now < until) { Application.DoEvents(); Thread.Sleep(10); }
+            });
             bool done = ended >= actions;
             RequestManager_t.Instance.OnEndAction -= end;
             Pump(300);
@@ -150,12 +155,10 @@ namespace IEC61850App.Tests
             foreach (var cmd in new[] { Device_t.CommandNum.SOFTWARE_RESET, Device_t.CommandNum.ONE_KEY_SET, Device_t.CommandNum.ONE_KEY_RESET })
                 Assert.True(dev.Stored.ContainsKey("140/" + (ushort)cmd), cmd.ToString());
 
-            Click("btn_read_sub_monitor_Click");
-            Pump(1500);
+            AsProgram(() => { Click("btn_read_sub_monitor_Click"); Pump(1500); });
             Assert.NotEmpty(Get<ListView>("lv_Params").Items);
 
-            Click("b_runLinkTest_Click");
-            Pump(1000);
+            AsProgram(() => { Click("b_runLinkTest_Click"); Pump(1000); });
             Assert.Equal("Тест связи", Get<ToolStripStatusLabel>("toolStripStatusLabel1").Text);
             Assert.True(WaitEnd(() => RequestManager_t.Instance.CancelAction()));
         }

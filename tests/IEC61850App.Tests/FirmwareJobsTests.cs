@@ -94,60 +94,64 @@ namespace IEC61850App.Tests
             ClearDeviceTables();
             try
             {
-                using (FormSCL form = new FormSCL())
-                using (YesDriver d = new YesDriver())
+                // the requests start from the window as the program starts them
+                AsProgram(() =>
                 {
-                    form.Show();
-                    Application.DoEvents();
-                    Assert.True(rm.Init(t_lolevel_connection_type.t_lolevel_connection_eth, "127.0.0.1", port));
-                    Device_t.Instance.CommonDevInfo.AppType = t_app_type.e_app_all_sections;
-
-                    using (new DialogDriver(path)) Click(form, "btn_load_firmware_Click");
-                    Assert.Equal(2, Get<TabControl>(form, "tc_hex_files").TabPages.Count);
-                    Assert.Contains("Время: " + new DateTime(2024, 5, 17, 10, 30, 15), Get<TabControl>(form, "tc_hex_files").TabPages[0].Controls.OfType<ListBox>().Single().Items.Cast<string>());
-
-                    // the header read from the device is shown
-                    Click(form, "btn_fw_header_read_Click");
-                    Assert.True(Pump(() => Device_t.Instance.FirmwareInProcess.FWInfoReaded && Get<ListView>(form, "lv_fw_header_1").Items.Count > 0), "header shown");
-
-                    // update: the application of the record for the free area lands in the device's flash
-                    Assert.True(Pump(() => rm.isReady()));
-                    int app = (Device_t.Instance.FirmwareInProcess.GetAreaToWrite() - 1) * 0x40000 + 0x1000;
-                    Click(form, "dbg_one_button_fw_Click");
-                    Assert.True(Pump(() => dev.Flash.Skip(app).Take(4).SequenceEqual(BitConverter.GetBytes(0xC0DE0001u)), 30000), "firmware written: " + string.Join("; ", d.Messages));
-
-                    // verify: the device's answer shows in a message
-                    Assert.True(Pump(() => rm.isReady()));
-                    Click(form, "btn_fw_app_verify_Click");
-                    Assert.True(Pump(() => d.Messages.Any(m => m.Contains("Верификация ВПО успешна"))), string.Join("; ", d.Messages));
-
-                    // verify by string: the device compares the record's strings with its flash, after the update they match
-                    Func<string, bool> verifyByString = text =>
+                    using (FormSCL form = new FormSCL())
+                    using (YesDriver d = new YesDriver())
                     {
-                        Assert.True(Pump(() => rm.isReady() && !rm.Launcher.isEnabled));     // the update's own verify has ended
-                        int seen = d.Messages.Count;
-                        Click(form, "btn_fw_app_verify_by_string_Click");
-                        return Pump(() => d.Messages.Skip(seen).Any(m => m.Contains(text)));
-                    };
-                    Assert.True(verifyByString("Верификация ВПО успешна"), string.Join("; ", d.Messages));
+                        form.Show();
+                        Application.DoEvents();
+                        Assert.True(rm.Init(t_lolevel_connection_type.t_lolevel_connection_eth, "127.0.0.1", port));
+                        Device_t.Instance.CommonDevInfo.AppType = t_app_type.e_app_all_sections;
 
-                    // erase the application area after the header has been read
-                    Assert.True(Pump(() => rm.isReady()));
-                    Click(form, "btn_fw_header_read_Click");
-                    Assert.True(Pump(() => Device_t.Instance.FirmwareInProcess.FWInfoReaded && rm.isReady()));
-                    Click(form, "btn_fw_header_erase_Click");
-                    Assert.True(Pump(() => dev.Flash.Skip(app).Take(4).All(b => b == 0xFF)), "erased");
-                    Assert.True(verifyByString("Ошибка верификации ВПО"), string.Join("; ", d.Messages));
+                        using (new DialogDriver(path)) Click(form, "btn_load_firmware_Click");
+                        Assert.Equal(2, Get<TabControl>(form, "tc_hex_files").TabPages.Count);
+                        Assert.Contains("Время: " + new DateTime(2024, 5, 17, 10, 30, 15), Get<TabControl>(form, "tc_hex_files").TabPages[0].Controls.OfType<ListBox>().Single().Items.Cast<string>());
 
-                    // start the bootloader: the board config (shown as after a settings read) is written to the device
-                    Assert.True(Pump(() => rm.isReady()));
-                    form.UpdateSettings();
-                    ushort cfg = (ushort)Device_t.BI2_settings_types.SETTINGS_TYPE_CONFIG;
-                    byte[] before = dev.Settings[cfg];
-                    Click(form, "btn_fw_app_startBootloader_Click");
-                    Assert.True(Pump(() => !dev.Settings[cfg].SequenceEqual(before)), "config written");
-                    form.Close();
-                }
+                        // the header read from the device is shown
+                        Click(form, "btn_fw_header_read_Click");
+                        Assert.True(Pump(() => Device_t.Instance.FirmwareInProcess.FWInfoReaded && Get<ListView>(form, "lv_fw_header_1").Items.Count > 0), "header shown");
+
+                        // update: the application of the record for the free area lands in the device's flash
+                        Assert.True(Pump(() => rm.isReady()));
+                        int app = (Device_t.Instance.FirmwareInProcess.GetAreaToWrite() - 1) * 0x40000 + 0x1000;
+                        Click(form, "dbg_one_button_fw_Click");
+                        Assert.True(Pump(() => dev.Flash.Skip(app).Take(4).SequenceEqual(BitConverter.GetBytes(0xC0DE0001u)), 30000), "firmware written: " + string.Join("; ", d.Messages));
+
+                        // verify: the device's answer shows in a message
+                        Assert.True(Pump(() => rm.isReady()));
+                        Click(form, "btn_fw_app_verify_Click");
+                        Assert.True(Pump(() => d.Messages.Any(m => m.Contains("Верификация ВПО успешна"))), string.Join("; ", d.Messages));
+
+                        // verify by string: the device compares the record's strings with its flash, after the update they match
+                        Func<string, bool> verifyByString = text =>
+                        {
+                            Assert.True(Pump(() => rm.isReady() && !rm.Launcher.isEnabled));     // the update's own verify has ended
+                            int seen = d.Messages.Count;
+                            Click(form, "btn_fw_app_verify_by_string_Click");
+                            return Pump(() => d.Messages.Skip(seen).Any(m => m.Contains(text)));
+                        };
+                        Assert.True(verifyByString("Верификация ВПО успешна"), string.Join("; ", d.Messages));
+
+                        // erase the application area after the header has been read
+                        Assert.True(Pump(() => rm.isReady()));
+                        Click(form, "btn_fw_header_read_Click");
+                        Assert.True(Pump(() => Device_t.Instance.FirmwareInProcess.FWInfoReaded && rm.isReady()));
+                        Click(form, "btn_fw_header_erase_Click");
+                        Assert.True(Pump(() => dev.Flash.Skip(app).Take(4).All(b => b == 0xFF)), "erased");
+                        Assert.True(verifyByString("Ошибка верификации ВПО"), string.Join("; ", d.Messages));
+
+                        // start the bootloader: the board config (shown as after a settings read) is written to the device
+                        Assert.True(Pump(() => rm.isReady()));
+                        form.UpdateSettings();
+                        ushort cfg = (ushort)Device_t.BI2_settings_types.SETTINGS_TYPE_CONFIG;
+                        byte[] before = dev.Settings[cfg];
+                        Click(form, "btn_fw_app_startBootloader_Click");
+                        Assert.True(Pump(() => !dev.Settings[cfg].SequenceEqual(before)), "config written");
+                        form.Close();
+                    }
+                });
             }
             finally { rm.Deinit(); dev.Stop(); File.Delete(path); }
         }

@@ -52,22 +52,25 @@ namespace IEC61850App.Tests
             RequestManager_t.ReqManagerActionProcessEv end = (h, a) => done = true;
             RequestManager_t.Instance.OnEndAction += end;
             string msgs = "";
-            // the question before writing: answer Yes (Mono's message box buttons carry no DialogResult)
-            using (System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 100 })
+            AsProgram(() =>
             {
-                t.Tick += (s, e) =>
+                // the question before writing: answer Yes (Mono's message box buttons carry no DialogResult)
+                using (System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 100 })
                 {
-                    foreach (Form f in Application.OpenForms)
-                        if (f.GetType().Name == "MessageBoxForm")
-                            foreach (Control c in f.Controls)
-                                if (c is Button b && b.Text.Replace("&", "") == "Yes") { msgs += f.Text; b.PerformClick(); return; }
-                };
-                t.Start();
-                Click(form, handler);
-            }
-            until = DateTime.Now.AddSeconds(30);
-            while (!done && DateTime.Now < until) { Application.DoEvents(); Thread.Sleep(10); }
-            while (worker.IsBusy && DateTime.Now < until) { Application.DoEvents(); Thread.Sleep(10); }
+                    t.Tick += (s, e) =>
+                    {
+                        foreach (Form f in Application.OpenForms)
+                            if (f.GetType().Name == "MessageBoxForm")
+                                foreach (Control c in f.Controls)
+                                    if (c is Button b && b.Text.Replace("&", "") == "Yes") { msgs += f.Text; b.PerformClick(); return; }
+                    };
+                    t.Start();
+                    Click(form, handler);
+                }
+                until = DateTime.Now.AddSeconds(30);
+                while (!done && DateTime.Now < until) { Application.DoEvents(); Thread.Sleep(10); }
+                while (worker.IsBusy && DateTime.Now < until) { Application.DoEvents(); Thread.Sleep(10); }
+            });
             RequestManager_t.Instance.OnEndAction -= end;
             Assert.True(done, handler + " " + msgs);
         }

@@ -30,9 +30,12 @@ namespace IEC61850App.Tests
             bool done = false;
             RequestManager_t.ReqManagerActionProcessEv end = (h, a) => done = true;
             rm.OnEndAction += end;
-            Click(form, handler);
-            DateTime until = DateTime.Now.AddSeconds(60);
-            while (!done && DateTime.Now < until) { Application.DoEvents(); Thread.Sleep(20); }
+            AsProgram(() =>
+            {
+                Click(form, handler);
+                DateTime until = DateTime.Now.AddSeconds(60);
+                while (!done && DateTime.Now < until) { Application.DoEvents(); Thread.Sleep(20); }
+            });
             rm.OnEndAction -= end;
             for (int i = 0; i < 20; i++) { Application.DoEvents(); Thread.Sleep(10); }
             Assert.True(done, handler);

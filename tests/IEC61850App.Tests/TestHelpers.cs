@@ -50,6 +50,16 @@ namespace IEC61850App.Tests
             return (T)o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
         }
 
+        // the program starts its requests on the window's thread, where Application.Run has made a WindowsFormsSynchronizationContext
+        // current: the request manager's worker then reports its progress and end through the window's message loop, not on pool threads
+        public static void AsProgram(Action startAndWait)
+        {
+            SynchronizationContext previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new System.Windows.Forms.WindowsFormsSynchronizationContext());
+            try { startAndWait(); }
+            finally { SynchronizationContext.SetSynchronizationContext(previous); }
+        }
+
         // runs a RequestManager_t call and waits for its end
         public static void RunAction(RequestManager_t rm, Action start)
         {
@@ -57,10 +67,12 @@ namespace IEC61850App.Tests
             var done = new ManualResetEventSlim();
             RequestManager_t.ReqManagerActionProcessEv end = (h, a) => done.Set();
             rm.OnEndAction += end;
-            start();
-            // the end is reported through the message loop when a window of an earlier test ran on this thread
-            DateTime until = DateTime.Now.AddSeconds(20);
-            while (!done.Wait(10) && DateTime.Now < until) System.Windows.Forms.Application.DoEvents();
+            AsProgram(() =>
+            {
+                start();
+                DateTime until = DateTime.Now.AddSeconds(20);
+                while (!done.Wait(10) && DateTime.Now < until) System.Windows.Forms.Application.DoEvents();
+            });
             Assert.True(done.IsSet, "OnEndAction");
             rm.OnEndAction -= end;
         }
