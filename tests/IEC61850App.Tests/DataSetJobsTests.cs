@@ -154,7 +154,7 @@ namespace IEC61850App.Tests
             CID_Importer importer = new CID_Importer();
             importer.ImportFromSCL(device, exported);
             Device_t.t_one_rcb_settings imported = importer.ImportedSettings.OfType<Controller_61850_RCB_Settings>().Single().settings_mas
-                .First(r => new string(r.rcbName)  == "brcbOutputs\0");
+                .First(r => new string(r.rcbName) == "brcbOutputs\0");
             Assert.Equal(0x80, imported.optFlds & 0xA0);
             Assert.Equal("MyGoose", rx.LN0.GSEControl.Single(g => g.name == "gcb_1_32").appID);
             IEC61850.SCL.tGSE gse = exported.Configuration.Communication.SubNetwork[0].ConnectedAP[0].GSE.Single(g => g.cbName == "gcb_1_32");
