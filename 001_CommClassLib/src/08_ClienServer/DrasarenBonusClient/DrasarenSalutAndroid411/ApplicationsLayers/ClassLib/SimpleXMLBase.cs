@@ -126,7 +126,7 @@ namespace CommClassLib.Utils
         public static void LoadEventList(string _filename)
         {
             Device_t _dev_obj = Device_t.Instance;
-            XmlSerializer _xstream = new XmlSerializer(typeof(DeviceDataContainer));
+            XmlSerializer _xstream = new XmlSerializer(typeof(DeviceDataContainer), new Type[] { typeof(List<Device_t.t_Event>) });
             FileStream _file = File.Open(_filename, System.IO.FileMode.Open);
             DeviceDataContainer _container = (DeviceDataContainer)_xstream.Deserialize(_file);
 
