@@ -104,7 +104,7 @@ namespace CommClassLib.Utils
         {
             lock (_locker)
             { 
-            return (IEnumerator<T>)_list.GetEnumerator();
+            return (IEnumerator<T>)new List<T>(_list).GetEnumerator();
             }
         }
 
