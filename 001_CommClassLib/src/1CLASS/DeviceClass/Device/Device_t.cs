@@ -106,8 +106,8 @@ namespace CommClassLib.Device
             }
             public CbntNtwrkSpecification(byte[] _arr)
             {
-                TryParse(_arr);
-                Device_t.specType = data.GetType();
+                if (TryParse(_arr))
+                    Device_t.specType = data.GetType();
             }
 
             public object Data { get { return data; } }
