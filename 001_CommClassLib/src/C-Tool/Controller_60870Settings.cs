@@ -10,7 +10,8 @@ namespace CommClassLib.Device
             _v1 = 1,
         }
         private _settings_type Version = _settings_type._none;
-        public Controller_61850_SlaveIEC104_Settings(byte[] data)
+        public Controller_61850_SlaveIEC104_Settings(byte[] data) :
+            this()
         {
             TryParse(data);
         }
@@ -19,7 +20,8 @@ namespace CommClassLib.Device
         {
             settings_type = Device_t.BI2_settings_types.SETTINGS_TYPE_IEC104;
         }
-        public Controller_61850_SlaveIEC104_Settings(Device_t.t_slave60870_104_settings _settings)
+        public Controller_61850_SlaveIEC104_Settings(Device_t.t_slave60870_104_settings _settings) :
+            this()
         {
             Data = _settings;
             Version = _settings_type._v1;
@@ -229,7 +231,8 @@ namespace CommClassLib.Device
             _v1       = 1,
         }
         private _settings_type Version = _settings_type._none;
-        public Controller_61850_SlaveIEC101_Settings(byte[] data)
+        public Controller_61850_SlaveIEC101_Settings(byte[] data) :
+            this()
         {
             TryParse(data);
         }
@@ -238,7 +241,8 @@ namespace CommClassLib.Device
         {
             settings_type = Device_t.BI2_settings_types.SETTINGS_TYPE_IEC101;
         }
-        public Controller_61850_SlaveIEC101_Settings(Device_t.t_slave60870_101_settings _settings)
+        public Controller_61850_SlaveIEC101_Settings(Device_t.t_slave60870_101_settings _settings) :
+            this()
         {
             Data = _settings;
             Version = _settings_type._v1;
