@@ -155,7 +155,7 @@ namespace CommClassLib.Controls
             SetStyle(ControlStyles.UserPaint, true);
 
             BackColor = Color.Transparent;
-            _Appearance = new CustomButtonAppearance();
+            Appearance = new CustomButtonAppearance();
             State = States.Idle;
             StateTimer = new Timer();
             StateTimer.Interval = 100;
