@@ -115,6 +115,7 @@ namespace CommClassLib.Controls.Decorators
             cr.Control = child;
             cr.ScaleFont = this.ScaleFont;
             cr.Direction = this.Direction;
+            cr.Proportionally = this.Proportionally;
             ChildResizers.Add(cr);
         }
 
@@ -153,7 +154,11 @@ namespace CommClassLib.Controls.Decorators
                 }
                 if (this.ScaleFont && String.IsNullOrEmpty(this.Control.Text) == false)
                 {
-                    float deltaFontSize = ViewUtils.GetOptimalFontSize(Control.Font, Control.CreateGraphics(), Control.Text, Control.Width, Control.Height, null);
+                    float deltaFontSize;
+                    using (Graphics g = Control.CreateGraphics())
+                    {
+                        deltaFontSize = ViewUtils.GetOptimalFontSize(Control.Font, g, Control.Text, Control.Width, Control.Height, null);
+                    }
                     Font f = new Font(this.Control.Font.FontFamily, deltaFontSize);
                     this.Control.Font = f;
                 }
