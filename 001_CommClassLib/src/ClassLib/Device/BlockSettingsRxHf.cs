@@ -355,7 +355,7 @@ namespace CommClassLib.Device {
                 switch ((Device_t.enum_rxtx_hf_settings_identity)identity.PoleIdentity) {
                 case Device_t.enum_rxtx_hf_settings_identity.FREQ_PLAN_NUM: {
 
-                        IdentityStruct idn = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.FREQ_PLAN_NUM, -1, -1);
+                        IdentityStruct idn = new IdentityStruct(Device_t.enum_rxtx_hf_settings_identity.FREQ_PLAN_NUM, identity.Param1, identity.Param2);
 
                         ValueType v;
                         bool b = GetSettingsValueToValueType(idn, out v);
