@@ -420,10 +420,10 @@ namespace CommClassLib.Device.DevDataTypes.BlockSettings
                 else if (_target_val.GetType().IsEnum)
                 {
                     int cast_val = (int)CommonUtils.MarshallArrayToStruct(DataArray, typeof(int));
-                    var lst_of_available_values = Enum.GetValues(_target_val.GetType());
-                    if(cast_val < lst_of_available_values.Length)
+                    object restored_val = Enum.ToObject(_target_val.GetType(), cast_val);
+                    if(Enum.IsDefined(_target_val.GetType(), restored_val))
                     {
-                        _target_val = lst_of_available_values.GetValue(cast_val);
+                        _target_val = restored_val;
                     }
                     
                 }
