@@ -479,6 +479,8 @@ namespace CommClassLib.Utils
                             for (int i = 0; i < props.Length; i++)
                             {
                                 System.Reflection.PropertyInfo info = props[i];
+                                if (info.GetIndexParameters().Length > 0 || info.PropertyType == t)
+                                    continue;
                                 object child_obj = info.GetValue(obj, null);
                                 TreeNode child = CommonUtils.ObjectToTreeNode(info.Name, child_obj);
                                 node.Nodes.Add(child);
