@@ -120,7 +120,7 @@ namespace CommClassLib.ValbelorComponents
         //TextAreas
         private const double RATIO_yPOS_TEXTBOX = 0.04900518201010812;   // yt
         private const double RATIO_xPOS_TEXTBOX = 0.02923677307913761;   // xt
-        private const double RATIO_WIDTH_TEXTBOX = 30000; //ws
+        private const double RATIO_WIDTH_TEXTBOX = 30000 / BASE_HEIGHT; //ws
         private const double RATIO_HEIGHT_TEXTBOX = 0.39651973642121424; //wt
 
         //TextBevel
