@@ -344,7 +344,12 @@ namespace CommClassLib.ReportManager
             output_main_text.Add(time_str);
             output_main_text.Add(string.Empty);
             string device_info;
-            if (this.device.ConnectionInfo == string.Empty || this.device.ConnectionInfo == null)
+            if ((this.device.ConnectionInfo == string.Empty || this.device.ConnectionInfo == null)
+                && req_manager.Client.transport == null)
+            {
+                device_info = "Без подключения";
+            }
+            else if (this.device.ConnectionInfo == string.Empty || this.device.ConnectionInfo == null)
             {
                 device_info = "IP :" + req_manager.Client.transport.GetDetails().ToString();
             }
@@ -844,7 +849,12 @@ namespace CommClassLib.ReportManager
             output_main_text.Add("Организация: " + new string(this.device.cbnt_info.cbnt_company_lbl));
 
             string device_info;
-            if (this.device.ConnectionInfo == string.Empty || this.device.ConnectionInfo == null)
+            if ((this.device.ConnectionInfo == string.Empty || this.device.ConnectionInfo == null)
+                && req_manager.Client.transport == null)
+            {
+                device_info = "Без подключения";
+            }
+            else if (this.device.ConnectionInfo == string.Empty || this.device.ConnectionInfo == null)
             {
                 device_info = "IP :" + req_manager.Client.transport.GetDetails().ToString();
             }
@@ -1004,7 +1014,7 @@ namespace CommClassLib.ReportManager
                 DateTime ctm = CommonUtils.GetDateTimeFromCP56(dev_event.time);
                 string evnt_dscr_time = "# " + dev_event.num_ev.ToString() + ", дата/время: " + ctm.ToString() + ":" + ctm.Millisecond.ToString() +
                     ", параметр: " + dev_event.hb_add_ie.ToString() +
-                   ", устройство: " + Device_t.CbntNtwrkSpecification.GetCbntNtwrkDevDescription((t_cbnt_ntwrk_dev_type)Device_t.CBNT_NTWRK_DEV_TYPE_GET(device.MstrDevID.DevAddr), Device_t.GetDeviceSubTypeFromDevAdd(device.MstrDevID.DevAddr)) + " №" + Device_t.GetBlockNum(device.MstrDevID.DevAddr);
+                   ", устройство: " + Device_t.CbntNtwrkSpecification.GetCbntNtwrkDevDescription((t_cbnt_ntwrk_dev_type)Device_t.CBNT_NTWRK_DEV_TYPE_GET(dev_event.lb_add_ie), Device_t.GetDeviceSubTypeFromDevAdd(dev_event.lb_add_ie)) + " №" + Device_t.GetBlockNum(dev_event.lb_add_ie);
                 string evnt_dscr_type = "Тип события: " + device.GetEventDesсription(dev_event.obj_ie);
                 output_list.Add(evnt_dscr_time);
                 output_list.Add(evnt_dscr_type);
