@@ -312,14 +312,14 @@ namespace CommClassLib.RequestManager
                             RequestManager.command_req(addrs[i], 10, 0);
                             b = RequestManager.WaitAnsw();
                             if (b != true) break;
-                            if (RequestManager.answer_req.param != 5) break;
+                            if (RequestManager.answer_req.param != 5) { b = false; break; }
 
                             RequestManager.read_devstate_req(addrs[i]);
                             b = RequestManager.WaitAnsw();
                             if (b != true) break;
 
                             state = device.GetDevState(addrs[i]);
-                            if ((state & 2) != 0) break;
+                            if ((state & 2) != 0) { b = false; break; }
                         }
 
                         i++;
@@ -478,7 +478,7 @@ namespace CommClassLib.RequestManager
                         byte[] _info_buffer = new Byte[length];
                         Array.Copy(_info_blank, state, _info_buffer, 0, length);
                         RequestManager.write_dev_info_req(addr, _info_buffer, state, termination);
-                        RequestManager.WaitAnsw();
+                        if (RequestManager.WaitAnsw() == false) return false;
                         state += length;
                         script.ProgressReport(state + i * _info_blank.Length, addrs.Length * _info_blank.Length);
                     }
