@@ -59,6 +59,7 @@ namespace CommClassLib.Controls.Decorators
                 {
                     lst.Add(i);
                     GetExpansionState(node.Nodes, lst);
+                    lst.Add(-1);
                 }
             }
             return lst;
@@ -73,14 +74,26 @@ namespace CommClassLib.Controls.Decorators
         protected void SetExpansionState(TreeNodeCollection nodes, List<int> lst)
         {
             TreeNodeCollection treeNodes = nodes;
+            Stack<TreeNodeCollection> parents = new Stack<TreeNodeCollection>();
             for (int i = 0; i < lst.Count; i++)
             {
                 int index = lst[i];
-                if (treeNodes.Count > index)
+                if (index < 0)
+                {
+                    if (parents.Count > 0)
+                        treeNodes = parents.Pop();
+                    continue;
+                }
+                parents.Push(treeNodes);
+                if (treeNodes != null && treeNodes.Count > index)
                 {
                     TreeNode node = treeNodes[index];
                     node.Expand();
                     treeNodes = node.Nodes;
+                }
+                else
+                {
+                    treeNodes = null;
                 }
             }
         }
