@@ -471,7 +471,7 @@ namespace CommClassLib.RequestManager
                             chankProgr = 100 / (device.LogInfo_ConverterLink.EventsCount / 50.0);
 
                             device.Events_ConverterLink.Clear();
-                            for (ushort i = 0; i < device.LogInfo_ConverterLink.EventsCount;)
+                            for (ushort i = 0; i < device.LogInfo_ConverterLink.EventsCount && !Worker.CancellationPending;)
                             {
                                 Request(0, 112, 0, i, null, 0);
                                 WaitForAnsw();
