@@ -61,6 +61,10 @@ namespace CommClassLib.Device {
                             for (int i = 1; i < comm_mx.data[dev][idx].sw_str.Length; i++) {
                                 comm_mx.data[dev][idx].sw_str[i] = 0x00;
                             }
+                            byte[] arr = new byte[comm_mx.data[dev][idx].sw_str.Length + 1];
+                            arr[0] = comm_mx.data[dev][idx].priority;
+                            Array.Copy(comm_mx.data[dev][idx].sw_str, 0, arr, 1, comm_mx.data[dev][idx].sw_str.Length);
+                            comm_mx.data[dev][idx].crc = (ushort)CrcTool.CRC16ArrTable(arr, comm_mx.data[dev][idx].sw_str.Length + 1);
                         }
                     }
                 }
