@@ -476,6 +476,7 @@ namespace CommClassLib.Device
                     _vect.Add(((Device_t.t_server61850_rcb_settings_32cmd)Data).outputs_1_32);
                     _vect.Add(((Device_t.t_server61850_rcb_settings_32cmd)Data).output_sa_1_32);
                     _vect.Add(((Device_t.t_server61850_rcb_settings_32cmd)Data).inputs_1_32);
+                    _vect.Add(((Device_t.t_server61850_rcb_settings_32cmd)Data).inputs_sa_1_32);
                 }
                 if (ch == 2)
                 {
@@ -505,6 +506,7 @@ namespace CommClassLib.Device
                     (Data as Device_t.t_server61850_rcb_settings_32cmd).outputs_1_32 = value[4];
                     (Data as Device_t.t_server61850_rcb_settings_32cmd).output_sa_1_32 = value[5];
                     (Data as Device_t.t_server61850_rcb_settings_32cmd).inputs_1_32 = value[6];
+                    (Data as Device_t.t_server61850_rcb_settings_32cmd).inputs_sa_1_32 = value[7];
                 }
                 if (ch == 2)
                 {
