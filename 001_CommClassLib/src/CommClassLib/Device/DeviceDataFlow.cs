@@ -104,8 +104,8 @@ namespace CommClassLib.Device
         }
         public bool LoadCompressedXml(ref DeviceDataContainer _container, string _filename)
         {
-            bool result = true;
-            if (File.Exists(_filename))
+            bool result = File.Exists(_filename);
+            if (result)
             {
                 using (MemoryStream memory_stream = ICSharpZipWrapper.Decompress(_filename))
                 {
@@ -204,6 +204,7 @@ namespace CommClassLib.Device
                 }
                 catch (Exception e)
                 {
+                    System.Windows.Forms.MessageBox.Show(e.Message);
                 }
                 file_wr.Close();
             }
