@@ -549,9 +549,9 @@ namespace CommClassLib.Device
                 switch (_subtype)
                 {
                     case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_OUTPUT:
-                        for (int i = 0; i < UtilitiesListConsts.Desired_Output_Utilities.Length; i++)
+                        for (int i = 0; i < UtilitiesListConsts.Implemented_Output_Utilities.Length; i++)
                         {
-                            temp_data.UtilitiesList[i] = (byte)UtilitiesListConsts.Desired_Output_Utilities[i];
+                            temp_data.UtilitiesList[i] = (byte)UtilitiesListConsts.Implemented_Output_Utilities[i];
                         }
                         t_util_desc_relay_spi_driver temp_desc = new t_util_desc_relay_spi_driver()
                         {
@@ -562,9 +562,9 @@ namespace CommClassLib.Device
                         break;
 
                     case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_INPUT:
-                        for (int i = 0; i < UtilitiesListConsts.Desired_Input_Utilities.Length; i++)
+                        for (int i = 0; i < UtilitiesListConsts.Implemented_Input_Utilities.Length; i++)
                         {
-                            temp_data.UtilitiesList[i] = (byte)UtilitiesListConsts.Desired_Input_Utilities[i];
+                            temp_data.UtilitiesList[i] = (byte)UtilitiesListConsts.Implemented_Input_Utilities[i];
                         }
 
                         t_util_desc_inputs_state_scan input_state_temp_desc = new t_util_desc_inputs_state_scan()
@@ -577,25 +577,25 @@ namespace CommClassLib.Device
                         break;
 
                     case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_LPA:
-                        for (int i = 0; i < UtilitiesListConsts.Desired_Amplifier_Utilities.Length; i++)
+                        for (int i = 0; i < UtilitiesListConsts.Implemented_Amplifier_Utilities.Length; i++)
                         {
-                            temp_data.UtilitiesList[i] = (byte)UtilitiesListConsts.Desired_Amplifier_Utilities[i];
+                            temp_data.UtilitiesList[i] = (byte)UtilitiesListConsts.Implemented_Amplifier_Utilities[i];
                         }
                         ret_desc.UtilDescriptionSet(new t_util_desc_dummy(), t_CommonDevUtilityNum.U_ENUM_LPA_WORK_MANAGER);
                         break;
 
                     case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_FPA:
-                        for (int i = 0; i < UtilitiesListConsts.Desired_FPA_Utilities.Length; i++)
+                        for (int i = 0; i < UtilitiesListConsts.Implemented_FPA_Utilities.Length; i++)
                         {
-                            temp_data.UtilitiesList[i] = (byte)UtilitiesListConsts.Desired_FPA_Utilities[i];
+                            temp_data.UtilitiesList[i] = (byte)UtilitiesListConsts.Implemented_FPA_Utilities[i];
                         }
                         ret_desc.UtilDescriptionSet(new t_util_desc_dummy(), t_CommonDevUtilityNum.U_ENUM_NONE);
                         break;
 
                     case t_cbnt_ntwrk_dev_subtype.DEV_SUBTYPE_POWER_SUPPLY:
-                        for (int i = 0; i < UtilitiesListConsts.Desired_PowerSupply_Utilities.Length; i++)
+                        for (int i = 0; i < UtilitiesListConsts.Implemented_PowerSupply_Utilities.Length; i++)
                         {
-                            temp_data.UtilitiesList[i] = (byte)UtilitiesListConsts.Desired_PowerSupply_Utilities[i];
+                            temp_data.UtilitiesList[i] = (byte)UtilitiesListConsts.Implemented_PowerSupply_Utilities[i];
                         }
                         ret_desc.UtilDescriptionSet(new t_util_desc_dummy(), t_CommonDevUtilityNum.U_ENUM_NONE);
                         break;
