@@ -187,6 +187,23 @@ namespace CommClassLib.Recovery
                 return String.Empty;
         }
 
+        private string GetLatestRecPointFilename(List<recpointfilestruct_t> _recpoint_lst)
+        {
+            if (_recpoint_lst == null || _recpoint_lst.Count == 0)
+                return String.Empty;
+
+            recpointfilestruct_t latest_point = _recpoint_lst[0];
+            foreach (var item in _recpoint_lst)
+            {
+                if (item._creation > latest_point._creation)
+                {
+                    latest_point = item;
+                }
+            }
+
+            return latest_point._filename;
+        }
+
         private void TrimRecoveryFolder(String _directory)
         {
             List<recpointfilestruct_t> recovpoint_lst = GetPointsFilenamesFromDir(_directory);
@@ -263,7 +280,7 @@ namespace CommClassLib.Recovery
                     }
             }
 
-            string last_recovery_point = this.GetEarliestRecPointFilename(GetPointsFilenamesFromDir(_dev_dirname));
+            string last_recovery_point = this.GetLatestRecPointFilename(GetPointsFilenamesFromDir(_dev_dirname));
             if (!String.IsNullOrEmpty(last_recovery_point))
             {
                 RecoveryPoint _last_point = new RecoveryPoint(device, last_recovery_point);
@@ -332,7 +349,7 @@ namespace CommClassLib.Recovery
                 foreach (var item in _id_arr)
                 {
                     string target_renew_dir = Path.Combine(this.PathToRecoveryFolder, item.DevType.ToString(), item.DevUID.ToString());
-                    string last_point_filename = GetEarliestRecPointFilename(GetPointsFilenamesFromDir(target_renew_dir));
+                    string last_point_filename = GetLatestRecPointFilename(GetPointsFilenamesFromDir(target_renew_dir));
                     if (RecoveryPoint.isRecoveryFile(last_point_filename))
                     {
                         using (RecoveryPoint _p = new RecoveryPoint(device, last_point_filename))
