@@ -564,6 +564,8 @@ namespace CommClassLib.RequestManager
         public void PACS_WriteConfig(t_request_manager_req_holder_type _holder, byte _dev_addr)
         {
             CancelAction();
+            TestLink = false;
+            while (Worker.IsBusy) Thread.Sleep(100);
             if (!Worker.IsBusy)
             {
                 Worker.DoWorkHandler = t_req_worker_handler_type.PACS_WRITE_CONFIG_REQ;
