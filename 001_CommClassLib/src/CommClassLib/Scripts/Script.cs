@@ -229,7 +229,7 @@ namespace CommClassLib.Scripts
                         WorkThread.Start();
 
                         WorkThread.Join();
-                        if (result.Success == true) 
+                        if (result.Success == true || Aborted) 
                         {
                             break;
                         }
