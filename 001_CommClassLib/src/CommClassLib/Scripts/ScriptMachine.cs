@@ -213,6 +213,7 @@ namespace CommClassLib.Scripts
 // Основная локальная очередь.
         public IObservableList<Script> Stack { get; protected set; }
         protected ObservableList<Script> _Stack;
+        private readonly object _StackLock = new object();
 
 // -------------------------------
         #endregion Стек операций 
@@ -286,7 +287,7 @@ namespace CommClassLib.Scripts
         /// <param name="operation">Скрипт для добавления.</param>
         public void Queue(Script operation)
         {
-            Queue(operation, Stack.Count);
+            lock (_StackLock) Queue(operation, Stack.Count);
         }
         /// <summary>
         /// Добавляет скрипт в стэк по указанному индексу.
@@ -295,7 +296,7 @@ namespace CommClassLib.Scripts
         /// <param name="index">Индекс для добавления.</param>
         public void Queue(Script operation, int index)
         {
-            _Stack.Insert(index, operation);
+            lock (_StackLock) _Stack.Insert(index, operation);
             Run();
         }
 
@@ -315,7 +316,7 @@ namespace CommClassLib.Scripts
         {
             if (Working)
             {
-                _Stack.Clear();
+                lock (_StackLock) _Stack.Clear();
                 if (ExecutableScript != null)
                 {
                     ExecutableScript.Abort();
@@ -330,7 +331,8 @@ namespace CommClassLib.Scripts
             bool result = false;
             if (this.Stack.Count > 0)
             {
-                string msg = "В данный момент выполняется операция ''" + this.ExecutableScript.Text + "''. Прервать её?";
+                Script current = this.ExecutableScript;
+                string msg = "В данный момент выполняется операция ''" + (current != null ? current.Text : this.Text) + "''. Прервать её?";
                 DialogResult r = MessageBox.Show(msg, "Предупреждение",
                     MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                 if (r == DialogResult.Yes)
@@ -356,13 +358,16 @@ namespace CommClassLib.Scripts
         /// </summary>
         protected void Run()
         {
-            if (!Working)
+            lock (_StackLock)
             {
-                Working = true;
-                Thread = new System.Threading.Thread(Process);
-                Thread.Name = "ScriptMachineThread";
-                Thread.IsBackground = true;
-                Thread.Start();
+                if (!Working)
+                {
+                    Working = true;
+                    Thread = new System.Threading.Thread(Process);
+                    Thread.Name = "ScriptMachineThread";
+                    Thread.IsBackground = true;
+                    Thread.Start();
+                }
             }
         }
         protected Thread Thread;
@@ -372,16 +377,25 @@ namespace CommClassLib.Scripts
         /// </summary>
         protected void Process()
         {
-            while (_Stack.Count > 0)
+            while (true)
             {
-                this.ExecutableScript = _Stack[0];
+                Script next;
+                lock (_StackLock)
+                {
+                    if (_Stack.Count == 0)
+                    {
+                        this.ExecutableScript = null;
+                        Working = false;
+                        break;
+                    }
+                    next = _Stack[0];
+                }
+                this.ExecutableScript = next;
                 this.OnExecutableScriptStarted(ExecutableScript);
                 this.ExecutableScript.Call();
                 this.OnExecutableScriptFinished(ExecutableScript);
-                _Stack.Remove(ExecutableScript);
+                lock (_StackLock) _Stack.Remove(ExecutableScript);
             }
-            Working = false;
-            this.ExecutableScript = null;
         }
         #endregion Запуск и выполнение Run и Proccess
     }
