@@ -48,6 +48,7 @@ namespace CommClassLib.UserControls
 			InitializeComponent();
 			this.MinimumSize = this.Size;	//Мин. размер равен размеру, вычисленному для Change_Over в InitializeComponent
 			if (_nam_val.Length >= 2) nam_val = _nam_val;
+			this.lbVal.Text = nam_val[1];
 			this.lbNum.AutoSize = false;	// Для радуж-чек. кнопок по умолчанию
 		}
 
@@ -160,7 +161,7 @@ namespace CommClassLib.UserControls
 			this.lbVal.Name = "lbVal";
 			this.lbVal.Size = new System.Drawing.Size(20, 20);
 			this.lbVal.TabIndex = 0;
-			this.lbVal.Text = "A";
+			this.lbVal.Text = nam_val[1];
 			this.lbVal.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
 			this.lbVal.Click += new System.EventHandler(this.lbVal_Click);
 			// 
