@@ -179,7 +179,7 @@ namespace CommClassLib.Utils
                     index = (byte)(addr - 18);
                     break;
                 case 2:
-                    index = (byte)(addr - 18 - 3);
+                    index = (byte)(addr - 33 + 13);
                     break;
             }
             return index;
@@ -189,13 +189,13 @@ namespace CommClassLib.Utils
         public static byte GIndexToAddr(int index)
         {
             byte addr = 0;
-            if (index < 12)
+            if (index < 13)
             {
                 addr = (byte)(index + 18);
             }
-            else if (index < 24)
+            else if (index < 26)
             {
-                addr = (byte)(index + 18 + 3);
+                addr = (byte)(index - 13 + 33);
             }
             return addr;
         }
