@@ -106,7 +106,7 @@ namespace CommClassLib.Utils
         {
             Matrix matrix = new Matrix();
             matrix.RotateAt(a, new PointF(x0, y0));
-            matrix.TransformVectors(p);
+            matrix.TransformPoints(p);
             return p;
         }
 
@@ -124,7 +124,7 @@ namespace CommClassLib.Utils
                 new PointF(r.Left, r.Bottom)
             };
             Matrix matrix = new Matrix();
-            matrix.RotateAt(a, new PointF((r.X+r.Width)/2+x0, (r.Y + r.Height) / 2+y0));
+            matrix.RotateAt(a, new PointF(r.X + r.Width / 2 + x0, r.Y + r.Height / 2 + y0));
             matrix.TransformPoints(ps);
             RectangleF res = new RectangleF();
             res.X = MinX(ps);
