@@ -34,7 +34,7 @@ namespace CommClassLib.Utils
                 e.Handled = true;
                 return;
             }
-            if ((((TextBox)sender).SelectionStart != 0) && (((TextBox)sender).Text.IndexOf('-') != -1))
+            if (e.KeyChar != '-')
                 if (!char.IsControl(e.KeyChar) && !char.IsDigit(e.KeyChar) && (e.KeyChar != sep) && e.KeyChar != 'e' && e.KeyChar != 'E')
                 {
                     e.Handled = true;
