@@ -331,7 +331,7 @@ namespace CommClassLib.SchEditor
 				}
 			}
 
-			cnt_elem += k+1; // + N(команд в описании)
+			cnt_elem += 24; // + N(команд в описании)
 
 			cnt_elem++; // байт окончания
 
