@@ -106,7 +106,7 @@ namespace CommClassLib.SchEditor
             }
             catch (Exception)
             {
-
+                throw;
             }
         }
 
