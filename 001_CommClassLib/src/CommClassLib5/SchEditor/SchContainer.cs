@@ -102,6 +102,20 @@ namespace CommClassLib.SchEditor
                         lst_sch_worker[i - 1].Location.Y +
                         lst_sch_worker[i - 1].Height + VSPACE);
             }
+            lst_p1.Clear();
+            lst_p2.Clear();
+            for (int i = 0; i < lst_sch_worker.Count - 1; i++)
+            {
+                var lst = new List<Point>();
+                lst.Add(lst_sch_worker[i].GetOutPower1Point());
+                lst.Add(lst_sch_worker[i + 1].GetInPower1Point());
+                lst_p1.Add(lst);
+
+                var lst2 = new List<Point>();
+                lst2.Add(lst_sch_worker[i].GetOutPower2Point());
+                lst2.Add(lst_sch_worker[i + 1].GetInPower2Point());
+                lst_p2.Add(lst2);
+            }
             // если ссответствующая контейнеру команда существует то
             // вычисляем реальную высоту контейнера и перерисовываем его
             if (lst_sch_worker.Count > 0)
@@ -129,6 +143,20 @@ namespace CommClassLib.SchEditor
                         new Point(lst_sch_worker[i - 1].Location.X,
                         lst_sch_worker[i - 1].Location.Y +
                         lst_sch_worker[i - 1].Height + VSPACE);
+            }
+            lst_p1.Clear();
+            lst_p2.Clear();
+            for (int i = 0; i < lst_sch_worker.Count - 1; i++)
+            {
+                var lst = new List<Point>();
+                lst.Add(lst_sch_worker[i].GetOutPower1Point());
+                lst.Add(lst_sch_worker[i + 1].GetInPower1Point());
+                lst_p1.Add(lst);
+
+                var lst2 = new List<Point>();
+                lst2.Add(lst_sch_worker[i].GetOutPower2Point());
+                lst2.Add(lst_sch_worker[i + 1].GetInPower2Point());
+                lst_p2.Add(lst2);
             }
             // если ссответствующая контейнеру команда существует то
             // вычисляем реальную высоту контейнера и перерисовываем его
