@@ -61,6 +61,8 @@ public partial class Device_t
                 } // switch (enumViewDescriptor)
             } // if ((dev_rx_dgtl_settings != null) && (dev_rx_dgtl_settings.Length > i) && (dev_rx_dgtl_settings[i].reserve != null))
 
+            if ((dev_rx_dgtl_v000_settings == null) || (dev_rx_dgtl_v000_settings.Length <= i))
+                return ret;
             byte[] raw_settings_array = CommClassLib.Utils.CommonUtils.MarshallStructToArray(dev_rx_dgtl_v000_settings[i]);
             Array.Resize(ref raw_settings_array, raw_settings_array.Length - 2 /* crc operand - sizesof( _received_data_buffer[0]) */);
             dev_rx_dgtl_v000_settings[i].crc = (ushort)CommClassLib.Utils.CrcTool.CRC16ArrTable(raw_settings_array, raw_settings_array.Length);
@@ -317,6 +319,8 @@ public partial class Device_t
                 } // switch (enumViewDescriptor)
             } // if ((dev_rx_dgtl_settings != null) && (dev_rx_dgtl_settings.Length > i) && (dev_rx_dgtl_settings[i].reserve != null))
 
+            if ((dev_rx_dgtl_v001_settings == null) || (dev_rx_dgtl_v001_settings.Length <= i))
+                return ret;
             for (int chnlIndx = 0; chnlIndx < /*TUNE_DGTL_CHNLS*/ 2; chnlIndx++)
             {
                 dev_rx_dgtl_v001_settings[i].rx_tx_dgtl.by_channel[chnlIndx].mstr_slv_conf = t_d_ch_mstr_slv_conf.S_PDH_MSTR_SLV_CONF_MSTR;
@@ -578,6 +582,8 @@ public partial class Device_t
                 } // switch (enumViewDescriptor)
             } // if ((dev_rx_dgtl_settings != null) && (dev_rx_dgtl_settings.Length > i) && (dev_rx_dgtl_settings[i].reserve != null))
 
+            if ((dev_rx_dgtl_v002_settings == null) || (dev_rx_dgtl_v002_settings.Length <= i))
+                return ret;
             for (int chnlIndx = 0; chnlIndx < /*TUNE_DGTL_CHNLS*/2; chnlIndx++)
             {
                 dev_rx_dgtl_v002_settings[i].rx_tx_dgtl.by_channel[chnlIndx].mstr_slv_conf = t_d_ch_mstr_slv_conf.S_PDH_MSTR_SLV_CONF_MSTR;
