@@ -648,12 +648,14 @@ namespace CommClassLib.Comm_client
                                     {
                                         current_count_repeat--;
                                         transport.clear();
+                                        PartialRx = false;
                                         SendFrame();
                                         Log.AddString("Repeat request. ID: " + tx_request.id);
                                     }
                                     else
                                     {
                                         Log.AddString("Request rejected by timeout. ID: " + tx_request.id);
+                                        PartialRx = false;
                                         mode = t_mode.mode_stop;
 
                                         tx_request.Checked = false;
@@ -692,7 +694,7 @@ namespace CommClassLib.Comm_client
 
                                 TmpRxFrame.ToStruct(RawRxBuf);
 
-                                if (TmpRxFrame.data.Length < TmpRxFrame.size)
+                                if (TmpRxFrame.data == null || TmpRxFrame.data.Length < TmpRxFrame.size)
                                 {
                                     PartialRx = true;
                                     mode = t_mode.mode_wait_rx;
