@@ -113,6 +113,7 @@ namespace CommClassLib.SchEditor
         public void Dispose()
         {
             Delete();
+            GC.SuppressFinalize(this);
         }
 
         ~SVGKeeper()
