@@ -57,6 +57,7 @@ namespace CommClassLib.Compression
                     return null;
                 }
 
+            memStreamOut.Position = 0;
             return memStreamOut;
         }
     }
