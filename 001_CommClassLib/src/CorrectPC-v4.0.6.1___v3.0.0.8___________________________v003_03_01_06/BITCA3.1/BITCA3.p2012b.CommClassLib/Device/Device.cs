@@ -64,6 +64,9 @@ namespace CommClassLib
                         }
                     }
 
+                    if (dev_rx_dgtl_v000_settings == null || dev_rx_dgtl_v000_settings.Length <= (_addr - RX_DGTL_FIRST_ADDR))
+                        return res;
+
                     // пересчет CRC
                     byte[] t_arr = CommonUtils.MarshallStructToArray(dev_rx_dgtl_v000_settings[_addr - RX_DGTL_FIRST_ADDR]);
                     Array.Resize(ref t_arr, t_arr.Length - TRANSPORT_CRC_SIZE);
@@ -71,6 +74,9 @@ namespace CommClassLib
                 }
                 else if (DictBlockStructureVersion[_addr].GetSpecificSettingsVer() == (byte)StructuresVersion.TYPE_001_DIG_SPEC_VERSION)
                 {
+                    if (dev_rx_dgtl_v001_settings == null || dev_rx_dgtl_v001_settings.Length <= (_addr - RX_DGTL_FIRST_ADDR))
+                        return res;
+
                     // пересчет CRC
                     byte[] t_arr = CommonUtils.MarshallStructToArray(dev_rx_dgtl_v001_settings[_addr - RX_DGTL_FIRST_ADDR]);
                     Array.Resize(ref t_arr, t_arr.Length - TRANSPORT_CRC_SIZE);
@@ -113,6 +119,9 @@ namespace CommClassLib
                                 break;
                         }
                     }
+
+                    if (dev_rx_dgtl_v002_settings == null || dev_rx_dgtl_v002_settings.Length <= (_addr - RX_DGTL_FIRST_ADDR))
+                        return res;
 
                     // set mstr_slv_conf to RX/TX CHANNEL for RX/TX DIGITAL CHANNELS
                     for (int ch_addr = 0; ch_addr < 2; ch_addr++)
@@ -272,9 +281,9 @@ namespace CommClassLib
             //! Сохранение записываемых настроек структуры rxtx_dgtl
             public void SaveWrittenRxDgtlSettings()
             {
-                dev_rx_dgtl_v000_settings_wr = dev_rx_dgtl_v000_settings;
-                dev_rx_dgtl_v001_settings_wr = dev_rx_dgtl_v001_settings;
-                dev_rx_dgtl_v002_settings_wr = dev_rx_dgtl_v002_settings;
+                dev_rx_dgtl_v000_settings_wr = dev_rx_dgtl_v000_settings == null ? null : Array.ConvertAll(dev_rx_dgtl_v000_settings, s => (t_rx_dgtl_settings_struct_v000)MarshallArrayToStruct(MarshallStructToArray(s), typeof(t_rx_dgtl_settings_struct_v000)));
+                dev_rx_dgtl_v001_settings_wr = dev_rx_dgtl_v001_settings == null ? null : Array.ConvertAll(dev_rx_dgtl_v001_settings, s => (t_rx_dgtl_settings_struct_v001)MarshallArrayToStruct(MarshallStructToArray(s), typeof(t_rx_dgtl_settings_struct_v001)));
+                dev_rx_dgtl_v002_settings_wr = dev_rx_dgtl_v002_settings == null ? null : Array.ConvertAll(dev_rx_dgtl_v002_settings, s => (t_rx_dgtl_settings_struct_v002)MarshallArrayToStruct(MarshallStructToArray(s), typeof(t_rx_dgtl_settings_struct_v002)));
             }
 
 
@@ -386,14 +395,29 @@ namespace CommClassLib
                 if (DictBlockStructureVersion[_addr].GetSpecificSettingsVer() == (byte)StructuresVersion.TYPE_000_DIG_SPEC_VERSION)
                 {
                     dev_rx_dgtl_v000_settings[_addr - RX_DGTL_FIRST_ADDR].cmds_process_scenario = _cmd_process_scenario;
+
+                    // пересчет CRC
+                    byte[] t_arr = CommonUtils.MarshallStructToArray(dev_rx_dgtl_v000_settings[_addr - RX_DGTL_FIRST_ADDR]);
+                    Array.Resize(ref t_arr, t_arr.Length - TRANSPORT_CRC_SIZE);
+                    dev_rx_dgtl_v000_settings[_addr - RX_DGTL_FIRST_ADDR].crc = (ushort)CommClassLib.Utils.CrcTool.CRC16ArrTable(t_arr, t_arr.Length);
                 }
                 else if (DictBlockStructureVersion[_addr].GetSpecificSettingsVer() == (byte)StructuresVersion.TYPE_001_DIG_SPEC_VERSION)
                 {
                     dev_rx_dgtl_v001_settings[_addr - RX_DGTL_FIRST_ADDR].cmds_process_scenario = _cmd_process_scenario;
+
+                    // пересчет CRC
+                    byte[] t_arr = CommonUtils.MarshallStructToArray(dev_rx_dgtl_v001_settings[_addr - RX_DGTL_FIRST_ADDR]);
+                    Array.Resize(ref t_arr, t_arr.Length - TRANSPORT_CRC_SIZE);
+                    dev_rx_dgtl_v001_settings[_addr - RX_DGTL_FIRST_ADDR].crc = (ushort)CommClassLib.Utils.CrcTool.CRC16ArrTable(t_arr, t_arr.Length);
                 }
                 else if (DictBlockStructureVersion[_addr].GetSpecificSettingsVer() == (byte)StructuresVersion.TYPE_002_DIG_SPEC_VERSION)
                 {
                     dev_rx_dgtl_v002_settings[_addr - RX_DGTL_FIRST_ADDR].cmds_process_scenario = _cmd_process_scenario;
+
+                    // пересчет CRC
+                    byte[] t_arr = CommonUtils.MarshallStructToArray(dev_rx_dgtl_v002_settings[_addr - RX_DGTL_FIRST_ADDR]);
+                    Array.Resize(ref t_arr, t_arr.Length - TRANSPORT_CRC_SIZE);
+                    dev_rx_dgtl_v002_settings[_addr - RX_DGTL_FIRST_ADDR].crc = (ushort)CommClassLib.Utils.CrcTool.CRC16ArrTable(t_arr, t_arr.Length);
                 }
             }
 
@@ -610,7 +634,7 @@ namespace CommClassLib
                 // * ---- Преобразование первого порядка, без преобразования dsp-блоков ----
                 dev_rx_hf_settings[index].cmds_process_scenario = source.cmds_process_scenario;
                 dev_rx_hf_settings[index].dev_version = source.dev_version;
-                dev_rx_hf_settings[index].global_alrm_sett = source.location_in_cbnt;
+                dev_rx_hf_settings[index].global_alrm_sett = source.global_alrm_sett;
                 dev_rx_hf_settings[index].reserve = source.reserve;
 
                 dev_rx_hf_settings[index].rx_tx_hf.ch_type = source.rx_tx_hf.ch_type;
