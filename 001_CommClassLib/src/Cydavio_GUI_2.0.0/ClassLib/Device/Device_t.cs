@@ -76,10 +76,10 @@ namespace CommClassLib.Device
                 {
                     array = new byte[Length + Marshal.SizeOf(Length.GetType()) +
                                            Marshal.SizeOf(UtilityNum.GetType()) ];
-                    byte[] value_ = BitConverter.GetBytes((Int16)UtilityNum);
+                    byte[] value_ = new byte[] { UtilityNum };
                     value_.CopyTo(array, currentPos);
                     currentPos += value_.Length;
-                    value_ = BitConverter.GetBytes((Int16)Length);
+                    value_ = new byte[] { Length };
                     value_.CopyTo(array, currentPos);
                     currentPos += value_.Length;
 
@@ -164,13 +164,13 @@ namespace CommClassLib.Device
 
                 try
                 {
-                    byte[] value_ = BitConverter.GetBytes((Int16)UtilityNum);
+                    byte[] value_ = new byte[] { UtilityNum };
                     value_.CopyTo(array, currentPos);
                     currentPos += value_.Length;
-                    value_ = BitConverter.GetBytes((Int16)Length);
+                    value_ = new byte[] { Length };
                     value_.CopyTo(array, currentPos);
                     currentPos += value_.Length;
-                    value_ = BitConverter.GetBytes((Int16)InputShortCircuitScan_state.flags);
+                    value_ = new byte[] { (byte)InputShortCircuitScan_state.flags };
                     value_.CopyTo(array, currentPos);
                     currentPos += value_.Length;
 
@@ -285,21 +285,20 @@ namespace CommClassLib.Device
                 try
                 {
                     Predicate<UtilityProperties> pr = p => p.UtilityNum == UtilityNum;
-                    InputStateScanProps_t rUtilProps = (InputStateScanProps_t)DevProperties.BlockUtilityPropertiesLst.Find(pr);
+                    InputForVolCntrlProps_t rUtilProps = (InputForVolCntrlProps_t)DevProperties.BlockUtilityPropertiesLst.Find(pr);
                     if ((rUtilProps != null) && (rUtilProps.is_parsed))
                     {
-                        inputs_for_vol_cntrl_amnt = rUtilProps.InputStateScan_prop.inputs_for_state_scan_amnt;
-                        byte[] value_ = BitConverter.GetBytes((Int16)UtilityNum);
+                        inputs_for_vol_cntrl_amnt = rUtilProps.InputForVolCntrl_prop.inputs_for_vol_cntrl_amnt;
+                        byte[] value_ = new byte[] { UtilityNum };
                         value_.CopyTo(array, currentPos);
                         currentPos += value_.Length;
-                        value_ = BitConverter.GetBytes((Int16)Length);
+                        value_ = new byte[] { Length };
                         value_.CopyTo(array, currentPos);
                         currentPos += value_.Length;
 
                         for (int i = 0; i < inputs_for_vol_cntrl_amnt; i++)
                         {
-                            InputVolCntrlScan_state.inputs_flags.CopyTo(array, currentPos);
-                            currentPos += InputVolCntrlScan_state.inputs_flags.Length;
+                            array[currentPos++] = InputVolCntrlScan_state.inputs_flags[i];
                         }
                         for (int i = 0; i < inputs_for_vol_cntrl_amnt; i++)
                         {
@@ -308,16 +307,20 @@ namespace CommClassLib.Device
                             currentPos += value_.Length;
                         }
 
+                        value_ = BitConverter.GetBytes(InputVolCntrlScan_state.source_voltage);
+                        value_.CopyTo(array, currentPos);
+                        currentPos += value_.Length;
+
                         value_ = BitConverter.GetBytes(InputVolCntrlScan_state.inputs_vol_err_bin_indi);
                         int source_size;
                         if (inputs_for_vol_cntrl_amnt < 9) source_size = 1;
                         else if (inputs_for_vol_cntrl_amnt < 17) source_size = 2;
-                        else source_size = 3;
+                        else source_size = 4;
                         Array.Resize<byte>(ref value_, source_size);
                         value_.CopyTo(array, currentPos);
                         currentPos += value_.Length;
 
-                        value_ = BitConverter.GetBytes((Int16)InputVolCntrlScan_state.vol_source_flags);
+                        value_ = new byte[] { (byte)InputVolCntrlScan_state.vol_source_flags };
                         value_.CopyTo(array, currentPos);
                         currentPos += value_.Length;
                     }
@@ -389,16 +392,16 @@ namespace CommClassLib.Device
 
                 try
                 {
-                    byte[] value_ = BitConverter.GetBytes((Int16)UtilityNum);
+                    byte[] value_ = new byte[] { UtilityNum };
                     value_.CopyTo(array, currentPos);
                     currentPos += value_.Length;
-                    value_ = BitConverter.GetBytes((Int16)Length);
+                    value_ = new byte[] { Length };
                     value_.CopyTo(array, currentPos);
                     currentPos += value_.Length;
                     value_ = BitConverter.GetBytes( SysCntrlPwrState.voltage_in_mV);
                     value_.CopyTo(array, currentPos);
                     currentPos += value_.Length;
-                    value_ = BitConverter.GetBytes((Int16)(byte)SysCntrlPwrState.state);
+                    value_ = new byte[] { (byte)SysCntrlPwrState.state };
                     value_.CopyTo(array, currentPos);
                     currentPos += value_.Length;
                 }
@@ -481,10 +484,10 @@ namespace CommClassLib.Device
 
                 try
                 {
-                    byte[] value_ = BitConverter.GetBytes((Int16)UtilityNum);
+                    byte[] value_ = new byte[] { UtilityNum };
                     value_.CopyTo(array, currentPos);
                     currentPos += value_.Length;
-                    value_ = BitConverter.GetBytes((Int16)Length);
+                    value_ = new byte[] { Length };
                     value_.CopyTo(array, currentPos);
                     currentPos += value_.Length;
                     value_ = BitConverter.GetBytes(LPA_Work_Manager_state.U_0);
@@ -517,10 +520,10 @@ namespace CommClassLib.Device
                     value_ = BitConverter.GetBytes(LPA_Work_Manager_state.Tempr);
                     value_.CopyTo(array, currentPos);
                     currentPos += value_.Length;
-                    value_ = BitConverter.GetBytes((Int16)(byte)LPA_Work_Manager_state.TX_state);
+                    value_ = new byte[] { (byte)LPA_Work_Manager_state.TX_state };
                     value_.CopyTo(array, currentPos);
                     currentPos += value_.Length;
-                    value_ = BitConverter.GetBytes((Int16)(byte)LPA_Work_Manager_state.State);
+                    value_ = new byte[] { (byte)LPA_Work_Manager_state.State };
                     value_.CopyTo(array, currentPos);
                     currentPos += value_.Length;
                     value_ = BitConverter.GetBytes(LPA_Work_Manager_state.Flags);
@@ -679,26 +682,26 @@ namespace CommClassLib.Device
 
                 try
                 {
-                    byte[] value_ = BitConverter.GetBytes((Int16)UtilityNum);
+                    byte[] value_ = new byte[] { UtilityNum };
                     value_.CopyTo(array, currentPos);
                     currentPos += value_.Length;
-                    value_ = BitConverter.GetBytes((Int16)Length);
+                    value_ = new byte[] { Length };
                     value_.CopyTo(array, currentPos);
                     currentPos += value_.Length;
                     value_ = BitConverter.GetBytes(FPA_Indi_driver_state.tx_cmds);
                     int source_size;
                     if (tx_cmd_leds_amnt < 9) source_size = 1;
                     else if (tx_cmd_leds_amnt < 17) source_size = 2;
-                    else if (tx_cmd_leds_amnt < 33) source_size = 3;
-                    else  source_size = 4;
+                    else if (tx_cmd_leds_amnt < 33) source_size = 4;
+                    else  source_size = 8;
                     Array.Resize<byte>(ref value_, source_size);
                     value_.CopyTo(array, currentPos);
                     currentPos += value_.Length;
                     value_ = BitConverter.GetBytes(FPA_Indi_driver_state.rx_cmds);
                     if (rx_cmd_leds_amnt < 9) source_size = 1;
                     else if (rx_cmd_leds_amnt < 17) source_size = 2;
-                    else if (rx_cmd_leds_amnt < 33) source_size = 3;
-                    else source_size = 4;
+                    else if (rx_cmd_leds_amnt < 33) source_size = 4;
+                    else source_size = 8;
                     Array.Resize<byte>(ref value_, source_size);
                     value_.CopyTo(array, currentPos);
                     currentPos += value_.Length;
@@ -706,26 +709,20 @@ namespace CommClassLib.Device
                     value_ = BitConverter.GetBytes(FPA_Indi_driver_state.disp_tx_cmds);
                     if (tx_cmd_leds_amnt < 9) source_size = 1;
                     else if (tx_cmd_leds_amnt < 17) source_size = 2;
-                    else if (tx_cmd_leds_amnt < 33) source_size = 3;
-                    else source_size = 4;
+                    else if (tx_cmd_leds_amnt < 33) source_size = 4;
+                    else source_size = 8;
                     Array.Resize<byte>(ref value_, source_size);
                     value_.CopyTo(array, currentPos);
                     currentPos += value_.Length;
                     value_ = BitConverter.GetBytes(FPA_Indi_driver_state.disp_rx_cmds);
                     if (rx_cmd_leds_amnt < 9) source_size = 1;
                     else if (rx_cmd_leds_amnt < 17) source_size = 2;
-                    else if (rx_cmd_leds_amnt < 33) source_size = 3;
-                    else source_size = 4;
+                    else if (rx_cmd_leds_amnt < 33) source_size = 4;
+                    else source_size = 8;
                     Array.Resize<byte>(ref value_, source_size);
                     value_.CopyTo(array, currentPos);
                     currentPos += value_.Length;
 
-                    value_ = BitConverter.GetBytes(FPA_Indi_driver_state.tx_cmds);
-                    value_.CopyTo(array, currentPos);
-                    currentPos += value_.Length;
-                    value_ = BitConverter.GetBytes(FPA_Indi_driver_state.rx_cmds);
-                    value_.CopyTo(array, currentPos);
-                    currentPos += value_.Length;
                     array[currentPos++] = FPA_Indi_driver_state.tx_cf;
                     array[currentPos++] = FPA_Indi_driver_state.rx_cf;
                     value_ = BitConverter.GetBytes(FPA_Indi_driver_state.device_state);
