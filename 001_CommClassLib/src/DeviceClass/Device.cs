@@ -571,7 +571,7 @@ namespace CommClassLib.Device
 
       grp_count = comm_mx_not_null_group_count_get(_comm_mx);
 
-      if (grp_count >= 0)
+      if (grp_count > 0)
         _ret = false;
 
       return _ret;
