@@ -137,6 +137,11 @@ namespace CommClassLib
                     var copy = (t_ntp_settings)this.MemberwiseClone();
                     copy.ntp_ip_addr = new Byte[this.ntp_ip_addr.Length];
                     Array.Copy(this.ntp_ip_addr, copy.ntp_ip_addr, this.ntp_ip_addr.Length);
+                    if (this.ntp_ip_addr_reserve != null)
+                    {
+                        copy.ntp_ip_addr_reserve = new Byte[this.ntp_ip_addr_reserve.Length];
+                        Array.Copy(this.ntp_ip_addr_reserve, copy.ntp_ip_addr_reserve, this.ntp_ip_addr_reserve.Length);
+                    }
                     return copy;
                 }
 
@@ -679,6 +684,7 @@ namespace CommClassLib
                     return copy;
                 }
             }
+            [Serializable]
             // Формат структуры для хранения настроек в типе 7 в версии 2
             public struct t_comtrade_osc_channels_v2_settings
             {

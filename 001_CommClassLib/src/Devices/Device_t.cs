@@ -32,6 +32,7 @@ namespace CommClassLib.Device
                 return (object)copyObj;
             }
         }
+        [Serializable]
         public struct t_comtrade_osc_channels_settings
         {
             public byte Type;
