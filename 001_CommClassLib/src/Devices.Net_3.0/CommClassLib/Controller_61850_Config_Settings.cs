@@ -232,7 +232,11 @@ namespace CommClassLib.Device
 
             if (ch != 0)
             {
-                if (ch == 2)
+                if (ch == 3)
+                {
+                    new_class.Data = (Data as Device_t.t_server61850_config_v3).DeepCopy();
+                }
+                else if (ch == 2)
                 {
                     new_class.Data = ( Data as Device_t.t_server61850_config_v2 ).DeepCopy();
                 }
