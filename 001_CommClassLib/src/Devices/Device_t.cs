@@ -396,7 +396,7 @@ namespace CommClassLib.Device
                                 {
                                     return p.UtilityNum == (byte)t_CommonDevUtilityNum.U_ENUM_INPUTS_STATE_SCAN;
                                 };
-                                InputStateScanProps_t inputStateScanProps = (InputStateScanProps_t)(UtilityProperties)DevProperties.BlockUtilityPropertiesLst.Find(inputsStateScanPred);
+                                InputStateScanProps_t inputStateScanProps = (DevProperties == null) ? null : (InputStateScanProps_t)(UtilityProperties)DevProperties.BlockUtilityPropertiesLst.Find(inputsStateScanPred);
                                 if (inputStateScanProps != null && inputStateScanProps.is_parsed)
                                 {
                                     byte amnt = inputStateScanProps.InputStateScan_prop.inputs_for_state_scan_amnt;
@@ -765,15 +765,15 @@ namespace CommClassLib.Device
                 int offset = 0;
                 try
                 {
-                    byte[] temp = BitConverter.GetBytes((short)UtilityNum);
+                    byte[] temp = new byte[] { UtilityNum };
                     temp.CopyTo(byteArr, offset);
                     offset += temp.Length;
 
-                    temp = BitConverter.GetBytes((short)Length);
+                    temp = new byte[] { Length };
                     temp.CopyTo(byteArr, offset);
                     offset += temp.Length;
 
-                    temp = BitConverter.GetBytes((short)InputForVolCntrl_prop.inputs_for_vol_cntrl_amnt);
+                    temp = new byte[] { InputForVolCntrl_prop.inputs_for_vol_cntrl_amnt };
                     temp.CopyTo(byteArr, offset);
                     offset += temp.Length;
                 }
