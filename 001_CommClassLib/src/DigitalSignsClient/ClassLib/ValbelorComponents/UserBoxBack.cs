@@ -313,6 +313,7 @@ namespace CommClassLib.ValbelorComponents
         {
             int mods_qn = modules_addr.Length < NUM_MODULES_IN_BOX ?
                 modules_addr.Length : NUM_MODULES_IN_BOX;
+            mods_qn = Math.Min(mods_qn, modules_pos.Length);
             byte pos;
             byte addr = 0;
 
