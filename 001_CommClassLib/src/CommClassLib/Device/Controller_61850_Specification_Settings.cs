@@ -6,7 +6,7 @@ namespace CommClassLib.Device
 {
     public class Controller_61850_Specification_Settings : Controller_61850_Settings
     {
-        public Controller_61850_Specification_Settings(byte[] data)
+        public Controller_61850_Specification_Settings(byte[] data) : this()
         {
             TryParse(data);
         }
@@ -17,12 +17,12 @@ namespace CommClassLib.Device
             settings_type = Device_t.BI2_settings_types.SETTINGS_TYPE_DEVICE_SPEC;
         }
 
-        public Controller_61850_Specification_Settings(Device_t.t_specification_settings_v1 _settings)
+        public Controller_61850_Specification_Settings(Device_t.t_specification_settings_v1 _settings) : this()
         {
             ch = 1;
             Data = _settings;
         }
-        public Controller_61850_Specification_Settings(Device_t.t_specification_settings_v2 _settings)
+        public Controller_61850_Specification_Settings(Device_t.t_specification_settings_v2 _settings) : this()
         {
             ch = 2;
             Data = _settings;

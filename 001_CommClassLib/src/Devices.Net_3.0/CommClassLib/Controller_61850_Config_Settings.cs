@@ -23,22 +23,22 @@ namespace CommClassLib.Device
             ch = 0;
             settings_type = Device_t.BI2_settings_types.SETTINGS_TYPE_CONFIG;
         }
-        public Controller_61850_Config_Settings(byte[] data)
+        public Controller_61850_Config_Settings(byte[] data) : this()
         {
             TryParse(data);
         }
-        public Controller_61850_Config_Settings(Device_t.t_server61850_config_v3 _cnfg)
+        public Controller_61850_Config_Settings(Device_t.t_server61850_config_v3 _cnfg) : this()
         {
             Data = _cnfg;
             ch = 3;
         }
-        public Controller_61850_Config_Settings(Device_t.t_server61850_config_v2 _cnfg)
+        public Controller_61850_Config_Settings(Device_t.t_server61850_config_v2 _cnfg) : this()
         {
             Data = _cnfg;
             ch = 2;
 
         }
-        public Controller_61850_Config_Settings(Device_t.t_server61850_config_v1 _cnfg)
+        public Controller_61850_Config_Settings(Device_t.t_server61850_config_v1 _cnfg) : this()
         {
             Data = _cnfg;
             ch = 1;

@@ -13,7 +13,7 @@ namespace CommClassLib.Device
             _v1
         }
         private _settings_type Version = _settings_type._none;
-        public Controller_61850_NMEA_Settings(byte[] data)
+        public Controller_61850_NMEA_Settings(byte[] data) : this()
         {
             TryParse(data);
         }
@@ -21,7 +21,7 @@ namespace CommClassLib.Device
         {
             settings_type = Device_t.BI2_settings_types.SETTINGS_TYPE_NMEA;
         }
-        public Controller_61850_NMEA_Settings(Device_t.t_nmea_settings _settings)
+        public Controller_61850_NMEA_Settings(Device_t.t_nmea_settings _settings) : this()
         {
             Data = _settings;
             Version = _settings_type._v1;

@@ -19,16 +19,16 @@ namespace CommClassLib.Device
             ch = 0;
             settings_type= Device_t.BI2_settings_types.SETTINGS_TYPE_NTP;
         }
-        public Controller_61850_NTP_Settings(byte[] data)
+        public Controller_61850_NTP_Settings(byte[] data) : this()
         {
             TryParse(data);
         }
-        public Controller_61850_NTP_Settings(Device_t.t_ntp_settings _sett)
+        public Controller_61850_NTP_Settings(Device_t.t_ntp_settings _sett) : this()
         {
             Data = _sett;
             ch = 2;
         }
-        public Controller_61850_NTP_Settings(Device_t.t_ntp_settings_v1 _sett)
+        public Controller_61850_NTP_Settings(Device_t.t_ntp_settings_v1 _sett) : this()
         {
             Data = _sett;
             ch = 1;

@@ -13,7 +13,7 @@ namespace CommClassLib.Device
             _v1
         }
         private _settings_type Version = _settings_type._none;
-        public Controller_61850_VirtualOuts_Settings(byte[] data)
+        public Controller_61850_VirtualOuts_Settings(byte[] data) : this()
         {
             TryParse(data);
         }
@@ -21,7 +21,7 @@ namespace CommClassLib.Device
         {
             settings_type = Device_t.BI2_settings_types.SETTINGS_TYPE_VIRTUAL_OUTPUTS;
         }
-        public Controller_61850_VirtualOuts_Settings(Device_t.t_server61850_virtual_outs_settings _settings)
+        public Controller_61850_VirtualOuts_Settings(Device_t.t_server61850_virtual_outs_settings _settings) : this()
         {
             Data = _settings;
             Version = _settings_type._v1;

@@ -17,16 +17,16 @@ namespace CommClassLib.Device
 			VersionClasses.Add(typeof(t_comtrade_v1_settings));
 		}
 
-		public Controller_61850_Comtrade_Settings(byte[] data)
+		public Controller_61850_Comtrade_Settings(byte[] data) : this()
 		{
 			TryParse(data);
 		}
-		public Controller_61850_Comtrade_Settings(t_comtrade_v2_settings _cmtrd)
+		public Controller_61850_Comtrade_Settings(t_comtrade_v2_settings _cmtrd) : this()
 		{
 			Data = _cmtrd;
 			ch = 2;
 		}
-		public Controller_61850_Comtrade_Settings(t_comtrade_v1_settings _cmtrd)
+		public Controller_61850_Comtrade_Settings(t_comtrade_v1_settings _cmtrd) : this()
 		{
 			Data = _cmtrd;
 			ch = 1;
