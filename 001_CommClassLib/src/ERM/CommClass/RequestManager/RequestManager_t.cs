@@ -81,6 +81,7 @@ namespace CommClassLib.RequestManager
                         {
                             dev_add_list.RemoveAt(0);
                             answer_req.param = 0;
+                            repeat_counter = 0;
                         }
 
                         else
@@ -136,6 +137,7 @@ namespace CommClassLib.RequestManager
                         {
                             answer_req.param = 0;
                             dev_add_list.RemoveAt(0);
+                            repeat_counter = 0;
                         }
 
                         else
@@ -189,6 +191,7 @@ namespace CommClassLib.RequestManager
                         {
                             answer_req.param = 0;
                             arg.add.RemoveAt(0);
+                            repeat_counter = 0;
                         }
 
                         else
@@ -243,6 +246,7 @@ namespace CommClassLib.RequestManager
                         {
                             answer_req.param = 0;
                             arg.add.RemoveAt(0);
+                            repeat_counter = 0;
                         }
 
                         else
@@ -300,6 +304,7 @@ namespace CommClassLib.RequestManager
                         if (answer_req.type == (byte)comm_client.t_req_answ_type.type_answ)
                         {
                             dev_add_list.RemoveAt(0);
+                            repeat_counter = 0;
                         }
 
                         else
@@ -813,10 +818,12 @@ namespace CommClassLib.RequestManager
                 }
                 if (!Worker.CancellationPending)
                 {
+                    answer_req.param = 0;
                     command_req(device.MstrDevID.DevAddr, (byte)t26_t_commands.t26c_write_one_dev_settings, _to_device);
                     WaitForAnsw(TIMEOUT_MSEC_400);
 
-                    OnEventOccured?.Invoke(t_ReqManagerMssg.set_settings_ok);
+                    if (answer_req.param == (byte)t_answ_state.exec_state_ok)
+                        OnEventOccured?.Invoke(t_ReqManagerMssg.set_settings_ok);
 
                     WaitForAnsw(TIMEOUT_MSEC_1000);
 
