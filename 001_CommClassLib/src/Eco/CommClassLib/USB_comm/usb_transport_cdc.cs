@@ -19,6 +19,8 @@ namespace CommClassLib.USB_comm
 
         string last_opened_port;
 
+        bool in_deinit = false;
+
         List<string> Ports;//массив с полями портов
         
         byte[] InData;      //буфер для приема от платы
@@ -181,11 +183,14 @@ namespace CommClassLib.USB_comm
 
         public void deinit()
         {
+            if (in_deinit) return;
             if (serialport_is_exist())
             {
                 if (serial_port.IsOpen)
                 {
+                    in_deinit = true;
                     clear();
+                    in_deinit = false;
                    
                     try
                     {
