@@ -89,6 +89,8 @@ namespace CommClassLib.SchEditor
             lst_RelGrp = new List<RelSchGroupClass>();
             lst_Points = new List<List<Point>>();
             lst_Power1 = new List<Point>();
+            lst_Power2 = new List<Point>();
+            lst_YProps = new List<float>();
 
             SVGFilePathList = svg_file_pathList;
 
@@ -116,6 +118,7 @@ namespace CommClassLib.SchEditor
                 }
 
                 ImgLst.Add(img);
+                lst_YProps.Add(0.5f);
                 this.DoubleBuffered = true;
 
             }
@@ -150,6 +153,10 @@ namespace CommClassLib.SchEditor
             int count_mcc = 0;
 
             this.Controls.Clear();
+            lst_RelGrp.Clear();
+            lst_Points.Clear();
+            lst_Power1.Clear();
+            lst_Power2.Clear();
 
             EC_CmdPort = new ElementaryComponent(ImgLst[SchWorker.SVG_CMDPORT_INDEX], lst_YProps[SVG_CMDPORT_INDEX]);
 
@@ -359,6 +366,10 @@ namespace CommClassLib.SchEditor
             int count_mcc = 0;
 
             this.Controls.Clear();
+            lst_RelGrp.Clear();
+            lst_Points.Clear();
+            lst_Power1.Clear();
+            lst_Power2.Clear();
 
             EC_CmdPort = new ElementaryComponent(ImgLst[SVG_CMDPORT_INDEX], lst_YProps[SVG_CMDPORT_INDEX]);
 
@@ -775,6 +786,9 @@ namespace CommClassLib.SchEditor
 
                 gSchmaBmp.DrawImage(EC_CmdPort.GetCtrlImg(), EC_CmdPort.Location);
             }
+            gSchmaBmp.Dispose();
+            pn.Dispose();
+            pn_thick.Dispose();
             return schImg;
         }
 
@@ -795,7 +809,10 @@ namespace CommClassLib.SchEditor
             }
             else
             {
-                gSch.DrawImage(GetSchBmp(), new Point(0, 0));
+                using (Bitmap schBmp = GetSchBmp())
+                {
+                    gSch.DrawImage(schBmp, new Point(0, 0));
+                }
             }
         }
 
