@@ -190,6 +190,7 @@ namespace CommClassLib.RequestManager
             Array.Copy(temp_arr, 0, _frame.data, 0, 4);
             temp_arr = BitConverter.GetBytes(size);
             Array.Copy(temp_arr, 0, _frame.data, 4, 4);
+            _frame.size = (ushort)_frame.data.Length;
             _frame.type = 0x8B;
 
             req_complete(_frame);
@@ -559,7 +560,7 @@ namespace CommClassLib.RequestManager
 
                     //Успешное завершение обработки запроса
                     if (OnEndAction != null)
-                        OnEndAction(_worker.ReqHolder, _worker.DoWorkHandler);
+                        OnEndAction(_worker.ReqHolder, _do_work_hndlr);
 
                     Console.WriteLine("Worker_RunWorkerCompleted_3");
 
