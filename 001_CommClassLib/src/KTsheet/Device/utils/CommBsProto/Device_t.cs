@@ -296,10 +296,11 @@ namespace CommClassLib.Device
                         return p.UtilityNum == this.UtilityNum;
                     };
 
-                    RelayDriverProps_t _u_settings_n = (RelayDriverProps_t)DevProperties.BlockUtilityPropertiesLst.Find(findByUtilNum);
-                    if ((_u_settings_n != null) && _u_settings_n.is_parsed)
+                    RelayDriverProps_t _u_settings_n = (DevProperties != null) ? (RelayDriverProps_t)DevProperties.BlockUtilityPropertiesLst.Find(findByUtilNum) : null;
+                    if (((_u_settings_n != null) && _u_settings_n.is_parsed) || (DevProperties == null))
                     {
-                        relay_drivers_amnt = _u_settings_n.Relay_driver_prop.relay_drivers_amnt;
+                        if (_u_settings_n != null)
+                            relay_drivers_amnt = _u_settings_n.Relay_driver_prop.relay_drivers_amnt;
 
                         _res[r_c++] = this.UtilityNum;
                         _res[r_c++] = this.Length;
