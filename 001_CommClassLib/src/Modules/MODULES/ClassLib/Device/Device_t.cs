@@ -594,9 +594,9 @@ namespace CommClassLib.Device
             //FUNCTION 0x45
             devSupportedSerializeableTypes_.Add(t_DevSerializeTypes.t_RXTX_HF_SETTINGS_ONE_DEVICE, typeof(t_rxtx_hf_settings_struct));
             //FUNCTION 0x4A
-            devSupportedSerializeableTypes_.Add(t_DevSerializeTypes.t_CCM_SETTINGS_ONE_DEVICE, typeof(t_ccm_settings[]));
+            devSupportedSerializeableTypes_.Add(t_DevSerializeTypes.t_CCM_SETTINGS_ONE_DEVICE, typeof(t_ccm_settings));
             //FUNCTION 0x4B
-            devSupportedSerializeableTypes_.Add(t_DevSerializeTypes.t_WHOLE_CCM_SETTINGS, typeof(t_ccm_settings));
+            devSupportedSerializeableTypes_.Add(t_DevSerializeTypes.t_WHOLE_CCM_SETTINGS, typeof(t_ccm_settings[]));
             //FIELD
             devSupportedSerializeableTypes_.Add(t_DevSerializeTypes.t_FIELD, typeof(CommClassLib.Device.DevDataTypes.BlockSettings.SavingSettingsClass));
             return devSupportedSerializeableTypes_;
