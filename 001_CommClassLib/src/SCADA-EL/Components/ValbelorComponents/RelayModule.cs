@@ -333,6 +333,10 @@ namespace CommClassLib.ValbelorComponents
 
 				for (int i = 0; i < 8; i++)
 				{
+					if (this.rel[i].ControlImg == null)
+					{
+						this.rel[i].Repaint();
+					}
 					g.DrawImage(this.rel[i].ControlImg, new Rectangle(this.rel[i].Location, this.rel[i].Size));
 				}
 
