@@ -332,7 +332,7 @@ namespace CommClassLib.Utils
             {
                 float tmp = (float)Math.Sqrt(radius * radius - d / 2 * (d / 2));
                 PointF pp = new PointF();
-                pp.X = (p1.X + p2.X) / 2 + tmp * (p2.Y - p1.Y) / d;
+                pp.X = (p1.X + p2.X) / 2 - tmp * (p2.Y - p1.Y) / d;
                 pp.Y = (p1.Y + p2.Y) / 2 + tmp * (p2.X - p1.X) / d;
                 // arc - from pp, to pp
                 float angle1 = (float)MathUtils.GetAngleDeg(pp, p1);
@@ -358,7 +358,7 @@ namespace CommClassLib.Utils
                     font = new Font(fFamily, size);
                     sz = g.MeasureString(str, font, 0, format);
                 }
-                while (maxw < sz.Width || maxh < sz.Height)
+                while ((maxw < sz.Width || maxh < sz.Height) && size - 0.1f > 0)
                 {
                     size -= 0.1f;
                     font = new Font(fFamily, size);

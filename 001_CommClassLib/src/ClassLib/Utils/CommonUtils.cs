@@ -376,7 +376,7 @@ namespace CommClassLib.Utils
                 tmpfont = new Font(font.FontFamily, tmpFontSize);
                 sz = g.MeasureString(str, tmpfont);
             }
-            while ((maxw < sz.Width) || (maxh < sz.Height))
+            while (((maxw < sz.Width) || (maxh < sz.Height)) && tmpFontSize - 0.1F > 0)
             {
                 tmpFontSize -= 0.1F;
                 tmpfont = new Font(font.FontFamily, tmpFontSize);
