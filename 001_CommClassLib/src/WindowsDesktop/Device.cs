@@ -532,8 +532,11 @@ namespace CommClassLib.Device
 				if (instance != null)
 					return instance;
 				System.Threading.Monitor.Enter(s_lock);
-				Device_t temp = new Device_t();
-				System.Threading.Interlocked.Exchange(ref instance, temp);
+				if (instance == null)
+				{
+					Device_t temp = new Device_t();
+					System.Threading.Interlocked.Exchange(ref instance, temp);
+				}
 				System.Threading.Monitor.Exit(s_lock);
 
 				return instance;
