@@ -70,6 +70,12 @@ namespace CommClassLib.RequestManager
                 }
             }
 
+            list_to_write_to.RemoveAll(_addr =>
+            {
+                Device.Device_t.t_cbnt_ntwrk_unit_spec _spec = this.device.CbntNtwrkSpec.GetSpecUnitByAddr(_addr);
+                return !((_spec.dev_add == _addr && (_spec.status & 32u) == 0) || _addr == this.device.MstrDevID.DevAddr);
+            });
+
 
             if (list_to_write_to.Count > 0)
             {
@@ -159,6 +165,14 @@ namespace CommClassLib.RequestManager
                                 this.answer_req.param != (byte)e_comm_answ_state.RESERVE_OK))
                             {
                                 failure_has_occured = true;
+                                this.device.CommonDevInfo.isSettingsWasChanged = true;
+                                if (this.OnEventOccured != null)
+                                {
+                                    this.OnEventOccured(t_ReqManagerMssg.set_settings_err);
+                                }
+
+                                get_dev_settings(sender, e);
+                                break;
                             }
                             else
                             {
@@ -404,6 +418,12 @@ namespace CommClassLib.RequestManager
                 }
             }
 
+            list_to_write_to.RemoveAll(_addr =>
+            {
+                Device.Device_t.t_cbnt_ntwrk_unit_spec _spec = this.device.CbntNtwrkSpec.GetSpecUnitByAddr(_addr);
+                return !((_spec.dev_add == _addr && (_spec.status & 32u) == 0) || _addr == this.device.MstrDevID.DevAddr);
+            });
+
 
             if (list_to_write_to.Count > 0)
             {
@@ -487,6 +507,14 @@ namespace CommClassLib.RequestManager
                                 this.answer_req.param != (byte)e_comm_answ_state.RESERVE_OK))
                             {
                                 failure_has_occured = true;
+                                this.device.CommonDevInfo.isSettingsWasChanged = true;
+                                if (this.OnEventOccured != null)
+                                {
+                                    this.OnEventOccured(t_ReqManagerMssg.set_settings_err);
+                                }
+
+                                get_dev_settings(sender, e);
+                                break;
                             }
                             else
                             {
