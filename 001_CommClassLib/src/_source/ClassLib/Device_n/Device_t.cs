@@ -41,15 +41,15 @@ namespace CommClassLib.Device
                 int offset = 0;
                 try
                 {
-                    var bytes = BitConverter.GetBytes((Int16)this.UtilityNum);
+                    var bytes = new byte[] { this.UtilityNum };
                     bytes.CopyTo(arr, offset);
                     offset += bytes.Length;
 
-                    bytes = BitConverter.GetBytes((Int16)this.Length);
+                    bytes = new byte[] { this.Length };
                     bytes.CopyTo(arr, offset);
                     offset += bytes.Length;
 
-                    bytes = BitConverter.GetBytes((Int16)this.InputForSelftest_prop.inputs_for_selftest_amnt);
+                    bytes = new byte[] { (byte)this.InputForSelftest_prop.inputs_for_selftest_amnt };
                     bytes.CopyTo(arr, offset);
                     offset += bytes.Length;
                 }
@@ -102,15 +102,15 @@ namespace CommClassLib.Device
                 int offset = 0;
                 try
                 {
-                    var bytes = BitConverter.GetBytes((Int16)this.UtilityNum);
+                    var bytes = new byte[] { this.UtilityNum };
                     bytes.CopyTo(arr, offset);
                     offset += bytes.Length;
 
-                    bytes = BitConverter.GetBytes((Int16)this.Length);
+                    bytes = new byte[] { this.Length };
                     bytes.CopyTo(arr, offset);
                     offset += bytes.Length;
 
-                    bytes = BitConverter.GetBytes((Int16)this.InputStateScan_prop.inputs_for_state_scan_amnt);
+                    bytes = new byte[] { (byte)this.InputStateScan_prop.inputs_for_state_scan_amnt };
                     bytes.CopyTo(arr, offset);
                     offset += bytes.Length;
                 }
@@ -177,19 +177,19 @@ namespace CommClassLib.Device
                 int offset = 0;
                 try
                 {
-                    var bytes = BitConverter.GetBytes((Int16)this.UtilityNum);
+                    var bytes = new byte[] { this.UtilityNum };
                     bytes.CopyTo(arr, offset);
                     offset += bytes.Length;
 
-                    bytes = BitConverter.GetBytes((Int16)this.Length);
+                    bytes = new byte[] { this.Length };
                     bytes.CopyTo(arr, offset);
                     offset += bytes.Length;
 
-                    bytes = BitConverter.GetBytes((Int16)this.FPA_Indi_driver_props.rx_cmd_leds_amnt);
+                    bytes = new byte[] { (byte)this.FPA_Indi_driver_props.rx_cmd_leds_amnt };
                     bytes.CopyTo(arr, offset);
                     offset += bytes.Length;
 
-                    bytes = BitConverter.GetBytes((Int16)this.FPA_Indi_driver_props.tx_cmd_leds_amnt);
+                    bytes = new byte[] { (byte)this.FPA_Indi_driver_props.tx_cmd_leds_amnt };
                     bytes.CopyTo(arr, offset);
                     offset += bytes.Length;
                 }
@@ -242,15 +242,15 @@ namespace CommClassLib.Device
                 int offset = 0;
                 try
                 {
-                    var bytes = BitConverter.GetBytes((Int16)this.UtilityNum);
+                    var bytes = new byte[] { this.UtilityNum };
                     bytes.CopyTo(arr, offset);
                     offset += bytes.Length;
 
-                    bytes = BitConverter.GetBytes((Int16)this.Length);
+                    bytes = new byte[] { this.Length };
                     bytes.CopyTo(arr, offset);
                     offset += bytes.Length;
 
-                    bytes = BitConverter.GetBytes((Int16)this.Relay_driver_prop.relay_drivers_amnt);
+                    bytes = new byte[] { (byte)this.Relay_driver_prop.relay_drivers_amnt };
                     bytes.CopyTo(arr, offset);
                     offset += bytes.Length;
                 }
