@@ -391,7 +391,7 @@ namespace CommClassLib.Device
                     block_num = (byte)(addr - 18);
                     break;
                 case t_cbnt_ntwrk_dev_type.MM:
-                    block_num = (byte)(addr - 33 - 1);
+                    block_num = (byte)(addr - 33 + 1);
                     break;
                 case t_cbnt_ntwrk_dev_type.RXTX:
                     switch (GetDeviceSubTypeFromDevAdd(addr))
