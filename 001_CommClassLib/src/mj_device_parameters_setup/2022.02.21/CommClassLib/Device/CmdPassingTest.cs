@@ -318,7 +318,7 @@ namespace CommClassLib.Device
 
                         for (i = 0; i < DevAddLst.Count; i++)
                         {
-                            if (Device.erm_mx_reaction[i].cmd == null || Device.erm_mx_reaction[i].relay == null)
+                            if (Device.erm_mx_reaction[DevAddLst[i] - 18].cmd == null || Device.erm_mx_reaction[DevAddLst[i] - 18].relay == null)
                             {
                                 all_received = false;
                                 break;
@@ -964,7 +964,7 @@ namespace CommClassLib.Device
             for (pa = 0; pa < 24; pa++)
             {
                 if (ref_mx.relay[pa] != dev_mx.relay[pa])
-                    if (dev_mx.cmd[pa] == 0)
+                    if (dev_mx.relay[pa] == 0)
                     {
                         ret_val = false;
                         break;
