@@ -20,24 +20,28 @@ namespace CommClassLib.Device {
         /// Добавляет или обновляет данные для определённого ключа
         /// </summary>
         public void Set(DataStorageKey _key, T Value) {
-            if (storage.ContainsKey(_key)) {
-                storage[_key] = Value;
-            } else {
-                lock (_locker) {
+            lock (_locker) {
+                if (storage.ContainsKey(_key)) {
+                    storage[_key] = Value;
+                } else {
                     storage.Add(_key, Value);
                 }
             }
         }
         public T Get(DataStorageKey _key) {
-            if (storage.ContainsKey(_key))
-                return (storage[_key]);
-            else
-                return default(T);
+            lock (_locker) {
+                if (storage.ContainsKey(_key))
+                    return (storage[_key]);
+                else
+                    return default(T);
+            }
         }
         public Array ToArray() {
             List<T> array = new List<T>();
-            foreach (DataStorageKey key in storage.Keys) {
-                array.Add(storage[key]);
+            lock (_locker) {
+                foreach (DataStorageKey key in storage.Keys) {
+                    array.Add(storage[key]);
+                }
             }
             return array.ToArray();
         }
