@@ -349,7 +349,7 @@ namespace CommClassLib.Device {
                                 int flt_mask_param2_1 = 0;
                                 int flt_mask_param2_2 = 1;
                                 // переводим смещение по битам
-                                if (param2 > 32) {
+                                if (param2 >= 32) {
                                     flt_mask_param2_1 += 2;
                                     flt_mask_param2_2 += 2;
                                     param2 -= 32;
@@ -528,7 +528,7 @@ namespace CommClassLib.Device {
                                 int flt_mask_param2_1 = 0;
                                 int flt_mask_param2_2 = 1;
                                 // переводим смещение по битам
-                                if (param2 > 32) {
+                                if (param2 >= 32) {
                                     flt_mask_param2_1 += 2;
                                     flt_mask_param2_2 += 2;
                                     param2 -= 32;
