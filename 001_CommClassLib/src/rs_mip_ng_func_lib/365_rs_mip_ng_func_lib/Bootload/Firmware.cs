@@ -133,7 +133,7 @@ namespace CommClassLib.Bootload
 
                 }
                 else
-                    if (CrrntExeArea == 2)
+                    if (CrrntExeArea == 2 || CrrntExeArea == 0)
                 {
                     t = App1FlashSize;
                 }
@@ -300,6 +300,12 @@ namespace CommClassLib.Bootload
 			App1FlashAddrStart=other.App1FlashAddrStart;
 			App2FlashAddrStart=other.App2FlashAddrStart;
           
+
+            App1FlashSize = other.App1FlashSize;
+            App2FlashSize = other.App2FlashSize;
+            Header1FlashSize = other.Header1FlashSize;
+            Header2FlashSize = other.Header2FlashSize;
+            BytesReaded = other.BytesReaded;
 
             Header1 = other.Header1;
             Header2 = other.Header2;
