@@ -10,7 +10,7 @@ namespace CommClassLib.Communication.Network
         /// </summary>
         public static void SendARPCacheClear()
         {
-            SendCmd("arp", "* -d");
+            SendCmd("arp", "-d *");
         }
 
         private static void SendCmd(string filename, string arguments)
