@@ -136,7 +136,7 @@ namespace CommClassLib.Communication.USB_HID
 
                 raw_hid_pckt_t packet = new raw_hid_pckt_t();
                 packet.UsagePage = 0xFF00;
-                packet.PcktCount = (UInt16)((byte_array.Length / RAWHID_MAX_DATASIZE) + 1);
+                packet.PcktCount = (UInt16)((byte_array.Length + RAWHID_MAX_DATASIZE - 1) / RAWHID_MAX_DATASIZE);
                 packet.Data = new byte[RAWHID_MAX_DATASIZE];
                 packet.PcktNum = 0;
 
@@ -144,7 +144,7 @@ namespace CommClassLib.Communication.USB_HID
                 {
                     if ((byte_array.Length) > SendedBytes + RAWHID_MAX_DATASIZE)
                     {
-                        DataToSend = RAWHID_MAX_DATASIZE - 1;
+                        DataToSend = RAWHID_MAX_DATASIZE;
                     }
                     else
                     {
@@ -240,7 +240,8 @@ namespace CommClassLib.Communication.USB_HID
                         isRxEnabled = true;
                         isInitiated = true;
 
-                        _rx_wrkr.RunWorkerAsync();
+                        if (!_rx_wrkr.IsBusy)
+                            _rx_wrkr.RunWorkerAsync();
                     }
                 }
             }
