@@ -491,12 +491,12 @@ namespace CommClassLib.RequestManager
         public bool Ready { get; set; }
         public void WaitOne()
         {
-            Ready = false;
             System.Threading.Thread.Sleep(sleeptime);   //хотя бы 1 кратное окно
             while (Ready == false)
             {
                 System.Threading.Thread.Sleep(sleeptime);
             }
+            Ready = false;
         }
         public void WaitOne(int ms2wait)
         {
@@ -513,6 +513,7 @@ namespace CommClassLib.RequestManager
                     Release();
                 }
             }
+            Ready = false;
 
         }
     }
