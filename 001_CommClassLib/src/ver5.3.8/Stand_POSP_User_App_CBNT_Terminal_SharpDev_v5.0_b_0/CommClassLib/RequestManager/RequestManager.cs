@@ -171,7 +171,7 @@ namespace CommClassLib.RequestManager {
     private void dev_pwr_state_read_from_all( object sender, DoWorkEventArgs e ) {
       List<byte> addr_lst = GetAddrListFromNwrkSpec();
       int i = 0;
-      while ( i < addr_lst.Count ) {
+      while ( ( i < addr_lst.Count ) && ( Mode != t_mode.error ) && ( !Worker.CancellationPending ) ) {
         if ( Mode == t_mode.ready ) {
           read_dev_pwr_state_req( addr_lst[i] );
           WaitForAnsw();
@@ -285,6 +285,7 @@ namespace CommClassLib.RequestManager {
             }
             else { i++; }
           }
+          else if ( Mode == t_mode.error || Worker.CancellationPending ) { result = false; }
         }
       }
       return result;
@@ -310,6 +311,7 @@ namespace CommClassLib.RequestManager {
             }
             else { result = false; }
           }
+          else if ( Mode == t_mode.error || Worker.CancellationPending ) { result = false; }
         }
       }
       else { result = false; }
