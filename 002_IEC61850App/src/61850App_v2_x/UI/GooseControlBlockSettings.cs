@@ -171,7 +171,9 @@ namespace IEC61850App.UI
 
             one_gcb.dst_mac = CommClassLib.Utils.CommonUtils.ToMACBytes( mtb_dst_mac_publish.Text );
 
-            one_gcb.confRev = Convert.ToUInt32(tb_convRev.Text);
+            uint confRev;
+            UInt32.TryParse(tb_convRev.Text, out confRev);
+            one_gcb.confRev = confRev;
 
             if (device.mainInfo61850.FuncIsAvailableInFW_dynamicDS())
             {
