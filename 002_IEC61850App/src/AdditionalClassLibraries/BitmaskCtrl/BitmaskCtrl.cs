@@ -464,7 +464,7 @@ namespace BitmaskCtrl
 				Size s = TextRenderer.MeasureText(mBitCount.ToString(), this.Font);
 				s.Width += 2;
 				mCountLines = 1;
-				while (s.Width * mBitCount / mCountLines > mBitsDrawRect.Width && mCountLines < mBitCount)
+				while (s.Width * mBitCount / mCountLines > mBitsDrawRect.Width && (mCountLines << 1) <= mBitCount)
 					mCountLines <<= 1;
 			}
 
