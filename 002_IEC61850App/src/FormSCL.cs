@@ -66,7 +66,7 @@ namespace OpenSCLConfigurator
                     deviceAddr = sourceAddr;
                 }
 
-                int realTimeDiff = (testTime_lastReqRealTime.Minute - testTime_startTestRealTime.Minute) * 60 * 1000 + (testTime_lastReqRealTime.Second - testTime_startTestRealTime.Second) * 1000 + testTime_lastReqRealTime.Millisecond - testTime_startTestRealTime.Millisecond;
+                int realTimeDiff = (int)(testTime_lastReqRealTime - testTime_startTestRealTime).TotalMilliseconds;
 
                 DateTime predictedTime;
                 if (!testWithoutSynch)
@@ -602,6 +602,7 @@ namespace OpenSCLConfigurator
                     }
                     catch (Exception ex)
                     {
+                        MessageBox.Show(ex.Message);
                     }
                 }
             }
