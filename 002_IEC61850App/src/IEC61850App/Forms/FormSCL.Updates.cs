@@ -107,6 +107,8 @@ namespace OpenSCLConfigurator
                     lv.Items.Add(item);
                 }
             }
+            for (int i = panel_master60870.Controls.Count - 1; i >= 0; i--)
+                panel_master60870.Controls[i].Dispose();
             panel_master60870.Controls.Clear();
             panel_master60870.Controls.Add(lv);
         }
