@@ -339,6 +339,7 @@ namespace OpenSCLConfigurator
                         {
                             case "port":
                                 Int32.TryParse(paringarg[1], out port);
+                                pacs_port = port;
                                 if (pacs_port <= 0)
                                     pacs_port = 7778;
                                 break;
