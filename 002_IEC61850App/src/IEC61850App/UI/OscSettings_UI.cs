@@ -69,9 +69,9 @@ namespace IEC61850App.UI
             for (int i = 0; i < channels.Length && i < dgv_channels.Rows.Count; i++)
             {
                 DataGridViewRow row = dgv_channels.Rows[i];
-                channels[i].Type = Convert.ToByte(row.Cells[0].Value);
-                channels[i].ChannelsMask = Convert.ToUInt32(Convert.ToString(row.Cells[1].Value), 16);
-                channels[i].Edge = Convert.ToUInt32(Convert.ToString(row.Cells[2].Value), 16);
+                channels[i].Type = ParseByte(row.Cells[0].Value, channels[i].Type);
+                channels[i].ChannelsMask = ParseHex(row.Cells[1].Value, channels[i].ChannelsMask);
+                channels[i].Edge = ParseHex(row.Cells[2].Value, channels[i].Edge);
             }
             _settings.Channels = channels;
         }
@@ -83,6 +83,18 @@ namespace IEC61850App.UI
             tb_ID_panel.Text = string.Empty;
             tb_ID_fsk_division.Text = string.Empty;
             dgv_channels.Rows.Clear();
+        }
+
+        private static byte ParseByte(object _value, byte _old)
+        {
+            try { return Convert.ToByte(_value); }
+            catch (Exception ex) when (ex is FormatException || ex is OverflowException || ex is ArgumentException || ex is InvalidCastException) { return _old; }
+        }
+
+        private static uint ParseHex(object _value, uint _old)
+        {
+            try { return Convert.ToUInt32(Convert.ToString(_value), 16); }
+            catch (Exception ex) when (ex is FormatException || ex is OverflowException || ex is ArgumentException) { return _old; }
         }
 
         private static string CharsToString(char[] _chars)
