@@ -278,7 +278,7 @@ namespace IEC61850App.UI
             }
             else
             {
-                int index = SubscribedNodeList.FindIndex(x => x.DeviceSub == _sub && x.Command.numTX == _numTX);
+                int index = SubscribedNodeList.FindLastIndex(x => x.DeviceSub == _sub && x.Command.numTX == _numTX);
                 if (index < 0)
                     return 1;
                 SubscriptionInfo_t info = SubscribedNodeList[index];
@@ -484,10 +484,10 @@ namespace IEC61850App.UI
                     case "flags": sub.flags = byte.Parse(text); break;
                 }
             }
-            catch (FormatException)
+            catch (Exception ex) when (ex is FormatException || ex is OverflowException)
             {
                 MessageBox.Show("Неверное значение");
-                Dtgv1_load_info();
+                BeginInvoke((MethodInvoker)Dtgv1_load_info);
             }
         }
 
