@@ -45,7 +45,7 @@ namespace IEC61850App.Utils.Pdf.SettingsExport
             // 4-й bit     
             list.Add((settings.tci & 4096) > 0 ? Boolean.TrueString : Boolean.FalseString);
             // оставшиеся bit
-            list.Add(((byte)settings.tci).ToString()); // не уточняется использует ли emac это поле
+            list.Add((settings.tci & 4095).ToString()); // не уточняется использует ли emac это поле
 
             list.Add(setver61850_ds.ds_list[settings.ds_num].GetDataSetName()); // получение string имени DS по порядковому числу
 
@@ -593,7 +593,7 @@ namespace IEC61850App.Utils.Pdf.SettingsExport
                     settings.element_list[i]);
                 if (!string.IsNullOrEmpty(allname[0]) && !string.IsNullOrEmpty(allname[1]))
                 {
-                    name.Add(i + 1, allname[0]);
+                    name.Add(value.Count + 1, allname[0]);
                     value.Add(allname[1]);
                 }
             }
