@@ -58,7 +58,10 @@ namespace IEC61850App.Utils.Pdf.SettingsExport
 
                         AddTables(document, device.block_master, device.block_slave, PdfPTableBuilder.NetworkToTable, "Настройки IP и MAC");
                         AddTables(document, device.block_master, device.block_slave, PdfPTableBuilder.AsuToTable, "Настройки АСУ ТП");
-                        AddTable(document, device.block_master, PdfPTableBuilder.KeysToTable, "Ключи");
+                        if (masterStatus == BlockSettingsStatus.Readed)
+                        {
+                            AddTable(document, device.block_master, PdfPTableBuilder.KeysToTable, "Ключи");
+                        }
                         AddTables(document, device.block_master, device.block_slave, PdfPTableBuilder.TimeSyncProtToTable, "Протокол синхронизации времени");
                         AddTables(document, device.block_master, device.block_slave, PdfPTableBuilder.NtpToTable, "NTP");
                         AddTables(document, device.block_master, device.block_slave, PdfPTableBuilder.NmeaToTable, "NMEA");
@@ -92,7 +95,10 @@ namespace IEC61850App.Utils.Pdf.SettingsExport
                         {
                             AddReports(document, device.block_slave, "Отчеты (RCB)", false);
                         }
-                        AddDataSets(document, device.block_master, "Наборы данных (DS)");
+                        if (masterStatus == BlockSettingsStatus.Readed)
+                        {
+                            AddDataSets(document, device.block_master, "Наборы данных (DS)");
+                        }
 
                         document.Close();
                         pdfStream.Close(); // iTextSharp.LGPLv2.Core не закрывает поток файла
