@@ -67,6 +67,7 @@ namespace IEC61850App.Tests
                 UserControl rcb = Get<UserControl>(reports, "rcb_selectedSettings_control");
                 Get<TextBox>(rcb, "tb_rptID").Text = "MY_OUTPUTS";
                 Get<TextBox>(rcb, "tb_IntgPd").Text = "7000";
+                Get<TextBox>(rcb, "tb_bufTm").Text = "";   // a box left empty is taken as 0
                 Get<Button>(reports, "button1").PerformClick();
 
                 // tab "GOOSE-публикация": goID and appID of the first block
@@ -74,12 +75,14 @@ namespace IEC61850App.Tests
                 ShowTabOf(gcb);
                 Get<TextBox>(gcb, "tb_GoID_publish").Text = "MyGoose";
                 Get<NumericUpDown>(gcb, "nud_appid_publish").Value = 0x42;
+                Get<TextBox>(gcb, "tb_convRev").Text = "";
 
                 var toWrite = form.FillAllSettings();
                 Assert.Contains(Device_t.BI2_settings_types.SETTINGS_TYPE_RCB_IEC61850, toWrite);
                 Assert.Contains(Device_t.BI2_settings_types.SETTINGS_TYPE_PUB_IEC61850, toWrite);
                 Assert.Equal("MY_OUTPUTS", new string(device.Settings_61850.reports.outputs_1_32.rptID).TrimEnd('\0'));
                 Assert.Equal(7000u, device.Settings_61850.reports.outputs_1_32.intgPd);
+                Assert.Equal(0u, device.Settings_61850.reports.outputs_1_32.bufTm);
                 Assert.Equal("MyGoose", new string(device.Settings_61850.publisher.cmd_1_32.goID).TrimEnd('\0'));
                 Assert.Equal(0x42, device.Settings_61850.publisher.cmd_1_32.appID);
                 form.Close();

@@ -115,9 +115,10 @@ namespace IEC61850App.UI
             Array.Copy(cr, rcb_struct.rptID, cr.Length);
             if (!is_same_rcbStruct_61850) rcb_struct.ldeviceNumber = (byte)cr.Length;
 
-            rcb_struct.confRev = uint.Parse(tb_convRev.Text);
-            rcb_struct.bufTm = uint.Parse(tb_bufTm.Text);
-            rcb_struct.intgPd = uint.Parse(tb_IntgPd.Text);
+            uint parsed;
+            rcb_struct.confRev = uint.TryParse(tb_convRev.Text, out parsed) ? parsed : 0;
+            rcb_struct.bufTm = uint.TryParse(tb_bufTm.Text, out parsed) ? parsed : 0;
+            rcb_struct.intgPd = uint.TryParse(tb_IntgPd.Text, out parsed) ? parsed : 0;
             rcb_struct.optFlds = 0;
             if (cb_BUFFER_OVERFLOW.Checked) rcb_struct.optFlds |= 0x20;
             if (cb_SEQ_NUM.Checked) rcb_struct.optFlds |= 0x01;
