@@ -278,6 +278,8 @@ namespace OpenSCLConfigurator
                         { ds_name.Add("DataSetOUTPUTS_attr_1_32"); }
                         else if ((_dev_settings.reports.outputs_1_32.startConditions & (1 << 3)) != 0)
                         { ds_name.Add("DataSetOUTPUTS_1_32"); }
+                        else
+                        { rcb.RemoveAt(rcb.Count - 1); }
                     }
                     if (device.Setting_61850_Get_OutputsCount() > 32)
                     {
@@ -288,6 +290,8 @@ namespace OpenSCLConfigurator
                             { ds_name.Add("DataSetOUTPUTS_attr_33_64"); }
                             else if ((_dev_settings.reports.outputs_33_64.startConditions & (1 << 3)) != 0)
                             { ds_name.Add("DataSetOUTPUTS_33_64"); }
+                            else
+                            { rcb.RemoveAt(rcb.Count - 1); }
                         }
                     }
                     if (device.Setting_61850_Get_OutputsCount() > 0)
