@@ -606,6 +606,10 @@ namespace OpenSCLConfigurator
                 {
                     index = 0;
                 }
+                if (FWContainer.Records == null || FWContainer.Records.Count <= index)
+                {
+                    return;
+                }
                 FWRecord record = FWContainer.Records[index];
                 
 
@@ -644,7 +648,7 @@ namespace OpenSCLConfigurator
             int i = 0;
             int j = 0;
 
-            while (((device.Subs_61850[i].state & (byte)1) != 0))
+            while (i < device.Subs_61850.Count() && ((device.Subs_61850[i].state & (byte)1) != 0))
             {
                 j = 0;
                 _sub = subcontrol_manual.NewDeviceSub(null);
@@ -666,7 +670,7 @@ namespace OpenSCLConfigurator
 
                 subcontrol_manual.ChangeCurrentToSub(position + i);
 
-                while (device.SubTab_61850_cmd[j].numTX != 0)
+                while (j < device.SubTab_61850_cmd.Count() && device.SubTab_61850_cmd[j].numTX != 0)
                 {
                     command = device.SubTab_61850_cmd[j];
                     if (command.valuePath.subNum == i)
