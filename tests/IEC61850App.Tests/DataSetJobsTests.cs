@@ -91,6 +91,16 @@ namespace IEC61850App.Tests
                 using (new DialogDriver(xml)) Click(form, "toolStripMenuItem_load_Click");
                 Assert.Contains(lv.Items.Cast<ListViewItem>(), i => i.Text == "MyDS2");
                 Assert.Equal(3, device.Settings_61850.server61850_ds.ds_list.First(d => d.GetDataSetName() == "MyDS2").ld_num);
+
+                // the last slot in use: the data set moved up from it by a delete keeps its signals
+                Device_t.t_one_DS_settings[] list = device.Settings_61850.server61850_ds.ds_list;
+                list[list.Length - 1] = (Device_t.t_one_DS_settings)list[0].DeepCopy();
+                byte group = list[0].element_list[0].elmt_group;
+                form.UpdateDataSetsSettingsOnForm();
+                lv.Items[0].Selected = true;
+                Click(form, "toolStripMenuItem3_Click");
+                Assert.NotEqual(0, group);
+                Assert.Equal(group, device.Settings_61850.server61850_ds.ds_list[list.Length - 2].element_list[0].elmt_group);
                 form.Close();
             }
         }

@@ -603,7 +603,7 @@ namespace OpenSCLConfigurator
             {
                 if (device.Settings_61850.server61850_ds.ds_list[i].ld_num != 0)
                 {
-                    device.Settings_61850.server61850_ds.ds_list[j] = device.Settings_61850.server61850_ds.ds_list[i];
+                    device.Settings_61850.server61850_ds.ds_list[j] = (Device_t.t_one_DS_settings)device.Settings_61850.server61850_ds.ds_list[i].DeepCopy();
                     j++;
                 }
             }
@@ -725,7 +725,7 @@ namespace OpenSCLConfigurator
                 {
                     if (i < device.Settings_61850.server61850_ds.ds_list.Length - 1)
                     {
-                        device.Settings_61850.server61850_ds.ds_list[i] = device.Settings_61850.server61850_ds.ds_list[i + 1];
+                        device.Settings_61850.server61850_ds.ds_list[i] = (Device_t.t_one_DS_settings)device.Settings_61850.server61850_ds.ds_list[i + 1].DeepCopy();
                     }
                     else
                     {
