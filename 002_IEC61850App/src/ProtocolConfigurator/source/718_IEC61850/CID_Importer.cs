@@ -149,7 +149,7 @@ namespace OpenSCLConfigurator
                     type = GetDevType(ld.inst);
                     if (type == Controller_61850_Constants.LogicalDeviceTypes.NONE)
                     {
-                        break;
+                        continue;
                     }
                     if (ld.LN0.DataSet != null)
                     {
@@ -228,7 +228,7 @@ namespace OpenSCLConfigurator
                 {
                     if (GetDevType(ld.inst) == Controller_61850_Constants.LogicalDeviceTypes.NONE)
                     {
-                        break;
+                        continue;
                     }
                     if (ld.LN0.ReportControl != null)
                     {
@@ -342,7 +342,7 @@ namespace OpenSCLConfigurator
             List<tGSE> l = new List<tGSE>();
             foreach (tConnectedAP ap in subNetworks[0].ConnectedAP)
             {
-                foreach (tGSE gse in ap.GSE)
+                if (ap.GSE != null) foreach (tGSE gse in ap.GSE)
                 {
                     l.Add(gse);
                 }
@@ -355,7 +355,7 @@ namespace OpenSCLConfigurator
                 {
                     if (GetDevType(ld.inst) == Controller_61850_Constants.LogicalDeviceTypes.NONE)
                     {
-                        break;
+                        continue;
                     }
                     if (ld.LN0.GSEControl != null)
                     {
