@@ -46,6 +46,10 @@ namespace IEC61850App.UI
                     if (sub_index < 0)
                     {
                         sub_index = GetFirstNotNullSub(res);
+                        if (sub_index < 0)
+                        {
+                            continue;
+                        }
                         res[sub_index].appID = (ushort)_sub.APPID;
                         res[sub_index].cnfgRev = (byte)_sub.ConfRev;
                         res[sub_index].state |= 1;
