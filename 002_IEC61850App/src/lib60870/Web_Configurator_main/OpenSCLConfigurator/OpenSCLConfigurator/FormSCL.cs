@@ -295,7 +295,7 @@ namespace OpenSCLConfigurator
                 this.device.Settings_61850.slave60870_101.Al_COT_size = Convert.ToByte(cb_IEC101_COTsize.Text);
                 this.device.Settings_61850.slave60870_101.Al_ASDU_size = Convert.ToByte(cb_IEC101_CAsize.Text);
                 this.device.Settings_61850.slave60870_101.Ll_link_address_size = Convert.ToByte(cb_IEC101_ll_address_size.Text);
-                this.device.Settings_61850.slave60870_101.Link_address = Convert.ToUInt16(Convert.ToByte(nud_IEC101_link_address.Value));
+                this.device.Settings_61850.slave60870_101.Link_address = Convert.ToUInt16(nud_IEC101_link_address.Value);
             }
             catch (Exception err)
             {
@@ -430,7 +430,7 @@ namespace OpenSCLConfigurator
 
         private void UpdateRs232Settings()
         {
-            this.cb_rs232_speed.SelectedIndex = cb_rs485_speed.FindString(this.device.Settings_61850.rs232.speed.ToString());
+            this.cb_rs232_speed.SelectedIndex = cb_rs232_speed.FindString(this.device.Settings_61850.rs232.speed.ToString());
             this.cb_rs232_parity.SelectedIndex = this.device.Settings_61850.rs232.parity;
             this.cb_rs232_stopbits.SelectedIndex = this.device.Settings_61850.rs232.stopbit - 1;
         }
