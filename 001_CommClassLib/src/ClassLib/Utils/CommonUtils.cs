@@ -269,19 +269,19 @@ namespace CommClassLib.Utils
                 return _res;
             }
 
-            IntPtr pindroute = Marshal.AllocHGlobal(_size);
+            IntPtr ptr = Marshal.AllocHGlobal(_size);
 
-            Marshal.Copy(_array, 0, pindroute, _size);
+            Marshal.Copy(_array, 0, ptr, _size);
 
             try
             {
-                _buf = Marshal.PtrToStructure(pindroute, _dest_type);
+                _buf = Marshal.PtrToStructure(ptr, _dest_type);
             }
             catch (Exception)
             {
             }
             _res = _buf;
-            Marshal.FreeHGlobal(pindroute);
+            Marshal.FreeHGlobal(ptr);
 
             return _res;
         }
@@ -290,11 +290,11 @@ namespace CommClassLib.Utils
         {
             Int32 size = Marshal.SizeOf(_struct);
             byte[] _buf = new byte[size];
-            IntPtr pindroute = Marshal.AllocHGlobal(size);
-            Marshal.Copy(_buf, 0, pindroute, size);   // память AllocHGlobal не очищена: хвосты char[] ByValArray не должны попасть в массив
-            Marshal.StructureToPtr(_struct, pindroute, false);
-            Marshal.Copy(pindroute, _buf, 0, size);
-            Marshal.FreeHGlobal(pindroute);
+            IntPtr ptr = Marshal.AllocHGlobal(size);
+            Marshal.Copy(_buf, 0, ptr, size);   // память AllocHGlobal не очищена: хвосты char[] ByValArray не должны попасть в массив
+            Marshal.StructureToPtr(_struct, ptr, false);
+            Marshal.Copy(ptr, _buf, 0, size);
+            Marshal.FreeHGlobal(ptr);
 
             return _buf;
         }

@@ -493,37 +493,37 @@ namespace CommClassLib.RequestManager
             }
 
             // Создаем таблицу для вывода журнала
-            DataTable dahluaTable = new DataTable();
+            DataTable eventsTable = new DataTable();
 
-            DataColumn dahluaNumberCol = new DataColumn();
-            dahluaNumberCol.DataType = Type.GetType("System.String");
-            dahluaNumberCol.ColumnName = "№";
-            dahluaNumberCol.ReadOnly = true;
-            dahluaTable.Columns.Add(dahluaNumberCol);
+            DataColumn numberCol = new DataColumn();
+            numberCol.DataType = Type.GetType("System.String");
+            numberCol.ColumnName = "№";
+            numberCol.ReadOnly = true;
+            eventsTable.Columns.Add(numberCol);
 
-            DataColumn dahluaStateCol = new DataColumn();
-            dahluaStateCol.DataType = Type.GetType("System.String");
-            dahluaStateCol.ColumnName = "КС";
-            dahluaStateCol.ReadOnly = true;
-            dahluaTable.Columns.Add(dahluaStateCol);
+            DataColumn stateCol = new DataColumn();
+            stateCol.DataType = Type.GetType("System.String");
+            stateCol.ColumnName = "КС";
+            stateCol.ReadOnly = true;
+            eventsTable.Columns.Add(stateCol);
 
-            DataColumn dahluaTimeCol = new DataColumn();
-            dahluaTimeCol.DataType = Type.GetType("System.String");
-            dahluaTimeCol.ColumnName = "Время";
-            dahluaTimeCol.ReadOnly = true;
-            dahluaTimeCol.Unique = false;
-            dahluaTable.Columns.Add(dahluaTimeCol);
+            DataColumn timeCol = new DataColumn();
+            timeCol.DataType = Type.GetType("System.String");
+            timeCol.ColumnName = "Время";
+            timeCol.ReadOnly = true;
+            timeCol.Unique = false;
+            eventsTable.Columns.Add(timeCol);
 
-            DataColumn dahluaDescrCol = new DataColumn();
-            dahluaDescrCol.DataType = Type.GetType("System.String");
-            dahluaDescrCol.ColumnName = "Описание";
-            dahluaDescrCol.ReadOnly = true;
-            dahluaDescrCol.Unique = false;
-            dahluaTable.Columns.Add(dahluaDescrCol);
+            DataColumn descrCol = new DataColumn();
+            descrCol.DataType = Type.GetType("System.String");
+            descrCol.ColumnName = "Описание";
+            descrCol.ReadOnly = true;
+            descrCol.Unique = false;
+            eventsTable.Columns.Add(descrCol);
 
 
             device.ConverterLink_DataSet = new DataSet();
-            device.ConverterLink_DataSet.Tables.Add(dahluaTable);
+            device.ConverterLink_DataSet.Tables.Add(eventsTable);
 
 
             CrrntProgr = 0;
@@ -532,7 +532,7 @@ namespace CommClassLib.RequestManager
 
             for (int i = 0; i < device.Events_ConverterLink.Count; i++)
             {
-                var row = dahluaTable.NewRow();
+                var row = eventsTable.NewRow();
 
                 row["№"] = device.Events_ConverterLink[i].EventNumber;
                 row["КС"] = device.Events_ConverterLink[i].CrcChecked ? "✔" : "❌";
@@ -552,7 +552,7 @@ namespace CommClassLib.RequestManager
                     row["Описание"] = schema != null ? schema.FormatedString : "Неизвестный тип события";
                 }
 
-                dahluaTable.Rows.Add(row);
+                eventsTable.Rows.Add(row);
 
                 CrrntProgr += chankProgr;
                 if (CrrntProgr > 100) CrrntProgr = 100;

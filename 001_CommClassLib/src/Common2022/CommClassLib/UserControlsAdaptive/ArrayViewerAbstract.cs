@@ -370,9 +370,9 @@ namespace CommClassLib.UserControls
                     Control ctrl_val = CreateCntrlForLst(i);
                     lst_cntrls_values.Add(ctrl_val);
                 }
-                for (int fwai = lst_cntrls_values.Count - 1; fwai >= 0; fwai--)
+                for (int i = lst_cntrls_values.Count - 1; i >= 0; i--)
                 {
-                    panControls.Controls.Add(lst_cntrls_values[fwai]);
+                    panControls.Controls.Add(lst_cntrls_values[i]);
                 }
 
                 if (viewType == ArrayViewerViewType.CanHideWithOneForAll)

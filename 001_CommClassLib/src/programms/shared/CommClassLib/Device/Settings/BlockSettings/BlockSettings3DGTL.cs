@@ -35,16 +35,16 @@ namespace CommClassLib.Device {
             if (structuresVersion != null &&
                 structuresVersion.IsParsed) {
                 if (structuresVersion.GetGeneralizedSettingsVer() == 0) {
-                    byte[] arr_2jojo = CommonUtils.MarshallStructToArray(
+                    byte[] tempArr = CommonUtils.MarshallStructToArray(
                         dataObject);
                     ushort crc16 = (ushort)CrcTool.CRC16ArrTable(
-                                                arr_2jojo,
-                                                arr_2jojo.Length - 2);
+                                                tempArr,
+                                                tempArr.Length - 2);
                     // CRC записывается в последние байты
-                    arr_2jojo[arr_2jojo.Length - 2] = (byte)(crc16 >> 8);
-                    arr_2jojo[arr_2jojo.Length - 1] = (byte)(crc16);
+                    tempArr[tempArr.Length - 2] = (byte)(crc16 >> 8);
+                    tempArr[tempArr.Length - 1] = (byte)(crc16);
 
-                    retval = arr_2jojo;
+                    retval = tempArr;
                 } else if (structuresVersion.GetGeneralizedSettingsVer() == 1) {
                     retval = ((Device_t.BlockSettingsObjV1)dataObject).GetByteArray();
                 }
@@ -59,16 +59,16 @@ namespace CommClassLib.Device {
             if (structuresVersion != null &&
                 structuresVersion.IsParsed) {
                 if (structuresVersion.GetGeneralizedSettingsVer() == 0) {
-                    byte[] arr_2jojo = CommonUtils.MarshallStructToArray(
+                    byte[] tempArr = CommonUtils.MarshallStructToArray(
                         rd_dataObject);
                     ushort crc16 = (ushort)CrcTool.CRC16ArrTable(
-                                                arr_2jojo,
-                                                arr_2jojo.Length - 2);
+                                                tempArr,
+                                                tempArr.Length - 2);
                     // CRC записывается в последние байты
-                    arr_2jojo[arr_2jojo.Length - 2] = (byte)(crc16 >> 8);
-                    arr_2jojo[arr_2jojo.Length - 1] = (byte)(crc16);
+                    tempArr[tempArr.Length - 2] = (byte)(crc16 >> 8);
+                    tempArr[tempArr.Length - 1] = (byte)(crc16);
 
-                    retval = arr_2jojo;
+                    retval = tempArr;
                 } else if (structuresVersion.GetGeneralizedSettingsVer() == 1) {
                     retval = ((Device_t.BlockSettingsObjV1)rd_dataObject).GetByteArray();
                 }
