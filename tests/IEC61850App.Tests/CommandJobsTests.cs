@@ -64,7 +64,7 @@ namespace IEC61850App.Tests
     }
 
     /// <summary>
-    /// Jobs 10, 12, 14, 15: the main window's handlers clicked against the stand-in, the answers read from its controls.
+    /// Modes and commands, events, device files and logs: the main window's handlers clicked against the stand-in, the answers read from its controls.
     /// </summary>
     public class CommandJobsTests : IClassFixture<CommandJobsWindow>
     {
@@ -117,7 +117,7 @@ namespace IEC61850App.Tests
         }
 
         [Fact]
-        public void Job2_ConnectShowsDeviceTypeAndFirmwareVersion()
+        public void ConnectShowsDeviceTypeAndFirmwareVersion()
         {
             string bi2;
             Assert.True(Device_t.Instance.Dictionary61850_DeviceNames.TryGetValue(Device_t.Controlle61850_DeviceTypes.CTRL_61850_DEVTYPE_BI2, out bi2));
@@ -126,7 +126,7 @@ namespace IEC61850App.Tests
         }
 
         [Fact]
-        public void Job10_ModesCommandsAndMonitoring()
+        public void ModesCommandsAndMonitoring()
         {
             Assert.True(WaitEnd(() => Click("btn_61850_testmode_on_Click")));
             Assert.True(WaitEnd(() => Click("btn_61850_sim_rcv_on_Click")));
@@ -164,7 +164,7 @@ namespace IEC61850App.Tests
         }
 
         [Fact]
-        public void Job12_EventsReadFilterSortSaveClearLoad()
+        public void EventsReadFilterSortSaveClearLoad()
         {
             string zip = TempFile(".zip");
             string pdf = Path.ChangeExtension(zip, ".pdf");
@@ -197,7 +197,7 @@ namespace IEC61850App.Tests
         }
 
         [Fact]
-        public void Job14_FilesListAndDownload()
+        public void DeviceFilesListAndDownload()
         {
             string dir = Directory.CreateDirectory(TempFile("")).FullName;           // папка с двумя файлами устройства
             File.WriteAllText(Path.Combine(dir, "a.log"), "first file\r\n");
@@ -219,7 +219,7 @@ namespace IEC61850App.Tests
         }
 
         [Fact]
-        public void Job15_ClientAndTransportLogsShown()
+        public void ClientAndTransportLogsShown()
         {
             Assert.True(WaitEnd(() => Click("btn_61850_testmode_on_Click")));
             Assert.NotEmpty(Get<ListBox>("lb_debug_log").Items);

@@ -11,7 +11,7 @@ using static IEC61850App.Tests.TestHelpers;
 
 namespace IEC61850App.Tests
 {
-    /// <summary>Job 9: report and GOOSE control blocks edited on the main window's tabs, kept in the settings written and exported.</summary>
+    /// <summary>Report and GOOSE control blocks edited on the main window's tabs, kept in the settings written and exported.</summary>
     public class ControlBlockJobsTests : IDisposable
     {
         public void Dispose()
@@ -29,7 +29,7 @@ namespace IEC61850App.Tests
         }
 
         [Fact]
-        public void Job9_ControlBlocksEditedOnFormKeptForWriteAndExport()
+        public void ControlBlocksEditedOnFormKeptForWriteAndExport()
         {
             string cid = TempFile(".cid");
             Device_t device = Device_t.Instance;

@@ -9,7 +9,7 @@ using static IEC61850App.Tests.TestHelpers;
 
 namespace IEC61850App.Tests
 {
-    /// <summary>Job 5 (data sets from the "Наборы данных" tab) and the export part of job 6, through the form's handlers.</summary>
+    /// <summary>Data sets from the "Наборы данных" tab and the CID and ICD export, through the form's handlers.</summary>
     public class DataSetJobsTests : IDisposable
     {
         public void Dispose()
@@ -51,7 +51,7 @@ namespace IEC61850App.Tests
         }
 
         [Fact]
-        public void Job5_DataSetsAddedEditedDeletedSavedAndLoaded()
+        public void DataSetsAddedEditedDeletedSavedAndLoaded()
         {
             string xml = TempFile(".xml");
             Device_t device = Device_t.Instance;
@@ -115,7 +115,7 @@ namespace IEC61850App.Tests
         }
 
         [Fact]
-        public void Job6_CidAndIcdExportedFromSettingsLoadAgain()
+        public void CidAndIcdExportedFromSettingsLoadAgain()
         {
             string cid = TempFile(".cid"), icd = TempFile(".icd");
             Device_t device = Device_t.Instance;

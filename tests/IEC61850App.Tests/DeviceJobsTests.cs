@@ -13,7 +13,7 @@ namespace IEC61850App.Tests
     /// </summary>
     public class DeviceJobsTests
     {
-        // job 11: timeread_OnClick (ReadDevClock to CurrToDevAddr 128) shows bridge_time; timesynch_OnClick sets the clock
+        // clock: timeread_OnClick (ReadDevClock to CurrToDevAddr 128) shows bridge_time; timesynch_OnClick sets the clock
         [Fact]
         public void Clock_ReadSyncRead()
         {

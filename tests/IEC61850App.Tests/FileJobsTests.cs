@@ -95,7 +95,7 @@ namespace IEC61850App.Tests
         }
 
         [Fact]
-        public void Job8_SnapshotsSavedAndCompared()
+        public void SnapshotsSavedAndCompared()
         {
             string oldPub = TempFile(".xml"), newPub = TempFile(".xml");
             string oldSub = TempFile(".xml"), newSub = TempFile(".xml");
@@ -156,7 +156,7 @@ namespace IEC61850App.Tests
         }
 
         [Fact]
-        public void Job4_SettingsSavedToXmlLoadedBackAndExportedToPdf()
+        public void SettingsSavedToXmlLoadedBackAndExportedToPdf()
         {
             string xml = TempFile(".xml"), pdf = TempFile(".pdf");
             // connected to the stand-in as a ЦКК block, whose settings the PDF holds
@@ -183,7 +183,7 @@ namespace IEC61850App.Tests
         }
 
         [Fact]
-        public void Job6_SclOpenedIntoTreeAndCidImported()
+        public void SclOpenedIntoTreeAndCidImported()
         {
             string cid = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "sample.cid");
             using (FormSCL form = NewForm())

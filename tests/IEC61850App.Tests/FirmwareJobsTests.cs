@@ -16,7 +16,7 @@ using static IEC61850App.Tests.TestHelpers;
 
 namespace IEC61850App.Tests
 {
-    /// <summary>Job 13: the firmware tab of the main window, through its handlers, against the stand-in started in-process.</summary>
+    /// <summary>The firmware tab of the main window, through its handlers, against the stand-in started in-process.</summary>
     public class FirmwareJobsTests : IDisposable
     {
         public void Dispose()
@@ -84,7 +84,7 @@ namespace IEC61850App.Tests
         }
 
         [Fact]
-        public void Job13_FirmwareLoadedHeaderReadUpdatedErasedVerified()
+        public void FirmwareLoadedHeaderReadUpdatedErasedVerified()
         {
             string path = MakeFirmwareFile();
             int port = FreePort();

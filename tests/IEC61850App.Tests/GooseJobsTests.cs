@@ -15,7 +15,7 @@ using static IEC61850App.Tests.TestHelpers;
 
 namespace IEC61850App.Tests
 {
-    /// <summary>GOOSE subscriptions (job 7) and control blocks (job 9) from the main window's handlers.</summary>
+    /// <summary>GOOSE subscriptions and control blocks from the main window's handlers.</summary>
     public class GooseJobsTests : IDisposable
     {
         public void Dispose()
@@ -76,7 +76,7 @@ namespace IEC61850App.Tests
         }
 
         [Fact]
-        public void Job7_SubscriptionsByHand_XmlPdfClear_WrittenToDevice()
+        public void SubscriptionsByHand_XmlPdfClear_WrittenToDevice()
         {
             string cid = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "sample.cid");
             string xml = TempFile(".xml"), pdf = TempFile(".pdf");
@@ -126,7 +126,7 @@ namespace IEC61850App.Tests
         }
 
         [Fact]
-        public void Job7_SubscriptionsBuiltInSubscriptionControl_ExportedImportedAndWritten()
+        public void SubscriptionsBuiltInSubscriptionControl_ExportedImportedAndWritten()
         {
             string cid = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "sample.cid");
             string xml = TempFile(".xml"), scdFile = TempFile(".scd");

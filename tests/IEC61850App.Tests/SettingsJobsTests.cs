@@ -13,7 +13,7 @@ using static IEC61850App.Tests.TestHelpers;
 namespace IEC61850App.Tests
 {
     /// <summary>
-    /// Job 3 from the main window's handlers against the stand-in started in-process: read, change and write, read back; key states; writable groups kept in options_v2.ini.
+    /// Settings from the main window's handlers against the stand-in started in-process: read, change and write, read back; key states; writable groups kept in options_v2.ini.
     /// </summary>
     public class SettingsJobsTests : IDisposable
     {
@@ -74,7 +74,7 @@ namespace IEC61850App.Tests
         }
 
         [Fact]
-        public void Job3_ReadChangeWriteReadBack_WritableGroupsKept()
+        public void SettingsReadChangeWriteReadBack_WritableGroupsKept()
         {
             // as Program.Main opens it (the view manager passes the answers' refreshes to it), connected from the toolbar to a БИ2
             using (var w = new CommandJobsWindow())
