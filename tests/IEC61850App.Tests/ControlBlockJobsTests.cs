@@ -33,6 +33,8 @@ namespace IEC61850App.Tests
         {
             string cid = TempFile(".cid");
             Device_t device = Device_t.Instance;
+            // the window first: when the block type left by earlier tests changes, its constructor takes the settings from its empty tabs
+            FormSCL form = NewForm();
             // settings as read from the stand-in (firmware 1.3.0)
             device.mainInfo61850.fw_version = "1.3.0";
             device.block_slave.info_has_gotten = false;
@@ -49,8 +51,7 @@ namespace IEC61850App.Tests
             device.Settings_61850.reports.outputs_1_32 = new Device_t.t_one_rcb_settings { rcbName = "brcbOutputs01\0".ToCharArray(), rptID = "OLD_ID\0".ToCharArray(), intgPd = 4000, startConditions = 1 << 3 };
             Device_t.t_one_gcb_settings g1 = new Device_t.t_one_gcb_settings { dst_mac = new byte[] { 1, 0x0C, 0xCD, 1, 0, 5 }, goID = "OldGoose".ToCharArray(), appID = 0x15 };
             device.Settings_61850.publisher = new Controller61850_GCB_Settings(new Device_t.t_server61850_publisher_64cmd { cmd_1_32 = g1, cmd_33_64 = g1 });
-            ClearDeviceTables();
-            using (FormSCL form = new FormSCL())
+            using (form)
             {
                 form.Show();
                 Application.DoEvents();

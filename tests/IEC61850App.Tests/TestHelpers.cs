@@ -36,7 +36,8 @@ namespace IEC61850App.Tests
         public static FormSCL NewForm()
         {
             ClearDeviceTables();
-            return new FormSCL();
+            // the block type left by earlier tests may bring the report-name message while the window is made
+            using (new DialogDriver()) return new FormSCL();
         }
 
         public static void Click(FormSCL form, string handler, object sender = null)
