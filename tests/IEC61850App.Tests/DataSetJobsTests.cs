@@ -161,8 +161,12 @@ namespace IEC61850App.Tests
             // imported again (less the blocks this test leaves unnamed): CONF_REV (0x80) as exported, BUFFER_OVERFLOW (0x20) not
             foreach (IEC61850.SCL.tLDevice ld in exported.ConfiguredDevices[0].AccessPoint[0].Server.LDevice)
                 ld.LN0.ReportControl = ld.LN0.ReportControl?.Where(r => r.name != null).ToArray();
+            // an access point without a gateway (optional in SCL) is imported with 0.0.0.0
+            IEC61850.SCL.tConnectedAP ap = exported.Configuration.Communication.SubNetwork[0].ConnectedAP[0];
+            ap.Address = ap.Address.Where(p => p.type != IEC61850.SCL.tPTypeEnum.IP_GATEWAY).ToArray();
             CID_Importer importer = new CID_Importer();
             importer.ImportFromSCL(device, exported);
+            Assert.Equal(new byte[4], importer.ImportedSettings.OfType<Controller_61850_Network_Settings>().Single().Self_gw_addr);
             Device_t.t_one_rcb_settings imported = importer.ImportedSettings.OfType<Controller_61850_RCB_Settings>().Single().settings_mas
                 .First(r => new string(r.rcbName) == "brcbOutputs\0");
             Assert.Equal(0x80, imported.optFlds & 0xA0);

@@ -75,9 +75,9 @@ namespace OpenSCLConfigurator
                     tP gateway_tag = Array.Find(ap.Address, x => x.type == tPTypeEnum.IP_GATEWAY);
                     tP mac_tag = Array.Find(ap.Address, x => x.type == tPTypeEnum.MAC_Address);
                     Controller_61850_Network_Settings net_sett = new Controller_61850_Network_Settings(new Device_t.t_board_networkSettings());
-                    net_sett.Self_ip_addr = GetArray(ip_tag.Value, '.', 10);
-                    net_sett.Self_gw_addr = GetArray(gateway_tag.Value, '.', 10);
-                    net_sett.Self_mask_addr = GetArray(subnet_mask_tag.Value, '.', 10);
+                    net_sett.Self_ip_addr = GetArray(ip_tag != null ? ip_tag.Value : "0.0.0.0", '.', 10);
+                    net_sett.Self_gw_addr = GetArray(gateway_tag != null ? gateway_tag.Value : "0.0.0.0", '.', 10);
+                    net_sett.Self_mask_addr = GetArray(subnet_mask_tag != null ? subnet_mask_tag.Value : "0.0.0.0", '.', 10);
                     if (mac_tag != null)
                     {
                         net_sett.Self_mac_addr = GetArray(mac_tag.Value, '-', 16);
