@@ -44,6 +44,24 @@ namespace IEC61850App.Tests
         }
 
         [Fact]
+        public void ReportSettingsOf32CommandsLoadedFromXml()
+        {
+            Device_t.t_one_rcb_settings rcb = new Device_t.t_one_rcb_settings { rcbName = "brcb\0".ToCharArray(), rptID = "ID\0".ToCharArray() };
+            Controller_61850_RCB_Settings saved = new Controller_61850_RCB_Settings(new Device_t.t_server61850_rcb_settings_32cmd
+            {
+                signal = rcb, sac = rcb, cmdRx_1_32 = rcb, cmdTx_1_32 = rcb, outputs_1_32 = rcb, output_sa_1_32 = rcb, inputs_1_32 = rcb,
+                inputs_sa_1_32 = new Device_t.t_one_rcb_settings { rcbName = "brcbInputsSA\0".ToCharArray(), rptID = "SA\0".ToCharArray() }
+            });
+            string file = TestHelpers.TempFile(".xml");
+            using (System.Xml.XmlWriter writer = System.Xml.XmlWriter.Create(file))
+                new System.Xml.Serialization.XmlSerializer(typeof(Controller_61850_RCB_Settings), new System.Xml.Serialization.XmlRootAttribute("reports")).Serialize(writer, saved);
+
+            Controller_61850_RCB_Settings loaded = new Controller_61850_RCB_Settings();
+            Assert.True(loaded.TryDeserialize(file, "reports", null));
+            Assert.Equal("brcbInputsSA\0", new string(loaded.inputs_sa_1_32.rcbName));
+        }
+
+        [Fact]
         public void NetworkSpecV2IsParsedFromItsSizeHeader()
         {
             // v2: 10 байт заголовка (size, crc, status, add2distrib), size и crc - по данным после заголовка

@@ -92,9 +92,10 @@ namespace CommClassLib.Device
 
                 if (reader.ReadToFollowing(name))
                 {
-                    if (serializer_64.CanDeserialize(reader.ReadSubtree()))
+                    System.Xml.Linq.XElement element = System.Xml.Linq.XElement.Load(reader.ReadSubtree());
+                    if (serializer_64.CanDeserialize(element.CreateReader()))
                     {
-                        Data = (Device_t.t_server61850_rcb_settings_64cmd)serializer_64.Deserialize(reader.ReadSubtree());
+                        Data = (Device_t.t_server61850_rcb_settings_64cmd)serializer_64.Deserialize(element.CreateReader());
                         Device_t.t_server61850_rcb_settings_64cmd _tmp = (Device_t.t_server61850_rcb_settings_64cmd)Data;
                         if (_tmp.isNotNull())
                         {
@@ -102,9 +103,9 @@ namespace CommClassLib.Device
                             result = true;
                         }
                     }
-                    else if (serializer_32.CanDeserialize(reader.ReadSubtree()))
+                    if (!result && serializer_32.CanDeserialize(element.CreateReader()))
                     {
-                        Data = (Device_t.t_server61850_rcb_settings_32cmd)serializer_32.Deserialize(reader.ReadSubtree());
+                        Data = (Device_t.t_server61850_rcb_settings_32cmd)serializer_32.Deserialize(element.CreateReader());
                         Device_t.t_server61850_rcb_settings_32cmd _tmp2 = (Device_t.t_server61850_rcb_settings_32cmd)Data;
                         if (_tmp2.isNotNull())
                         {
