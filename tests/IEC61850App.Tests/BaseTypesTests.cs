@@ -48,5 +48,12 @@ namespace IEC61850App.Tests
         {
             Assert.Equal(0xC704DD7Bu, CrcTool.CRC32ArrayCalc(0xFFFFFFFF, new uint[] { 0 }));
         }
+
+        [Fact]
+        public void EightByteCounterReadWhole()
+        {
+            using (var stream = new System.IO.MemoryStream(new byte[] { 1, 2, 3, 4, 5, 6, 7, 0x88 }))
+                Assert.Equal(0x8807060504030201UL, stream.MemStreamReadUInt64());
+        }
     }
 }

@@ -59,17 +59,17 @@ namespace CommClassLib.Utils
             return _val;
         }
 
-        public static UInt32 MemStreamReadUInt64(this MemoryStream _stream)
+        public static UInt64 MemStreamReadUInt64(this MemoryStream _stream)
         {
-            UInt32 _val = 0x00000000;
+            UInt64 _val = 0x00000000;
             _val = Convert.ToByte(_stream.ReadByte());
-            _val += (UInt16)(Convert.ToByte(_stream.ReadByte()) << 8);
-            _val += (UInt16)(Convert.ToByte(_stream.ReadByte()) << 16);
-            _val += (UInt16)(Convert.ToByte(_stream.ReadByte()) << 24);
-            _val += (UInt16)(Convert.ToByte(_stream.ReadByte()));
-            _val += (UInt16)(Convert.ToByte(_stream.ReadByte()) << 8);
-            _val += (UInt16)(Convert.ToByte(_stream.ReadByte()) << 16);
-            _val += (UInt16)(Convert.ToByte(_stream.ReadByte()) << 24);
+            _val += (UInt64)Convert.ToByte(_stream.ReadByte()) << 8;
+            _val += (UInt64)Convert.ToByte(_stream.ReadByte()) << 16;
+            _val += (UInt64)Convert.ToByte(_stream.ReadByte()) << 24;
+            _val += (UInt64)Convert.ToByte(_stream.ReadByte()) << 32;
+            _val += (UInt64)Convert.ToByte(_stream.ReadByte()) << 40;
+            _val += (UInt64)Convert.ToByte(_stream.ReadByte()) << 48;
+            _val += (UInt64)Convert.ToByte(_stream.ReadByte()) << 56;
             return _val;
         }
 
