@@ -90,11 +90,10 @@ namespace IEC61850App.Tests
         {
             CommMx mx = new CommMx();
             Device_t.t_erm_pa_comm_mx_v2_struct pa = mx.comm_mx.data[0][5];
-            byte[] tmp = new byte[pa.sw_str.Length + 1];
-            tmp[0] = pa.priority;
-            Array.Copy(pa.sw_str, 0, tmp, 1, pa.sw_str.Length);
             Assert.Equal(CommMx.COMM_MX_SW_STRING_TERMINATOR, pa.sw_str[0]);
-            Assert.True(CrcTool.CheckCRC(tmp, 0, pa.sw_str.Length, pa.crc));
+            // the CRC covers priority and string, as in the device's struct and the edited strings
+            Assert.True(CrcTool.CheckStructCRC(pa));
+            Assert.True(CrcTool.CheckStructCRC(new DeviceCommMx().comm_mx.data[0][5]));
 
             CbntNtwrk ntwrk = new CbntNtwrk();
             ntwrk.spec.data = new Device_t.t_cbnt_ntwrk_spec_v1();
@@ -133,6 +132,39 @@ namespace IEC61850App.Tests
             ScriptMethod failing = new ScriptMethod((script, result) => false, new object[0]);
             Assert.False(failing.Call());
             Assert.Equal(ScriptStatus.Error, failing.Status);
+
+            // a container's pause and abort reach the script that runs in it
+            int steps = 0;
+            ScriptMethod running = new ScriptMethod((script, result) => { for (; steps < 500; steps++) System.Threading.Thread.Sleep(20); return true; }, new object[0]);
+            ScriptContainer container = new ScriptContainer();
+            container.Stack.Add(running);
+            bool container_result = true;
+            System.Threading.Thread caller = new System.Threading.Thread(() => container_result = container.Call());
+            caller.Start();
+            Assert.True(System.Threading.SpinWait.SpinUntil(() => running.Status == ScriptStatus.Process, 5000));
+            container.Pause();
+            Assert.Equal(ScriptStatus.Paused, running.Status);
+            container.Resume();
+            container.Abort();
+            Assert.True(caller.Join(5000));
+            Assert.Equal(ScriptStatus.Aborted, running.Status);
+            int stopped_at = steps;
+            System.Threading.Thread.Sleep(200);
+            Assert.Equal(stopped_at, steps);
+            Assert.False(container_result);
+        }
+
+        [Fact]
+        public void ChildrenScaledAlongTheChosenDirection()
+        {
+            using (System.Windows.Forms.Panel panel = new System.Windows.Forms.Panel { Size = new Size(100, 100) })
+            using (System.Windows.Forms.Label child = new System.Windows.Forms.Label { Location = new Point(10, 10), Size = new Size(20, 20) })
+            {
+                panel.Controls.Add(child);
+                new CommClassLib.Controls.Decorators.AutoScaler { Control = panel, Direction = DirectionHV.Vertical };
+                panel.Size = new Size(100, 200);
+                Assert.Equal(new Size(20, 40), child.Size);
+            }
         }
 
         [Fact]

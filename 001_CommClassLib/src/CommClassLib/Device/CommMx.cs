@@ -110,7 +110,7 @@ namespace CommClassLib.Device {
                         for (int k = 0; k < 66; k++) {
                             tmp[k + 1] = data[j][i].sw_str[k];
                         }
-                        data[j][i].crc = (ushort)CrcTool.CRC16ArrTable(tmp, data[j][i].sw_str.Length);
+                        data[j][i].crc = (ushort)CrcTool.CRC16ArrTable(tmp, data[j][i].sw_str.Length + 1);
                     }
                 }
             }
@@ -124,7 +124,7 @@ namespace CommClassLib.Device {
                     for (int k = 0; k < 66; k++) {
                         tmp[k + 1] = data[_idx][i].sw_str[k];
                     }
-                    data[_idx][i].crc = (ushort)CrcTool.CRC16ArrTable(tmp, data[_idx][i].sw_str.Length);
+                    data[_idx][i].crc = (ushort)CrcTool.CRC16ArrTable(tmp, data[_idx][i].sw_str.Length + 1);
                 }
             }
         }

@@ -49,7 +49,7 @@ namespace CommClassLib.Device {
                         for (int k = 0; k < 66; k++) {
                             crc_for_calc[k + 1] = data[i][j].sw_str[k];
                         }
-                        data[i][j].crc = (ushort)CrcTool.CRC16ArrTable(crc_for_calc, data[i][j].sw_str.Length);
+                        data[i][j].crc = (ushort)CrcTool.CRC16ArrTable(crc_for_calc, data[i][j].sw_str.Length + 1);
                     }
                 }
             }
@@ -65,7 +65,7 @@ namespace CommClassLib.Device {
                     for (int k = 0; k < 66; k++) {
                         crc_for_calc[k + 1] = data[_idx][j].sw_str[k];
                     }
-                    data[_idx][j].crc = (ushort)CrcTool.CRC16ArrTable(crc_for_calc, data[_idx][j].sw_str.Length);
+                    data[_idx][j].crc = (ushort)CrcTool.CRC16ArrTable(crc_for_calc, data[_idx][j].sw_str.Length + 1);
                 }
             }
         }

@@ -178,6 +178,26 @@ namespace CommClassLib.Scripts
             Stack.Removed += new CollectionHandler(Stack_Removed);
         }
 
+        /// <summary>
+        /// Приостановка, возобновление и прерывание контейнера передаются выполняемому скрипту (он работает в своём потоке).
+        /// </summary>
+        protected override void OnStatusChanged(ScriptStatus o, ScriptStatus n)
+        {
+            Script executable = ExecutableScript;
+            if (executable != null)
+            {
+                if (n == ScriptStatus.Paused) executable.Pause();
+                else if (o == ScriptStatus.Paused && n == ScriptStatus.Process) executable.Resume();
+                else if (n == ScriptStatus.Aborted)
+                {
+                    executable.ProgressChanged -= Text_Refresh;
+                    executable.ProgressChanged -= Progress_Refresh;
+                    executable.Abort();
+                }
+            }
+            base.OnStatusChanged(o, n);
+        }
+
         protected override void Process(ScriptResultArgs result)
         {
             Boolean lastSuccessfulResult = true;

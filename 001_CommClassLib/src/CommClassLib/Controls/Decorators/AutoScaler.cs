@@ -163,11 +163,11 @@ namespace CommClassLib.Controls.Decorators
                     this.Control.Font = f;
                 }
                 Size size = new Size(OriginSize.Width, OriginSize.Height);
-                if ((Direction & DirectionHV.Vertical) == DirectionHV.Vertical)
+                if ((Direction & DirectionHV.Horizon) == DirectionHV.Horizon)
                 {
                     size.Width = (int)(size.Width * scaleX);
                 }
-                if ((Direction & DirectionHV.Horizon) == DirectionHV.Horizon)
+                if ((Direction & DirectionHV.Vertical) == DirectionHV.Vertical)
                 {
                     size.Height = (int)(size.Height * scaleY);
                 }
