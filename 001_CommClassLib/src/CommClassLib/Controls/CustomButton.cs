@@ -216,6 +216,14 @@ namespace CommClassLib.Controls
             r.Height += borderWidth * 2;
             GraphicsPath path = GetGraphicsPath(r);
             this.Region = new Region(path);
+
+            backBrush.Dispose();
+            borderBrush.Dispose();
+            borderPen.Dispose();
+            textBrush.Dispose();
+            sf.Dispose();
+            gPath.Dispose();
+            path.Dispose();
         }
 
         protected virtual GraphicsPath GetGraphicsPath(RectangleF origRect)

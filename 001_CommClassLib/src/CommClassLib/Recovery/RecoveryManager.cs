@@ -327,7 +327,7 @@ namespace CommClassLib.Recovery
 
                 rec_worker.RunWorkerCompleted += (sndr, arg) =>
                     {
-                        if (OnRecoveryDone != null)
+                        if (arg.Error == null && OnRecoveryDone != null)
                             OnRecoveryDone();
                     };
 

@@ -815,6 +815,7 @@ namespace CommClassLib.RequestManager
             uint addr = 0;
             uint headerLen = (uint)Marshal.SizeOf(device.FirmwareInProcess.Header1);
             byte state = (byte)0;
+            byte retries = 0;
             if (device.CommonDevInfo.isDevCnnctd2PCInBootMode == false)
                 RequestManager._wrkr_read_dev_state();
 
@@ -822,6 +823,7 @@ namespace CommClassLib.RequestManager
             {
                 if (RequestManager.Mode == RequestManager_t.t_mode.ready)
                 {
+                    byte prev_state = state;
                     switch (state)
                     {
                         case 0: state++; break;
@@ -887,6 +889,8 @@ namespace CommClassLib.RequestManager
                             }
                             break;
                     }
+                    if (state != prev_state) retries = 0;
+                    else if (++retries > 3) return false;
                 }
             }
             return false;
