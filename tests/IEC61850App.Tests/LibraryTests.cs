@@ -133,25 +133,32 @@ namespace IEC61850App.Tests
             Assert.False(failing.Call());
             Assert.Equal(ScriptStatus.Error, failing.Status);
 
-            // a container's pause and abort reach the script that runs in it
-            int steps = 0;
-            ScriptMethod running = new ScriptMethod((script, result) => { for (; steps < 500; steps++) System.Threading.Thread.Sleep(20); return true; }, new object[0]);
-            ScriptContainer container = new ScriptContainer();
-            container.Stack.Add(running);
-            bool container_result = true;
-            System.Threading.Thread caller = new System.Threading.Thread(() => container_result = container.Call());
-            caller.Start();
-            Assert.True(System.Threading.SpinWait.SpinUntil(() => running.Status == ScriptStatus.Process, 5000));
-            container.Pause();
-            Assert.Equal(ScriptStatus.Paused, running.Status);
-            container.Resume();
-            container.Abort();
-            Assert.True(caller.Join(5000));
-            Assert.Equal(ScriptStatus.Aborted, running.Status);
-            int stopped_at = steps;
-            System.Threading.Thread.Sleep(200);
-            Assert.Equal(stopped_at, steps);
-            Assert.False(container_result);
+            // a container's pause and abort reach the script that runs in it; they are tried on two runs,
+            // as Mono's runtime can fail to abort a thread that was once suspended in a Join
+            foreach (bool abort in new[] { false, true })
+            {
+                int steps = 0;
+                ScriptMethod running = new ScriptMethod((script, result) => { for (; steps < (abort ? 500 : 10); steps++) System.Threading.Thread.Sleep(20); return true; }, new object[0]);
+                ScriptContainer container = new ScriptContainer();
+                container.Stack.Add(running);
+                bool container_result = abort;
+                System.Threading.Thread caller = new System.Threading.Thread(() => container_result = container.Call());
+                caller.Start();
+                Assert.True(System.Threading.SpinWait.SpinUntil(() => steps > 0, 5000));
+                if (abort) container.Abort();
+                else
+                {
+                    container.Pause();
+                    Assert.Equal(ScriptStatus.Paused, running.Status);
+                    container.Resume();
+                }
+                Assert.True(caller.Join(5000));
+                Assert.Equal(abort ? ScriptStatus.Aborted : ScriptStatus.Success, running.Status);
+                int stopped_at = steps;
+                System.Threading.Thread.Sleep(200);
+                Assert.Equal(stopped_at, steps);
+                Assert.Equal(!abort, container_result);
+            }
         }
 
         [Fact]
